@@ -1,0 +1,35 @@
+using UnityEngine;
+
+public class AnchorLocalPosition : MonoBehaviour 
+{
+    public Vector3 targetPosition;
+    public Vector3 anchorValue = Vector3.one;
+
+    void Reset()
+    {
+        targetPosition = this.transform.localPosition;
+    }
+
+    [ContextMenu("SetToAnchorPositionWithoutChangeChildren")]
+    public void SetToAnchorPositionWithoutChangeChildren()
+    {
+        targetPosition = this.transform.localPosition;
+        targetPosition.x *= anchorValue.x;
+        targetPosition.y *= anchorValue.y;
+        targetPosition.z *= anchorValue.z;
+        SetToTargetPositionWithoutChangeChildren();
+    }
+
+    [ContextMenu("SetToTargetPositionWithoutChangeChildren")]
+    public void SetToTargetPositionWithoutChangeChildren()
+    {
+        Vector3 oldVector3 = this.transform.position;
+        this.transform.localPosition = targetPosition;
+        Vector3 offset = this.transform.position - oldVector3;
+        for (int i = 0; i < this.transform.childCount; i++)
+        {
+            Transform aChild = this.transform.GetChild(i);
+            aChild.transform.position -= offset;
+        }
+    }
+}

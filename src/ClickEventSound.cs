@@ -1,0 +1,20 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using DarkTonic.MasterAudio;
+
+
+public class ClickEventSound : MonoBehaviour
+{
+    public string soundType = string.Empty;
+    // Use this for initialization
+    void Start()
+    {
+       
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

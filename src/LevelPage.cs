@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelPage : MonoBehaviour {
+    public Text pageHeader;
+
+}

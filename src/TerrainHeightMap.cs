@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// 使用備用的3D貼圖來作地行的浮起來使模擬有Z軸的高度，將一圖形的某個channel用來控制整個地形區塊的高度
+/// </summary>
+public class TerrainHeightMap : MonoBehaviour
+{
+    /// <summary>
+    /// 想變更的Terrain
+    /// </summary>
+    public Terrain terrain;
+    /// <summary>
+    /// 高度探貼圖
+    /// </summary>
+    public Texture2D heightMapTexture;
+    public ChanelMask targetMask;
+    /// <summary>
+    /// 高度的修正值
+    /// </summary>
+    public float addjustOffset = 0f;
+    public enum ChanelMask
+    {
+        R,
+        G,
+        B,
+        A
+    }
+    public void Reset()
+    {
+        terrain = GetComponent<Terrain>();
+    }
+    // Use this for initialization
+    void Start () {
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
