@@ -32,6 +32,7 @@ public enum PointDirectionType {
     CaculateDirection = 1,
     TangentDirection = 2,
     AverageTangentDirection = 3,
+    Spline = 4,
 }
 
 public enum ResultInfoDetailType {
@@ -44,6 +45,7 @@ public enum ResultInfoDetailType {
     MissionCount = 6,
     MissionName = 7,
     Score = 8,
+    None = 9,
 }
 
 public interface ScrollerControlBaseDelegate {

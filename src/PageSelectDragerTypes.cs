@@ -146,7 +146,7 @@ public class PageSelectDragerTypes : PageSelect, IDragHandler, IEndDragHandler
     /// it, and target becomes 500, a travel of 20 instead of 480.
     /// </summary>
     public virtual float GetNearstTargetValue(float current, float target) {
-        if (!loop || moveType == MovementType.Unrestricted || moveDirectioType == MovementDirectionType.Normal) {
+        if (!loop || moveType == MovementType.Unrestricted || moveDirectioType == MovementDirectionType.TargetValueDirection) {
             return target;
         }
         float loopOffsetValue = GetLoopOffsetValue();

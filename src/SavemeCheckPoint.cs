@@ -2,7 +2,7 @@
  * Holds a saved player state, position and rotation, and hides its view object when the scene
  * starts.
  */
-using BeltPlayer;
+using static BeltPlayer;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

@@ -34,7 +34,7 @@ public class TransformAdjust : MonoBehaviour
         Vector3 temp;
         switch (targetCaculation)
         {
-            case TransformAdjustCalculation.add:
+            case TransformAdjustCalculation.Addition:
                 temp = adjustValue + oldValue;
                 CurrentValue = temp;
                 break;

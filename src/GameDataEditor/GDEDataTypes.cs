@@ -46,7 +46,6 @@ namespace GameDataEditor {
         MedalAndWatchAd = 16,
     }
 
-    public interface IGDEPropertyAdIntervalCount { int adIntervalCount { get; set; } }
     public interface IGDEPropertyAvailable { bool available { get; set; } }
     public interface IGDEPropertyBackupRewardItemKey { string backupRewardItemKey { get; set; } }
     public interface IGDEPropertyBackupUnlockItemKey { string backupUnlockItemKey { get; set; } }
@@ -57,7 +56,6 @@ namespace GameDataEditor {
     public interface IGDEPropertyFirstPurchaseIcon { string firstPurchaseIcon { get; set; } }
     public interface IGDEPropertyFirstPurchaseListOrder { int firstPurchaseListOrder { get; set; } }
     public interface IGDEPropertyFirstPurchaseUnlock { string firstPurchaseUnlock { get; set; } }
-    public interface IGDEPropertyGold { int gold { get; set; } }
     public interface IGDEPropertyGoodCount { int goodCount { get; set; } }
     public interface IGDEPropertyHadRewarded { bool hadRewarded { get; set; } }
     public interface IGDEPropertyHotFlag { bool hotFlag { get; set; } }
@@ -69,31 +67,18 @@ namespace GameDataEditor {
     public interface IGDEPropertyLevel { int level { get; set; } }
     public interface IGDEPropertyListOrder { int listOrder { get; set; } }
     public interface IGDEPropertyLotteryListOrder { int lotteryListOrder { get; set; } }
-    public interface IGDEPropertyMedal1st { int medal1st { get; set; } }
-    public interface IGDEPropertyMedal2st { int medal2st { get; set; } }
-    public interface IGDEPropertyMedal3st { int medal3st { get; set; } }
-    public interface IGDEPropertyMoney { int money { get; set; } }
     public interface IGDEPropertyName { string name { get; set; } }
     public interface IGDEPropertyNeedMedal { int needMedal { get; set; } }
     public interface IGDEPropertyNeedMedalType { string needMedalType { get; set; } }
     public interface IGDEPropertyNormalWaitTime { int normalWaitTime { get; set; } }
     public interface IGDEPropertyNowMedal { int nowMedal { get; set; } }
-    public interface IGDEPropertyNowPlayer { string nowPlayer { get; set; } }
-    public interface IGDEPropertyNowScene { string nowScene { get; set; } }
-    public interface IGDEPropertyNowlevel { int nowlevel { get; set; } }
     public interface IGDEPropertyOutletsPurchaseListOrder { int outletsPurchaseListOrder { get; set; } }
-    public interface IGDEPropertyPreShowAdCount { int preShowAdCount { get; set; } }
     public interface IGDEPropertyProbability { float probability { get; set; } }
     public interface IGDEPropertyPurchaseId { string purchaseId { get; set; } }
     public interface IGDEPropertyPurchaseWaitTime { int purchaseWaitTime { get; set; } }
     public interface IGDEPropertyResource { string resource { get; set; } }
     public interface IGDEPropertyShowDuration { int showDuration { get; set; } }
     public interface IGDEPropertyShowName { string showName { get; set; } }
-    public interface IGDEPropertyTempForceAdInterval { int tempForceAdInterval { get; set; } }
-    public interface IGDEPropertyTempPreshowAdCount { int tempPreshowAdCount { get; set; } }
-    public interface IGDEPropertyTotalCompleteCount { int totalCompleteCount { get; set; } }
-    public interface IGDEPropertyTotalMedal { int totalMedal { get; set; } }
-    public interface IGDEPropertyTypeName { string TypeName { get; set; } }
     public interface IGDEPropertyUnLockItem { GDEUnLockItemData unLockItem { get; set; } }
     public interface IGDEPropertyUnlockType { GDEUnlockTypeData unlockType { get; set; } }
     public interface IGDEPropertyUsd { string usd { get; set; } }
