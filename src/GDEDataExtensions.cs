@@ -9,7 +9,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using GameDataEditor;
 
-public class GDEDataExtensions : MonoBehaviour
+public static class GDEDataExtensions
 {
     /// <summary>
     /// Starts true and is cleared after the first initialisation attempt, even when Init fails, so
@@ -37,7 +37,7 @@ public class GDEDataExtensions : MonoBehaviour
         return GDEDataManager.DataDictionary;
     }
 
-    public static bool TryGetCustom<T>(string key, out T value) where T : IGDEData, new()
+    public static bool TryGetCustom<T>(this string key, out T value) where T : IGDEData, new()
     {
         return GetDataDictionary().TryGetCustom(key, out value);
     }
@@ -70,7 +70,7 @@ public class GDEDataExtensions : MonoBehaviour
     /// <summary>
     /// GetElementIndex returns -1 for an empty key or no match, and both cases give null here.
     /// </summary>
-    public static T TryGetCustom<T>(List<T> dataList, string key) where T : IGDEData, new()
+    public static T TryGetCustom<T>(this List<T> dataList, string key) where T : IGDEData, new()
     {
         int index = GetElementIndex(dataList, key);
         if (index != -1)
@@ -134,14 +134,14 @@ public class GDEDataExtensions : MonoBehaviour
         }
         return dictKeys;
     }
-    public static int GetElementIndex<T>(List<T> list, T data) where T : IGDEData, new()
+    public static int GetElementIndex<T>(this List<T> list, T data) where T : IGDEData, new()
     {
         // A null or keyless record becomes an empty target key, which the next overload rejects
         // with -1.
         string targetKey = IsNullOrEmpty(data) ? string.Empty : data.Key;
         return GetElementIndex(list, targetKey);
     }
-    public static int GetElementIndex<T>(List<T> list, string targetKey) where T : IGDEData, new()
+    public static int GetElementIndex<T>(this List<T> list, string targetKey) where T : IGDEData, new()
     {
         int targetIndex = -1;
         // An empty target logs an error and returns -1 without scanning.
@@ -177,7 +177,7 @@ public class GDEDataExtensions : MonoBehaviour
         return targetIndex;
     }
 
-    public static bool IsNullOrEmpty<T>(T value) where T : IGDEData, new()
+    public static bool IsNullOrEmpty<T>(this T value) where T : IGDEData, new()
     {
         // A record with an empty Key counts as empty even when the object exists.
         if (value == null || string.IsNullOrEmpty(value.Key))

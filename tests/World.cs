@@ -1,0 +1,37 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+// Each test starts from a reset world, a fresh data folder and the game's registered assets.
+public abstract class World : IDisposable
+{
+    protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    protected World()
+    {
+        Engine.EchoLog = false;
+        Engine.Reset(dataFolder);
+        Engine.RegisterFrom(typeof(Main).Assembly);
+    }
+
+    // A restart of the game on the same saved data.
+    protected void Restart()
+    {
+        Engine.Reset(dataFolder);
+        Engine.RegisterFrom(typeof(Main).Assembly);
+    }
+
+    protected static T Add<T>(string name, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        if (parent != null)
+            go.transform.SetParent(parent, false);
+        return go.AddComponent<T>();
+    }
+
+    public void Dispose()
+    {
+        try { Directory.Delete(dataFolder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
+    }
+}
