@@ -1,0 +1,42 @@
+using System.Globalization;
+using System.Threading;
+using EnhancedScrollerDemos.MultipleCellTypesDemo;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ScrollerDemoCellTests : World
+{
+    [Fact]
+    public void CellViewsShowTheirData()
+    {
+        var culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        try
+        {
+            var row = Add<CellViewRow>("Row");
+            row.userNameText = Add<Text>("Name", row.transform);
+            row.userAvatarImage = Add<Image>("Avatar", row.transform);
+            row.userHighScoreText = Add<Text>("Score", row.transform);
+            row.SetData(new RowData { userName = "Ann", userAvatarSpritePath = "Avatars/ann", userHighScore = 1234567 });
+            Assert.Equal("Ann", row.userNameText.text);
+            Assert.Equal("1,234,567", row.userHighScoreText.text);
+            Assert.EndsWith("ann", row.userAvatarImage.sprite.name);
+
+            var header = Add<CellViewHeader>("Header");
+            header.categoryText = Add<Text>("Category", header.transform);
+            header.SetData(new HeaderData { category = "Top players" });
+            Assert.Equal("Top players", header.categoryText.text);
+
+            var simple = Add<EnhancedScrollerDemos.SuperSimpleDemo.CellView>("Simple");
+            simple.someTextText = Add<Text>("Text", simple.transform);
+            simple.SetData(new EnhancedScrollerDemos.SuperSimpleDemo.Data { someText = "first" });
+            simple.SetData(new EnhancedScrollerDemos.SuperSimpleDemo.Data { someText = "second" });
+            Assert.Equal("second", simple.someTextText.text);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+}
