@@ -202,21 +202,11 @@ namespace UnityEngine.StandIn
             RunFrames((int)Math.Round(seconds * 60.0));
         }
 
-        static MethodInfo stepTriggers;
-        static bool stepTriggersLooked;
-
+        // Physics.StepTriggers (physics stand-in) sends OnTriggerEnter/OnTriggerExit.
         static void StepPhysics()
         {
-            // Physics.StepTriggers (physics stand-in) sends OnTriggerEnter/OnTriggerExit.
-            if (!stepTriggersLooked)
-            {
-                stepTriggersLooked = true;
-                Type physics = typeof(Object).Assembly.GetType("UnityEngine.Physics");
-                if (physics != null) stepTriggers = physics.GetMethod("StepTriggers", BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-            }
-            if (stepTriggers == null) return;
-            try { stepTriggers.Invoke(null, null); }
-            catch (TargetInvocationException ex) { Debug.LogException(ex.InnerException ?? ex); }
+            try { Physics.StepTriggers(); }
+            catch (Exception ex) { Debug.LogException(ex); }
         }
 
         static void RunFrame()
