@@ -183,7 +183,7 @@ public class BeltMover : MonoBehaviour
             if (splineList.Count > 0)
             {
                 var result = CurvySplineAdapter.GetNearstRoad(splineList, position);
-                return beltList[splineList.IndexOf(result)];
+                return beltList.Find(belt => belt.movePathSpline == result);
             }
         }
         Debug.LogError("Null Nearst Belt");

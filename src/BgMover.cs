@@ -11,7 +11,7 @@ public class BgMover : MonoBehaviour {
 
     private void Start()
     {
-        prePosition = Vector3.zero;
+        prePosition = transform.position;
     }
     private void Update()
     {

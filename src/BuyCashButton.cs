@@ -21,7 +21,7 @@ public class BuyCashButton : SDKComponent
 
     public GDEItemTypeDataKeys itemType = GDEItemTypeDataKeys.CashPack;
 
-    public void OnReset()
+    public void Reset()
     {
         clickButton = GetComponent<Button>();
     }

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 using DarkTonic.MasterAudio;
 
 
-public class ClickEventSound : MonoBehaviour
+public class ClickEventSound : MonoBehaviour, IPointerClickHandler
 {
     public string soundType = string.Empty;
     // Use this for initialization
@@ -16,5 +16,10 @@ public class ClickEventSound : MonoBehaviour
     void Update()
     {
 
+    }
+
+    public void OnPointerClick(PointerEventData eventData)
+    {
+        MasterAudio.PlaySound(soundType);
     }
 }

@@ -321,7 +321,7 @@ true;
             for (int i = 0; i < Spline.Segments.Count; i++)
             {
 
-                float tf1 = (Spline.Segments[i].Distance / Spline.Length);
+                float tf1 = Spline.Segments[i].TF;
                 if (IsInRangeWithoutFrom(tf1, tf, ToTF))
                 {
                     mpytfs.Add(tf1);

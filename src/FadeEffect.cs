@@ -36,9 +36,7 @@ public class FadeEffect : MonoBehaviour {
 
 	void FadeOver()
 	{
-		if (mobj != null) {
-			fader.DOFade(0,ftime).SetEase(Ease.Linear).SetUpdate(true).OnComplete (FadeOver2).SetDelay(keeptime);
-		}
+		fader.DOFade(0,ftime).SetEase(Ease.Linear).SetUpdate(true).OnComplete (FadeOver2).SetDelay(keeptime);
 	}
 
 	

@@ -83,7 +83,7 @@ public class GameCamera : MonoBehaviour
     [ContextMenu("BigShake")]
     public void BigShake()
     {        
-        theCamera.gameObject.transform.DOShakePosition(.5f, new Vector3(.1f, .1f), 10);
+        theCamera.gameObject.transform.DOShakePosition(.5f, new Vector3(.1f, .1f), 10).SetId("shake");
     }
 
     void Update()

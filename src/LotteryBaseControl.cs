@@ -135,7 +135,7 @@ public class LotteryBaseControl : MonoBehaviour
 			// While preElement is still null the element is only recorded, so the first detection
 			// fires no knot event.
 			if (preElement != null) {
-				Invoke (callbackEvents.knotItemEvent, currentElement);
+				callbackEvents.InvokeKnotEvent (currentElement);
 			}
 			preElement = currentElement;
 		}

@@ -90,7 +90,7 @@ public class LotteryFrameMoveControl : LotteryBaseControl
         frameCanvasGroup.DOKill();
         if (duration > 0)
         {
-            frameCanvasGroup.DOFade(endValue, duration)
+            frameCanvasGroup.DOFade(endValue, duration).SetUpdate(ignoreTimeScale)
                 .OnComplete(()=> {
                     LotteryBaseControl.Invoke(callback);
                 });
@@ -130,8 +130,8 @@ public class LotteryFrameMoveControl : LotteryBaseControl
       base.ExcuteAction();
         // The spin starts from the tile nearest the frame.
         preValue = GetCurrentPointElementIndex();
-        // Example: 8 items, target 3, 2 rounds, clockwise gives 3 + 2 * 8 = 19; each step raises
-        // preValue by one until it reaches this.
+        // Example: 8 items, target 3, 2 rounds, clockwise gives 3 + 2 * 8 = 19; each step moves
+        // preValue by one in moveDirection until it reaches this.
         targetValue = targetElementIndex + additionRoundCount * items.Count * moveDirection;
         int itemIndex = ClampElementIndex(preValue);
         ShowFrame(itemIndex, () => {
@@ -142,15 +142,15 @@ public class LotteryFrameMoveControl : LotteryBaseControl
 
     public void CheckChangeElement()
     {
-        if (preValue < targetValue)
+        if ((targetValue - preValue) * moveDirection > 0)
         {
-            preValue++;
+            preValue += moveDirection;
             int elementIndex = ClampElementIndex(preValue);
             // Only one extra step is taken, so an unavailable tile is skipped unless the next tile
             // is unavailable too.
             if (skipUnavailableItems && !items[elementIndex].isAvailable)
             {
-                preValue++;
+                preValue += moveDirection;
                 elementIndex = ClampElementIndex(preValue);
             }
             // The wait follows the curve at progress preValue/targetValue, e.g. duration 2 and a
@@ -222,7 +222,7 @@ public class LotteryFrameMoveControl : LotteryBaseControl
 	public int ClampElementIndex ( int index )
 	{
 		if (index < 0) {
-			index += Mathf.FloorToInt ((float)(index / items.Count)) * items.Count;
+			index -= Mathf.FloorToInt ((float)index / items.Count) * items.Count;
 		}
 		// Wraps a value that includes full rounds back onto a tile, e.g. 19 with 8 items gives 3.
 		index %= items.Count;

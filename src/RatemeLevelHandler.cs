@@ -246,9 +246,9 @@ public class RatemeLevelHandler : MonoBehaviour {
         OnShowRateMe();
 
         if (hasTwoLevel) {
-            // The Yes branch opens the rate panel without calling OnRatemeDialogClose, so the
-            // callback stays pending here.
+            // On Yes, the callback runs before the rate panel opens.
             MessageBox.ShowYesNoDialog("Are you enjoying " + Application.productName + " ?", "Yes", () => {
+                OnRatemeDialogClose();
                 MessageBox.ShowRatepanel(Application.productName);
             }, "No", () => {
                 // On No, the callback runs before the message box is closed.

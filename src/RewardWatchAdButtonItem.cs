@@ -113,6 +113,7 @@ public class RewardWatchAdButtonItem : SDKComponent
 
     public void OnClickNoAvailableVideo()
     {
+        InfoWindowsCtrl.AddNoAd();
     }
 
     /// <summary>

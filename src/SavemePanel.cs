@@ -197,13 +197,13 @@ public class SavemePanel : MonoBehaviour
         // Success sets isFinish, so a delayed cancel that was already scheduled does nothing.
         if (!isFinish)
         {
-            Debug.Log("Invoke cancelAction "+Time.time);
-            UnlockTypePanel.InvokeAction(cancelAction);
-
             if (setTimeScale)
             {
                 TimeManager.scale = 1f;
             }
+
+            Debug.Log("Invoke cancelAction "+Time.time);
+            UnlockTypePanel.InvokeAction(cancelAction);
 
         }
     }

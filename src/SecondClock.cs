@@ -126,6 +126,7 @@ public class SecondClock : MonoBehaviour
 
     public void StartClocks(float time,bool forwardCounterFlag)
     {
+        forwardCounter = forwardCounterFlag;
         totalTimeValue = time;
         targetTime = forwardCounter? time : 0;
         nowTime =forwardCounter? 0 : time;

@@ -66,7 +66,7 @@ public class SelectorTransformCondition : SelectorCondition
     {
         for (int i = 0; i < targetSelector.results.Count; i++)
         {
-            if (!CompareFloat(targetSelector.results[i].transform.rotation.eulerAngles.x, targetValue, flag))
+            if (!CompareFloat(targetSelector.results[i].transform.localRotation.eulerAngles.x, targetValue, flag))
             {
                 targetSelector.results.RemoveAt(i);
                 i--;
@@ -79,7 +79,7 @@ public class SelectorTransformCondition : SelectorCondition
     {
         for (int i = 0; i < targetSelector.results.Count; i++)
         {
-            if (!CompareFloat(targetSelector.results[i].transform.rotation.eulerAngles.y, targetValue, flag))
+            if (!CompareFloat(targetSelector.results[i].transform.localRotation.eulerAngles.y, targetValue, flag))
             {
                 targetSelector.results.RemoveAt(i);
                 i--;
@@ -92,7 +92,7 @@ public class SelectorTransformCondition : SelectorCondition
     {
         for (int i = 0; i < targetSelector.results.Count; i++)
         {
-            if (!CompareFloat(targetSelector.results[i].transform.rotation.eulerAngles.z, targetValue, flag))
+            if (!CompareFloat(targetSelector.results[i].transform.localRotation.eulerAngles.z, targetValue, flag))
             {
                 targetSelector.results.RemoveAt(i);
                 i--;

@@ -180,7 +180,7 @@ public class SetPositionCircles: MonoBehaviour
             float rotation = 0;
             if (averangeRotationInSameCircle)
             {
-                rotation += 360 / circleElementCount * circleIndex;
+                rotation += 360f / circleElementCount * circleIndex;
                 rotation += GetInitValue(circleIndex, startIndex, rotationSetting.x, rotationSettingBetweenCircle.x);
             }
             else

@@ -328,7 +328,7 @@ public class SoundSetting : MonoBehaviour
         CheckTimeFreezeCheckerManager();
         if (muteInTimeFreeze)
         {
-            AddToList(ref additionSoundMuteInTimeFreezeList, audio, MixerMuted);
+            AddToList(ref additionSoundMuteInTimeFreezeList, audio, MixerMuted || IsTimeFreeze);
         }
         else
         {
@@ -341,7 +341,7 @@ public class SoundSetting : MonoBehaviour
         CheckTimeFreezeCheckerManager();
         if (muteInTimeFreeze)
         {
-            AddToList(ref additionSoundMuteInTimeFreezeList, audios, MixerMuted);
+            AddToList(ref additionSoundMuteInTimeFreezeList, audios, MixerMuted || IsTimeFreeze);
         }
         else
         {

@@ -37,6 +37,7 @@ public class SoundSetting_AudioSource : MonoBehaviour
                 Transform childTrans = transform.GetChild(i);
                 if (!childTransforms.Contains(childTrans))
                 {
+                    childTransforms.Add(childTrans);
                     AudioSource audio = childTrans.GetComponent<AudioSource>();
                     if (audio != null)
                     {

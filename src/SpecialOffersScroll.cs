@@ -322,7 +322,7 @@ public class SpecialOfferScroll : AnalyticsEvent
         else
         {
             nextTargetTime = float.Parse(PlayerPrefs.GetString("futureTime_30min", "0"));
-            currentOffsetData = GetNextAvailableData(preShowOffrerIndex);
+            currentOffsetData = GetNextAvailableData(preShowOffrerIndex - 1);
             UpdateTimeValue(currentOffsetData);
             if (!CheckChangeState())
             {

@@ -31,6 +31,22 @@ public class TerrainHeightMap : MonoBehaviour
     }
     // Use this for initialization
     void Start () {
+        if (terrain == null || heightMapTexture == null)
+        {
+            return;
+        }
+        TerrainData terrainData = terrain.terrainData;
+        int resolution = terrainData.heightmapResolution;
+        float[,] heights = new float[resolution, resolution];
+        for (int y = 0; y < resolution; y++)
+        {
+            for (int x = 0; x < resolution; x++)
+            {
+                Color color = heightMapTexture.GetPixelBilinear(x / (resolution - 1f), y / (resolution - 1f));
+                heights[y, x] = color[(int)targetMask] + addjustOffset;
+            }
+        }
+        terrainData.SetHeights(0, 0, heights);
     }
 	
 	// Update is called once per frame

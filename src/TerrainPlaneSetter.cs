@@ -141,6 +141,82 @@ public class TerrainPlaneSetter : MonoBehaviour
             Debug.LogError("Error terrain is null");
             return;
         }
+        TerrainData terrainData = targetTerrain.terrainData;
+        int resolution = terrainData.heightmapResolution;
+        float[,] heights = terrainData.GetHeights(0, 0, resolution, resolution);
+        int minX, minZ, maxX, maxZ;
+        GetScanRange(out minX, out minZ, out maxX, out maxZ);
+        float total = Mathf.Max(1, (maxX - minX + 1) * (maxZ - minZ + 1));
+        int count = 0;
+        currentProcess = 0f;
+        for (int z = minZ; z <= maxZ && !cancelFlag; z++)
+        {
+            for (int x = minX; x <= maxX && !cancelFlag; x++)
+            {
+                Vector3 worldPosition;
+                if (DetectPoint(x, z, out worldPosition))
+                {
+                    CheckTerrainHeightValue(heights, ref worldPosition, availablePointHighAdjustOffset, setterMode);
+                }
+                currentProcess = ++count / total;
+            }
+        }
+        if (cancelFlag)
+        {
+            //取消时不改变地形
+            cancelFlag = false;
+            return;
+        }
+        terrainData.SetHeights(0, 0, heights);
+    }
+
+    //物体碰撞体范围下的地形点索引
+    void GetScanRange(out int minX, out int minZ, out int maxX, out int maxZ)
+    {
+        minX = minZ = 0;
+        maxX = maxZ = -1;
+        Collider[] colliders = GetComponentsInChildren<Collider>();
+        if (colliders.Length == 0)
+        {
+            return;
+        }
+        Bounds bounds = colliders[0].bounds;
+        for (int i = 1; i < colliders.Length; i++)
+        {
+            bounds.Encapsulate(colliders[i].bounds);
+        }
+        Vector3 min = WorldToTerrainPostion(bounds.min);
+        Vector3 max = WorldToTerrainPostion(bounds.max);
+        int last = targetTerrain.terrainData.heightmapResolution - 1;
+        minX = Mathf.Clamp((int)Mathf.Min(min.x, max.x), 0, last);
+        maxX = Mathf.Clamp((int)Mathf.Max(min.x, max.x), 0, last);
+        minZ = Mathf.Clamp((int)Mathf.Min(min.z, max.z), 0, last);
+        maxZ = Mathf.Clamp((int)Mathf.Max(min.z, max.z), 0, last);
+    }
+
+    //从上方(UpFace)或下方(DownFace)射线检测此物体，取最高或最低的面
+    bool DetectPoint(int x, int z, out Vector3 worldPosition)
+    {
+        worldPosition = TerrainToWorldPosition(new Vector3(x, 0f, z));
+        bool upFace = detectFace == TerrainColliderDetectFace.UpFace;
+        Vector3 origin = new Vector3(worldPosition.x, transform.position.y + (upFace ? detectHighOffset : -detectHighOffset), worldPosition.z);
+        RaycastHit[] hits = Physics.RaycastAll(origin, upFace ? Vector3.down : Vector3.up);
+        bool found = false;
+        float heightValue = upFace ? float.MinValue : float.MaxValue;
+        for (int i = 0; i < hits.Length; i++)
+        {
+            if (IsAvailableCollider(hits[i]))
+            {
+                heightValue = CheckFacePoint(heightValue, hits[i].point.y, detectFace);
+                found = true;
+                if (showDebug)
+                {
+                    Debug.DrawLine(origin, hits[i].point, Color.red);
+                }
+            }
+        }
+        worldPosition.y = heightValue;
+        return found;
     }
 
     public float CheckFacePoint(float heightValue, float tempValue, TerrainColliderDetectFace faceValue)

@@ -6,7 +6,7 @@ public class TwistLimitAdjust : MonoBehaviour
 
 	private Rigidbody preConnectedBody;
 
-	void OnReset()
+	void Reset()
 	{
 		targetJoint = GetComponent<CharacterJoint>();
 	}

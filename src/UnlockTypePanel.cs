@@ -58,9 +58,9 @@ public class UnlockTypePanel : SDKComponent
 
     #region Level Unlock
     [Header("Level Unlock Items")]
-    public string levelRequireFormat = "Lv[0]";
+    public string levelRequireFormat = "Lv{0}";
     public Text levelRequireText;
-    public string levelRequireTipFormat = "item will auto unlock after Lv[0]";
+    public string levelRequireTipFormat = "item will auto unlock after Lv{0}";
     public Text levelRequireTipText;
     public List<GameObject> levelUnlockRoots = new List<GameObject>();
     #endregion
@@ -295,7 +295,7 @@ public class UnlockTypePanel : SDKComponent
             Debug.LogError("Invoke Click Action Error:" + e.Message);
         }
 
-        if (Main.CheckEnoughtMoney(unLockItem, false))
+        if (Main.CheckEnoughtMoney(unLockItem, isGoldMoney))
         {
             Main.PayMoeny(unLockItem, true, isGoldMoney);
             InvokeAction(isGoldMoney ? goldSuccessAnalyticsAction : coinSuccessAnalyticsAction);
