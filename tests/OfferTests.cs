@@ -11,12 +11,6 @@ using Xunit;
 // Special offers in the game scene and the shop tab; the offer, watch-ad and result-reward components as a designer sets them up.
 public class OfferTests : World
 {
-    // A new run of the game starts with the offers not yet set up.
-    public OfferTests()
-    {
-        SpecialOfferScroll.hasInit = false;
-    }
-
     static GDEUserData User { get { return Main.Sington().GetUserData(); } }
 
     static UITween Tween(string name, Transform parent, string tweenName)
@@ -102,7 +96,6 @@ public class OfferTests : World
         Assert.Equal("01:59", Text("OfferTimer/Time"));
 
         Restart();
-        SpecialOfferScroll.hasInit = false;
         scroll = Scene();
         Assert.Equal("offer2", scroll.currentOffsetData.Key);
         Assert.Equal("02:59", Text("OfferTimer/Time"));

@@ -11,15 +11,15 @@ public abstract class World : IDisposable
     protected World()
     {
         Engine.EchoLog = false;
-        Engine.Reset(dataFolder);
-        Engine.RegisterFrom(typeof(Main).Assembly);
+        Restart();
     }
 
-    // A restart of the game on the same saved data.
+    // A new run of the game on the same saved data: the engine and the game's run-long statics start afresh.
     protected void Restart()
     {
         Engine.Reset(dataFolder);
         Engine.RegisterFrom(typeof(Main).Assembly);
+        SpecialOfferScroll.hasInit = false;
     }
 
     protected static T Add<T>(string name, Transform parent = null) where T : Component

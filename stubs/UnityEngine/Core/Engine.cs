@@ -215,6 +215,8 @@ namespace UnityEngine.StandIn
             try
             {
                 Time.BeginFrame(FrameTime);
+                // Start comes before a script's first FixedUpdate and physics step, as in Unity
+                CallAll(Messages.StartMessage);
                 // fixed steps
                 while (Time.s_FixedTime + Time.s_FixedDeltaTime <= Time.s_Time + 1e-6)
                 {
