@@ -246,11 +246,6 @@ namespace FluffyUnderware.Curvy
             return TFToSegment(tf, out localF);
         }
 
-        public float SegmentToTF(CurvySplineSegment segment, float localF = 0f)
-        {
-            return segment == null ? 0f : segment.LocalFToTF(localF);
-        }
-
         public override float TFToDistance(float tf)
         {
             float localF;
@@ -333,12 +328,6 @@ namespace FluffyUnderware.Curvy
             get { return Mathf.Max(1, mBuiltGranularity); }
         }
 
-        internal Vector3 ControlPointLocalPosition(int index)
-        {
-            EnsureUpToDate();
-            return index >= 0 && index < mPoints.Count ? mPoints[index] : Vector3.zero;
-        }
-
         void GetSegmentPoints(int i, out Vector3 p0, out Vector3 p1, out Vector3 p2, out Vector3 p3)
         {
             int n = mPoints.Count;
@@ -360,15 +349,6 @@ namespace FluffyUnderware.Curvy
             {
                 p3 = mBuiltClosed ? mPoints[(i + 2) % n] : p2;
             }
-        }
-
-        /// <summary>
-        /// Position at localF on segment i, in local space.
-        /// </summary>
-        internal Vector3 EvaluateSegment(int i, float localF)
-        {
-            EnsureUpToDate();
-            return Eval(i, localF);
         }
 
         Vector3 Eval(int i, float localF)

@@ -47,25 +47,6 @@ namespace FluffyUnderware.Curvy
         public Vector3 position
         {
             get { return transform.position; }
-            set { transform.position = value; }
-        }
-
-        public int ControlPointIndex
-        {
-            get { return Spline != null ? mControlPointIndex : -1; }
-        }
-
-        /// <summary>
-        /// Index in the spline's Segments, or -1 when no segment starts here.
-        /// </summary>
-        public int SegmentIndex
-        {
-            get { return Spline != null ? mSegmentIndex : -1; }
-        }
-
-        public bool IsValidSegment
-        {
-            get { return SegmentIndex >= 0; }
         }
 
         /// <summary>
@@ -74,14 +55,6 @@ namespace FluffyUnderware.Curvy
         public float Length
         {
             get { return Spline != null ? mLength : 0f; }
-        }
-
-        /// <summary>
-        /// Distance from the start of the spline to this control point.
-        /// </summary>
-        public float Distance
-        {
-            get { return Spline != null ? mDistance : 0f; }
         }
 
         /// <summary>
@@ -119,54 +92,6 @@ namespace FluffyUnderware.Curvy
                 }
                 return spline.IsClosed && count > 1 ? spline.ControlPoints[0] : null;
             }
-        }
-
-        /// <summary>
-        /// The preceding control point; wraps to the last on a closed spline, null at the start of an open one.
-        /// </summary>
-        public CurvySplineSegment PreviousControlPoint
-        {
-            get
-            {
-                CurvySpline spline = Spline;
-                if (spline == null)
-                {
-                    return null;
-                }
-                int count = spline.ControlPointCount;
-                if (mControlPointIndex > 0)
-                {
-                    return spline.ControlPoints[mControlPointIndex - 1];
-                }
-                return spline.IsClosed && count > 1 ? spline.ControlPoints[count - 1] : null;
-            }
-        }
-
-        /// <summary>
-        /// Position at localF (0..1 along this segment), in the spline's local space.
-        /// </summary>
-        public Vector3 Interpolate(float localF)
-        {
-            CurvySpline spline = Spline;
-            if (spline == null)
-            {
-                return transform.localPosition;
-            }
-            if (mSegmentIndex < 0)
-            {
-                return spline.ControlPointLocalPosition(mControlPointIndex);
-            }
-            return spline.EvaluateSegment(mSegmentIndex, localF);
-        }
-
-        public float LocalFToTF(float localF)
-        {
-            CurvySpline spline = Spline;
-            if (spline == null || mSegmentIndex < 0 || spline.Count == 0)
-            {
-                return TF;
-            }
-            return (mSegmentIndex + Mathf.Clamp01(localF)) / spline.Count;
         }
 
         /// <summary>

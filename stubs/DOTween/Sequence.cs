@@ -51,21 +51,8 @@ namespace DG.Tweening
             DoInsert(lastInsertTime, tween);
         }
 
-        internal void DoInsertCallback(float atPosition, TweenCallback callback)
-        {
-            items.Add(new Item { at = atPosition, callback = callback });
-            duration = Math.Max(duration, atPosition);
-        }
-
         internal void DoAppendInterval(float interval)
         {
-            duration += interval;
-        }
-
-        internal void DoPrependInterval(float interval)
-        {
-            foreach (Item item in items) item.at += interval;
-            lastInsertTime += interval;
             duration += interval;
         }
 

@@ -5,12 +5,6 @@ namespace DG.Tweening
 {
     public static class TweenSettingsExtensions
     {
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            t.autoKill = autoKillOnCompletion;
-            return t;
-        }
-
         public static T SetId<T>(this T t, object id) where T : Tween
         {
             t.id = id;
@@ -76,39 +70,15 @@ namespace DG.Tweening
             return t;
         }
 
-        public static T OnStart<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onStart = action;
-            return t;
-        }
-
         public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onPlay = action;
             return t;
         }
 
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onUpdate = action;
-            return t;
-        }
-
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onStepComplete = action;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
-            return t;
-        }
-
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onKill = action;
             return t;
         }
 
@@ -129,39 +99,10 @@ namespace DG.Tweening
             s.DoInsert(atPosition, t);
             return s;
         }
-
-        public static Sequence AppendInterval(this Sequence s, float interval)
-        {
-            s.DoAppendInterval(interval);
-            return s;
-        }
-
-        public static Sequence PrependInterval(this Sequence s, float interval)
-        {
-            s.DoPrependInterval(interval);
-            return s;
-        }
-
-        public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
-        {
-            s.DoInsertCallback(s.duration, callback);
-            return s;
-        }
-
-        public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback)
-        {
-            s.DoInsertCallback(atPosition, callback);
-            return s;
-        }
     }
 
     public static class TweenExtensions
     {
-        public static void Complete(this Tween t)
-        {
-            t.DoComplete();
-        }
-
         public static void Kill(this Tween t, bool complete = false)
         {
             t.DoKill(complete);
@@ -181,18 +122,6 @@ namespace DG.Tweening
             return t;
         }
 
-        public static void PlayForward(this Tween t)
-        {
-            t.isBackwards = false;
-            t.Play();
-        }
-
-        public static void PlayBackwards(this Tween t)
-        {
-            t.isBackwards = true;
-            t.Play();
-        }
-
         public static void Rewind(this Tween t, bool includeDelay = true)
         {
             if (!t.active || t.sequenceParent != null) return;
@@ -209,38 +138,14 @@ namespace DG.Tweening
             t.isPlaying = true;
         }
 
-        // Jumps to a position over all loops, delay skipped.
-        public static void Goto(this Tween t, float to, bool andPlay = false)
-        {
-            if (!t.active || t.sequenceParent != null) return;
-            t.delayComplete = true;
-            t.DoGoto(to, false);
-            if (t.active) t.isPlaying = andPlay;
-        }
-
         public static bool IsActive(this Tween t)
         {
             return t != null && t.active;
         }
 
-        public static bool IsPlaying(this Tween t)
-        {
-            return t.active && t.isPlaying;
-        }
-
-        public static bool IsComplete(this Tween t)
-        {
-            return t.active && t.isComplete;
-        }
-
         public static float Duration(this Tween t, bool includeLoops = true)
         {
             return includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops) : t.duration;
-        }
-
-        public static float Elapsed(this Tween t, bool includeLoops = true)
-        {
-            return includeLoops ? t.fullPosition : t.Position;
         }
     }
 }

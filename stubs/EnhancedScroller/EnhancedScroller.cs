@@ -26,12 +26,6 @@ namespace EnhancedUI.EnhancedScroller
             Horizontal,
         }
 
-        public enum CellViewPositionEnum
-        {
-            Before,
-            After,
-        }
-
         public enum TweenType
         {
             immediate,
@@ -57,12 +51,8 @@ namespace EnhancedUI.EnhancedScroller
         public TweenType snapTweenType = TweenType.easeOutQuad;
         public float snapTweenTime = 0.2f;
 
-        public CellViewVisibilityChangedDelegate cellViewVisibilityChanged;
-        public CellViewWillRecycleDelegate cellViewWillRecycle;
-        public ScrollerScrolledDelegate scrollerScrolled;
         public ScrollerSnappedDelegate scrollerSnapped;
         public ScrollerScrollingChangedDelegate scrollerScrollingChanged;
-        public ScrollerTweeningChangedDelegate scrollerTweeningChanged;
 
         [NonSerialized]
         IEnhancedScrollerDelegate _delegate;
@@ -129,18 +119,6 @@ namespace EnhancedUI.EnhancedScroller
             }
         }
 
-        /// <summary>
-        /// The RectTransform the cells are laid out in (the ScrollRect's content).
-        /// </summary>
-        public RectTransform Container
-        {
-            get
-            {
-                Init();
-                return _container;
-            }
-        }
-
         bool Vertical
         {
             get { return scrollDirection == ScrollDirectionEnum.Vertical; }
@@ -188,11 +166,6 @@ namespace EnhancedUI.EnhancedScroller
                 Vector3 p = _container.localPosition;
                 return Vertical ? p.y - r.yMax : r.xMin - p.x;
             }
-            set
-            {
-                Init();
-                SetScrollPosition(value);
-            }
         }
 
         public float NormalizedScrollPosition
@@ -221,19 +194,6 @@ namespace EnhancedUI.EnhancedScroller
             }
         }
 
-        /// <summary>
-        /// True while dragged or still moving after a drag.
-        /// </summary>
-        public bool IsScrolling
-        {
-            get { return _scrolling; }
-        }
-
-        public bool IsTweening
-        {
-            get { return _tweening; }
-        }
-
         public int NumberOfCells
         {
             get
@@ -241,16 +201,6 @@ namespace EnhancedUI.EnhancedScroller
                 Init();
                 return _sizes.Count;
             }
-        }
-
-        public int StartCellViewIndex
-        {
-            get { return ActiveIndex(true); }
-        }
-
-        public int EndCellViewIndex
-        {
-            get { return ActiveIndex(false); }
         }
 
         public int StartDataIndex
@@ -330,18 +280,6 @@ namespace EnhancedUI.EnhancedScroller
         }
 
         /// <summary>
-        /// Calls RefreshCellView on every shown cell.
-        /// </summary>
-        public void RefreshActiveCellViews()
-        {
-            Init();
-            for (int i = 0; i < _activeCellViews.Count; i++)
-            {
-                _activeCellViews[i].RefreshCellView();
-            }
-        }
-
-        /// <summary>
         /// A cell view for the delegate to fill: a recycled one with the prefab's cellIdentifier, or a
         /// new copy of the prefab in the container.
         /// </summary>
@@ -408,20 +346,6 @@ namespace EnhancedUI.EnhancedScroller
                 }
             }
             return index;
-        }
-
-        /// <summary>
-        /// Distance from the start of the content to the start (Before) or end (After) of a cell.
-        /// </summary>
-        public float GetScrollPositionForDataIndex(int dataIndex, CellViewPositionEnum insertPosition)
-        {
-            Init();
-            if (_offsets.Count == 0)
-            {
-                return 0f;
-            }
-            dataIndex = Mathf.Clamp(dataIndex, 0, _offsets.Count - 1);
-            return insertPosition == CellViewPositionEnum.Before ? _offsets[dataIndex] : _offsets[dataIndex] + _sizes[dataIndex];
         }
 
         /// <summary>
@@ -591,10 +515,6 @@ namespace EnhancedUI.EnhancedScroller
         void SetTweening(bool tweening)
         {
             _tweening = tweening;
-            if (scrollerTweeningChanged != null)
-            {
-                scrollerTweeningChanged(this, tweening);
-            }
         }
 
         void SetScrollPosition(float position)
@@ -629,8 +549,7 @@ namespace EnhancedUI.EnhancedScroller
         }
 
         /// <summary>
-        /// Shows the cells overlapping the viewport and recycles the others; raises scrollerScrolled
-        /// when the position changed.
+        /// Shows the cells overlapping the viewport and recycles the others.
         /// </summary>
         void Refresh()
         {
@@ -669,12 +588,7 @@ namespace EnhancedUI.EnhancedScroller
                     AddCellView(i);
                 }
             }
-            bool moved = start != _lastScrollPosition;
             _lastScrollPosition = start;
-            if (moved && scrollerScrolled != null)
-            {
-                scrollerScrolled(this, _scrollRect != null ? _scrollRect.normalizedPosition : Vector2.zero, start);
-            }
         }
 
         void AddCellView(int dataIndex)
@@ -695,7 +609,6 @@ namespace EnhancedUI.EnhancedScroller
             }
             cell.cellIndex = dataIndex;
             cell.dataIndex = dataIndex;
-            cell.active = true;
             RectTransform rt = cell.transform as RectTransform;
             if (rt != null)
             {
@@ -730,10 +643,6 @@ namespace EnhancedUI.EnhancedScroller
             {
                 cell.gameObject.SetActive(true);
             }
-            if (cellViewVisibilityChanged != null)
-            {
-                cellViewVisibilityChanged(cell);
-            }
         }
 
         void Recycle(EnhancedScrollerCellView cell)
@@ -742,19 +651,10 @@ namespace EnhancedUI.EnhancedScroller
             {
                 return;
             }
-            if (cellViewWillRecycle != null)
-            {
-                cellViewWillRecycle(cell);
-            }
-            cell.active = false;
             cell.gameObject.SetActive(false);
             if (!_recycledCellViews.Contains(cell))
             {
                 _recycledCellViews.Add(cell);
-            }
-            if (cellViewVisibilityChanged != null)
-            {
-                cellViewVisibilityChanged(cell);
             }
         }
 

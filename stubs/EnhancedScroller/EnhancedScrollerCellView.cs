@@ -36,14 +36,9 @@ namespace EnhancedUI.EnhancedScroller
         public int cellIndex;
         [NonSerialized]
         public int dataIndex;
-        /// <summary>
-        /// True while the cell is shown, false while it waits for reuse.
-        /// </summary>
-        [NonSerialized]
-        public bool active;
 
         /// <summary>
-        /// Called by EnhancedScroller.RefreshActiveCellViews on every shown cell.
+        /// Refreshes what the cell shows; cells override it.
         /// </summary>
         public virtual void RefreshCellView()
         {

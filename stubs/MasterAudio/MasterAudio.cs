@@ -11,8 +11,6 @@ namespace DarkTonic.MasterAudio
     /// </summary>
     public class PlaySoundResult
     {
-        public bool SoundPlayed;
-        public bool SoundScheduled;
         public SoundGroupVariation ActingVariation;
     }
 
@@ -126,13 +124,11 @@ namespace DarkTonic.MasterAudio
             if (delay > 0f)
             {
                 variation.delayLeft = delay;
-                result.SoundScheduled = true;
             }
             else
             {
                 variation.delayLeft = 0f;
                 StartVariation(variation);
-                result.SoundPlayed = true;
             }
             return result;
         }

@@ -1,6 +1,5 @@
 // Stand-in for the NotificationCenter script (global namespace): observers by name; a post calls each observer's method of that name.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -15,19 +14,11 @@ public class NotificationCenter
     {
         public Component sender;
         public string name;
-        public Hashtable data;
 
         public Notification(Component aSender, string aName)
         {
             sender = aSender;
             name = aName;
-        }
-
-        public Notification(Component aSender, string aName, Hashtable aData)
-        {
-            sender = aSender;
-            name = aName;
-            data = aData;
         }
     }
 
@@ -73,23 +64,9 @@ public class NotificationCenter
         }
     }
 
-    public void RemoveObserver(Component observer, string name)
-    {
-        List<Component> list;
-        if (!string.IsNullOrEmpty(name) && observers.TryGetValue(name, out list))
-        {
-            list.Remove(observer);
-        }
-    }
-
     public void PostNotification(Component aSender, string aName)
     {
         PostNotification(new Notification(aSender, aName));
-    }
-
-    public void PostNotification(Component aSender, string aName, Hashtable aData)
-    {
-        PostNotification(new Notification(aSender, aName, aData));
     }
 
     /// <summary>

@@ -172,7 +172,7 @@ public class SDKManager : MonoBehaviour
             {
                 target.BuySucceeded();
             }
-            Unibiller.RaisePurchaseComplete(new PurchaseEvent(productId));
+            Unibiller.RaisePurchaseComplete(new PurchaseEvent());
         });
     }
 

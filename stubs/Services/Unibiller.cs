@@ -7,12 +7,6 @@ using UnityEngine.StandIn;
 /// </summary>
 public class PurchaseEvent
 {
-    public PurchaseEvent(string productId)
-    {
-        ProductId = productId;
-    }
-
-    public string ProductId { get; private set; }
 }
 
 public static class Unibiller

@@ -31,9 +31,6 @@ namespace UnityEngine
             return clip;
         }
 
-        public int samples { get { return m_Samples; } }
-        public int channels { get { return m_Channels; } }
-        public int frequency { get { return m_Frequency; } }
         /// <summary>Seconds.</summary>
         public float length { get { return (float)m_Samples / m_Frequency; } }
     }

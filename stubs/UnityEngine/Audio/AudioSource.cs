@@ -12,9 +12,6 @@ namespace UnityEngine
         public bool mute;
         public bool loop;
         public bool playOnAwake = true;
-        public int priority = 128;
-        public float spatialBlend;
-        public bool ignoreListenerPause;
 
         private enum State
         {
@@ -99,25 +96,6 @@ namespace UnityEngine
             get { return ClipPlaying() || OneShotsPlaying(); }
         }
 
-        /// <summary>Play position in seconds within the clip.</summary>
-        public float time
-        {
-            get
-            {
-                if (!ClipPlaying() && m_State != State.Paused)
-                {
-                    return 0f;
-                }
-                float p = Position();
-                return loop && m_Clip.length > 0f ? p % m_Clip.length : p;
-            }
-            set
-            {
-                m_Position = Math.Max(0f, value);
-                m_Mark = Clock();
-            }
-        }
-
         public void Play()
         {
             if (!isActiveAndEnabled)
@@ -142,24 +120,6 @@ namespace UnityEngine
             if (m_OneShotEnds != null)
             {
                 m_OneShotEnds.Clear();
-            }
-        }
-
-        public void Pause()
-        {
-            if (ClipPlaying())
-            {
-                m_Position = Position();
-                m_State = State.Paused;
-            }
-        }
-
-        public void UnPause()
-        {
-            if (m_State == State.Paused)
-            {
-                m_Mark = Clock();
-                m_State = State.Playing;
             }
         }
 

@@ -22,6 +22,4 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
 
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-
-    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 }

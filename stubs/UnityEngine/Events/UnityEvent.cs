@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEvent and UnityEvent<T0..T3> (UnityEngine.Events): Invoke calls the persistent listeners, then the runtime ones.
+// Stand-in for Unity's UnityEvent and UnityEvent<T0> (UnityEngine.Events): Invoke calls the persistent listeners, then the runtime ones.
 using System;
 
 namespace UnityEngine.Events
@@ -44,75 +44,6 @@ namespace UnityEngine.Events
                 if (AllowInvoke(d))
                 {
                     ((UnityAction<T0>)d)(arg0);
-                }
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        internal override Type[] ArgumentTypes { get { return new[] { typeof(T0), typeof(T1) }; } }
-
-        public void AddListener(UnityAction<T0, T1> call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction<T0, T1> call) { Calls.RemoveAll(d => d.Equals(call)); }
-
-        public void Invoke(T0 arg0, T1 arg1)
-        {
-            Delegate[] calls = RuntimeSnapshot();
-            InvokePersistent(new object[] { arg0, arg1 });
-            foreach (Delegate d in calls)
-            {
-                if (AllowInvoke(d))
-                {
-                    ((UnityAction<T0, T1>)d)(arg0, arg1);
-                }
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        internal override Type[] ArgumentTypes { get { return new[] { typeof(T0), typeof(T1), typeof(T2) }; } }
-
-        public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { Calls.RemoveAll(d => d.Equals(call)); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-        {
-            Delegate[] calls = RuntimeSnapshot();
-            InvokePersistent(new object[] { arg0, arg1, arg2 });
-            foreach (Delegate d in calls)
-            {
-                if (AllowInvoke(d))
-                {
-                    ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
-                }
-            }
-        }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        internal override Type[] ArgumentTypes { get { return new[] { typeof(T0), typeof(T1), typeof(T2), typeof(T3) }; } }
-
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { Calls.RemoveAll(d => d.Equals(call)); }
-
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-        {
-            Delegate[] calls = RuntimeSnapshot();
-            InvokePersistent(new object[] { arg0, arg1, arg2, arg3 });
-            foreach (Delegate d in calls)
-            {
-                if (AllowInvoke(d))
-                {
-                    ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);
                 }
             }
         }

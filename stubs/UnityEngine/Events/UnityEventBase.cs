@@ -10,11 +10,8 @@ namespace UnityEngine.Events
     {
         EventDefined,
         Void,
-        Object,
         Int,
-        Float,
-        String,
-        Bool
+        Float
     }
 
     // One editor-wired call: target, method (or property setter) name and an optional fixed argument.
@@ -25,15 +22,8 @@ namespace UnityEngine.Events
         [SerializeField] internal UnityEngine.Object m_Target;
         [SerializeField] internal string m_MethodName;
         [SerializeField] internal PersistentListenerMode m_Mode;
-        [SerializeField] internal UnityEngine.Object m_ObjectArgument;
         [SerializeField] internal int m_IntArgument;
         [SerializeField] internal float m_FloatArgument;
-        [SerializeField] internal string m_StringArgument;
-        [SerializeField] internal bool m_BoolArgument;
-
-        public UnityEngine.Object target { get { return m_Target; } }
-        public string methodName { get { return m_MethodName; } }
-        public PersistentListenerMode mode { get { return m_Mode; } }
     }
 
     [Serializable]
@@ -77,27 +67,6 @@ namespace UnityEngine.Events
             }
         }
 
-        public int GetPersistentEventCount()
-        {
-            return Persistent.Count;
-        }
-
-        public UnityEngine.Object GetPersistentTarget(int index)
-        {
-            return index >= 0 && index < Persistent.Count ? Persistent[index].m_Target : null;
-        }
-
-        public string GetPersistentMethodName(int index)
-        {
-            return index >= 0 && index < Persistent.Count ? Persistent[index].m_MethodName : "";
-        }
-
-        // Removes the runtime (AddListener) listeners only, as Unity does.
-        public void RemoveAllListeners()
-        {
-            Calls.Clear();
-        }
-
         // Stand-in only: wires a listener as the editor would. The method (public or private, or a property
         // setter by its name or set_name) is found on the target's type. On an event with arguments, a method
         // taking exactly the event's argument types gets them ("dynamic"); otherwise a parameterless one is called.
@@ -116,21 +85,6 @@ namespace UnityEngine.Events
         public void AddPersistentListener(UnityEngine.Object target, string methodName, float argument)
         {
             Add(new PersistentCall { m_Target = target, m_MethodName = methodName, m_Mode = PersistentListenerMode.Float, m_FloatArgument = argument });
-        }
-
-        public void AddPersistentListener(UnityEngine.Object target, string methodName, string argument)
-        {
-            Add(new PersistentCall { m_Target = target, m_MethodName = methodName, m_Mode = PersistentListenerMode.String, m_StringArgument = argument });
-        }
-
-        public void AddPersistentListener(UnityEngine.Object target, string methodName, bool argument)
-        {
-            Add(new PersistentCall { m_Target = target, m_MethodName = methodName, m_Mode = PersistentListenerMode.Bool, m_BoolArgument = argument });
-        }
-
-        public void AddPersistentListener(UnityEngine.Object target, string methodName, UnityEngine.Object argument)
-        {
-            Add(new PersistentCall { m_Target = target, m_MethodName = methodName, m_Mode = PersistentListenerMode.Object, m_ObjectArgument = argument });
         }
 
         private void Add(PersistentCall call)
@@ -182,10 +136,7 @@ namespace UnityEngine.Events
                     case PersistentListenerMode.EventDefined: callArgs = args; break;
                     case PersistentListenerMode.Void: callArgs = null; break;
                     case PersistentListenerMode.Int: callArgs = new object[] { call.m_IntArgument }; break;
-                    case PersistentListenerMode.Float: callArgs = new object[] { call.m_FloatArgument }; break;
-                    case PersistentListenerMode.String: callArgs = new object[] { call.m_StringArgument }; break;
-                    case PersistentListenerMode.Bool: callArgs = new object[] { call.m_BoolArgument }; break;
-                    default: callArgs = new object[] { call.m_ObjectArgument == null ? null : call.m_ObjectArgument }; break;
+                    default: callArgs = new object[] { call.m_FloatArgument }; break;
                 }
                 try
                 {
@@ -206,24 +157,14 @@ namespace UnityEngine.Events
                 case PersistentListenerMode.EventDefined: types = ArgumentTypes; break;
                 case PersistentListenerMode.Void: types = Type.EmptyTypes; break;
                 case PersistentListenerMode.Int: types = new[] { typeof(int) }; break;
-                case PersistentListenerMode.Float: types = new[] { typeof(float) }; break;
-                case PersistentListenerMode.String: types = new[] { typeof(string) }; break;
-                case PersistentListenerMode.Bool: types = new[] { typeof(bool) }; break;
-                default: types = null; break;
+                default: types = new[] { typeof(float) }; break;
             }
-            if (types != null)
-            {
-                return FindMethod(call.m_Target, call.m_MethodName, types);
-            }
-            // Object argument: one parameter that accepts the argument (any Object-derived one when it is null).
-            Type argType = ReferenceEquals(call.m_ObjectArgument, null) ? typeof(UnityEngine.Object) : call.m_ObjectArgument.GetType();
-            return FindMethod(call.m_Target, call.m_MethodName, null, argType);
+            return FindMethod(call.m_Target, call.m_MethodName, types);
         }
 
         // Searches the target's type and its bases for an instance method (public or private) of that name, or
-        // the setter of a property of that name, whose parameters are exactly `types` (or, when `types` is null,
-        // one parameter assignable from / deriving from `objectArg`).
-        private static MethodInfo FindMethod(UnityEngine.Object target, string name, Type[] types, Type objectArg = null)
+        // the setter of a property of that name, whose parameters are exactly `types`.
+        private static MethodInfo FindMethod(UnityEngine.Object target, string name, Type[] types)
         {
             if (ReferenceEquals(target, null) || string.IsNullOrEmpty(name))
             {
@@ -239,23 +180,16 @@ namespace UnityEngine.Events
                         continue;
                     }
                     ParameterInfo[] ps = m.GetParameters();
-                    if (types != null)
+                    if (ps.Length != types.Length)
                     {
-                        if (ps.Length != types.Length)
-                        {
-                            continue;
-                        }
-                        bool same = true;
-                        for (int i = 0; i < ps.Length; i++)
-                        {
-                            same &= ps[i].ParameterType == types[i];
-                        }
-                        if (same)
-                        {
-                            return m;
-                        }
+                        continue;
                     }
-                    else if (ps.Length == 1 && (ps[0].ParameterType.IsAssignableFrom(objectArg) || objectArg.IsAssignableFrom(ps[0].ParameterType)))
+                    bool same = true;
+                    for (int i = 0; i < ps.Length; i++)
+                    {
+                        same &= ps[i].ParameterType == types[i];
+                    }
+                    if (same)
                     {
                         return m;
                     }

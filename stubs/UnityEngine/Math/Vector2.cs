@@ -93,7 +93,6 @@ namespace UnityEngine
         {
             return Angle(from, to) * Mathf.Sign(from.x * to.y - from.y * to.x);
         }
-        public static Vector2 Perpendicular(Vector2 inDirection) { return new Vector2(-inDirection.y, inDirection.x); }
         public static Vector2 Reflect(Vector2 inDirection, Vector2 inNormal) { return -2f * Dot(inNormal, inDirection) * inNormal + inDirection; }
         public static Vector2 ClampMagnitude(Vector2 vector, float maxLength)
         {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Collider, BoxCollider, SphereCollider and MeshCollider (UnityEngine): shapes with world bounds, ray and overlap tests; no simulation.
+// Stand-in for Unity's Collider, BoxCollider and MeshCollider (UnityEngine): shapes with world bounds, ray and overlap tests; no simulation.
 using System;
 using System.Collections.Generic;
 
@@ -66,27 +66,8 @@ namespace UnityEngine
             return false;
         }
 
-        public Vector3 ClosestPointOnBounds(Vector3 position) { return bounds.ClosestPoint(position); }
-
-        // The point on (or inside) the shape nearest to position.
-        public Vector3 ClosestPoint(Vector3 position) { return ClosestPointOnShape(position); }
-
-        internal virtual Vector3 ClosestPointOnShape(Vector3 position) { return bounds.ClosestPoint(position); }
-
         // Whether the shape touches the world-space box.
         internal virtual bool TouchesBox(Bounds box) { return bounds.Intersects(box); }
-
-        // Whether the shape touches the world-space sphere.
-        internal virtual bool TouchesSphere(Vector3 center, float radius)
-        {
-            return (ClosestPointOnShape(center) - center).sqrMagnitude <= radius * radius;
-        }
-
-        internal static Vector3 AbsScale(Transform t)
-        {
-            Vector3 s = t.lossyScale;
-            return new Vector3(Math.Abs(s.x), Math.Abs(s.y), Math.Abs(s.z));
-        }
 
         // Whether two live colliders overlap (shape against shape where it is cheap, else their bounds).
         internal static bool Overlap(Collider a, Collider b)
@@ -101,16 +82,6 @@ namespace UnityEngine
             {
                 return true;
             }
-            SphereCollider sb = b as SphereCollider;
-            if (sb != null)
-            {
-                return a.TouchesSphere(sb.WorldCenter, sb.WorldRadius);
-            }
-            SphereCollider sa = a as SphereCollider;
-            if (sa != null)
-            {
-                return b.TouchesSphere(sa.WorldCenter, sa.WorldRadius);
-            }
             if (a is MeshCollider)
             {
                 return a.TouchesBox(bb);
@@ -123,12 +94,6 @@ namespace UnityEngine
     {
         [SerializeField] Vector3 m_Center;
         [SerializeField] Vector3 m_Size = Vector3.one;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
 
         public Vector3 size
         {
@@ -206,104 +171,11 @@ namespace UnityEngine
             normal = t.TransformDirection(n).normalized;
             return true;
         }
-
-        internal override Vector3 ClosestPointOnShape(Vector3 position)
-        {
-            Transform t = transform;
-            Vector3 p = t.InverseTransformPoint(position);
-            Vector3 min = m_Center - m_Size * 0.5f;
-            Vector3 max = m_Center + m_Size * 0.5f;
-            p = new Vector3(Mathf.Clamp(p.x, min.x, max.x), Mathf.Clamp(p.y, min.y, max.y), Mathf.Clamp(p.z, min.z, max.z));
-            return t.TransformPoint(p);
-        }
-    }
-
-    public class SphereCollider : Collider
-    {
-        [SerializeField] Vector3 m_Center;
-        [SerializeField] float m_Radius = 0.5f;
-
-        public Vector3 center
-        {
-            get { return m_Center; }
-            set { m_Center = value; }
-        }
-
-        public float radius
-        {
-            get { return m_Radius; }
-            set { m_Radius = value; }
-        }
-
-        internal Vector3 WorldCenter { get { return transform.TransformPoint(m_Center); } }
-
-        // Unity scales the radius by the largest absolute axis of the world scale.
-        internal float WorldRadius
-        {
-            get
-            {
-                Vector3 s = AbsScale(transform);
-                return Math.Abs(m_Radius) * Math.Max(s.x, Math.Max(s.y, s.z));
-            }
-        }
-
-        internal override Bounds WorldBounds()
-        {
-            float r = WorldRadius;
-            return new Bounds(WorldCenter, new Vector3(r, r, r) * 2f);
-        }
-
-        internal override bool RayShape(Ray ray, float maxDistance, out float distance, out Vector3 normal, out int triangle)
-        {
-            triangle = -1;
-            normal = Vector3.zero;
-            distance = 0f;
-            Vector3 c = WorldCenter;
-            float r = WorldRadius;
-            Vector3 m = ray.origin - c;
-            float b = Vector3.Dot(m, ray.direction);
-            float cc = Vector3.Dot(m, m) - r * r;
-            if (cc <= 0f)
-            {
-                return false;
-            }
-            float disc = b * b - cc;
-            if (b > 0f || disc < 0f)
-            {
-                return false;
-            }
-            distance = -b - (float)Math.Sqrt(disc);
-            if (distance > maxDistance)
-            {
-                return false;
-            }
-            normal = (ray.GetPoint(distance) - c).normalized;
-            return true;
-        }
-
-        internal override Vector3 ClosestPointOnShape(Vector3 position)
-        {
-            Vector3 c = WorldCenter;
-            Vector3 d = position - c;
-            float r = WorldRadius;
-            if (d.sqrMagnitude <= r * r)
-            {
-                return position;
-            }
-            return c + d.normalized * r;
-        }
-
-        internal override bool TouchesBox(Bounds box)
-        {
-            float r = WorldRadius;
-            return box.SqrDistance(WorldCenter) <= r * r;
-        }
     }
 
     public class MeshCollider : Collider
     {
         [SerializeField] Mesh m_Mesh;
-        [SerializeField] bool m_Convex;
         // World-space triangles, kept during one physics query only.
         [NonSerialized] Vector3[] m_WorldVertices;
         [NonSerialized] int[] m_Triangles;
@@ -313,12 +185,6 @@ namespace UnityEngine
         {
             get { return m_Mesh; }
             set { m_Mesh = value; }
-        }
-
-        public bool convex
-        {
-            get { return m_Convex; }
-            set { m_Convex = value; }
         }
 
         internal override bool HasShape { get { return m_Mesh != null; } }
@@ -407,26 +273,6 @@ namespace UnityEngine
             return triangle >= 0;
         }
 
-        internal override Vector3 ClosestPointOnShape(Vector3 position)
-        {
-            Vector3[] v;
-            int[] tris;
-            WorldTriangles(out v, out tris);
-            Vector3 best = position;
-            float bestSq = float.PositiveInfinity;
-            for (int i = 0; i + 2 < tris.Length; i += 3)
-            {
-                Vector3 p = ClosestOnTriangle(position, v[tris[i]], v[tris[i + 1]], v[tris[i + 2]]);
-                float sq = (p - position).sqrMagnitude;
-                if (sq < bestSq)
-                {
-                    bestSq = sq;
-                    best = p;
-                }
-            }
-            return best;
-        }
-
         internal override bool TouchesBox(Bounds box)
         {
             Vector3[] v;
@@ -440,46 +286,6 @@ namespace UnityEngine
                 }
             }
             return false;
-        }
-
-        // Closest point on triangle abc to p (Voronoi regions of the vertices, edges and face).
-        static Vector3 ClosestOnTriangle(Vector3 p, Vector3 a, Vector3 b, Vector3 c)
-        {
-            Vector3 ab = b - a, ac = c - a, ap = p - a;
-            float d1 = Vector3.Dot(ab, ap), d2 = Vector3.Dot(ac, ap);
-            if (d1 <= 0f && d2 <= 0f)
-            {
-                return a;
-            }
-            Vector3 bp = p - b;
-            float d3 = Vector3.Dot(ab, bp), d4 = Vector3.Dot(ac, bp);
-            if (d3 >= 0f && d4 <= d3)
-            {
-                return b;
-            }
-            float vc = d1 * d4 - d3 * d2;
-            if (vc <= 0f && d1 >= 0f && d3 <= 0f)
-            {
-                return a + ab * (d1 / (d1 - d3));
-            }
-            Vector3 cp = p - c;
-            float d5 = Vector3.Dot(ab, cp), d6 = Vector3.Dot(ac, cp);
-            if (d6 >= 0f && d5 <= d6)
-            {
-                return c;
-            }
-            float vb = d5 * d2 - d1 * d6;
-            if (vb <= 0f && d2 >= 0f && d6 <= 0f)
-            {
-                return a + ac * (d2 / (d2 - d6));
-            }
-            float va = d3 * d6 - d5 * d4;
-            if (va <= 0f && d4 - d3 >= 0f && d5 - d6 >= 0f)
-            {
-                return b + (c - b) * ((d4 - d3) / ((d4 - d3) + (d5 - d6)));
-            }
-            float denom = 1f / (va + vb + vc);
-            return a + ab * (vb * denom) + ac * (vc * denom);
         }
 
         // Separating-axis test of a triangle against an axis-aligned box (center, extents).

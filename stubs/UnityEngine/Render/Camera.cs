@@ -4,15 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags
-    {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
-    }
-
     public sealed class Camera : Behaviour
     {
         public float fieldOfView = 60f;
@@ -20,85 +11,25 @@ namespace UnityEngine
         public float farClipPlane = 1000f;
         public bool orthographic;
         public float orthographicSize = 5f;
-        public float depth;
-        public int cullingMask = -1;
-        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
-        public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
         /// <summary>Normalized viewport rectangle on the screen.</summary>
         public Rect rect = new Rect(0f, 0f, 1f, 1f);
-        [SerializeField] private float m_Aspect = -1f;
 
         [Obsolete("Use farClipPlane")]
         public float far { get { return farClipPlane; } set { farClipPlane = value; } }
-        [Obsolete("Use nearClipPlane")]
-        public float near { get { return nearClipPlane; } set { nearClipPlane = value; } }
-
-        /// <summary>The first enabled camera tagged "MainCamera".</summary>
-        public static Camera main
-        {
-            get
-            {
-                GameObject[] tagged = GameObject.FindGameObjectsWithTag("MainCamera");
-                for (int i = 0; i < tagged.Length; i++)
-                {
-                    Camera cam = tagged[i].GetComponent<Camera>();
-                    if (cam != null && cam.isActiveAndEnabled)
-                    {
-                        return cam;
-                    }
-                }
-                return null;
-            }
-        }
-
-        /// <summary>Enabled cameras on active objects, ordered by depth.</summary>
-        public static Camera[] allCameras
-        {
-            get
-            {
-                List<Camera> list = new List<Camera>();
-                Camera[] all = UnityEngine.Object.FindObjectsOfType<Camera>();
-                for (int i = 0; i < all.Length; i++)
-                {
-                    if (all[i].isActiveAndEnabled)
-                    {
-                        list.Add(all[i]);
-                    }
-                }
-                list.Sort((a, b) => a.depth.CompareTo(b.depth));
-                return list.ToArray();
-            }
-        }
-
-        public static int allCamerasCount { get { return allCameras.Length; } }
 
         public Rect pixelRect
         {
             get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
-            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
         }
 
-        public int pixelWidth { get { return (int)pixelRect.width; } }
-        public int pixelHeight { get { return (int)pixelRect.height; } }
-
-        /// <summary>Width / height of the camera's pixel rectangle unless set explicitly.</summary>
+        /// <summary>Width / height of the camera's pixel rectangle.</summary>
         public float aspect
         {
             get
             {
-                if (m_Aspect > 0f)
-                {
-                    return m_Aspect;
-                }
                 Rect r = pixelRect;
                 return r.height > 0f ? r.width / r.height : 1f;
             }
-            set { m_Aspect = value; }
-        }
-
-        public void ResetAspect()
-        {
-            m_Aspect = -1f;
         }
 
         // Camera space: x right, y up, z forward (distance in front of the camera), as the z of screen points.
@@ -171,16 +102,6 @@ namespace UnityEngine
         public Vector3 ScreenToWorldPoint(Vector3 position)
         {
             return ViewportToWorldPoint(ScreenToViewport(position));
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return ScreenToViewport(position);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return ViewportToScreen(position);
         }
 
         public Ray ViewportPointToRay(Vector3 position)

@@ -11,13 +11,11 @@ namespace UnityEngine
             {
                 depth = 0;
                 color = Color.white;
-                enabled = true;
             };
         }
 
         public static int depth { get; set; }
         public static Color color { get; set; } = Color.white;
-        public static bool enabled { get; set; } = true;
 
         public static void DrawTexture(Rect position, Texture image)
         {

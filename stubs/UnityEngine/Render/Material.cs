@@ -17,13 +17,9 @@ namespace UnityEngine
             };
         }
 
-        public int renderQueue = 2000;
-
         internal Shader()
         {
         }
-
-        public bool isSupported { get { return true; } }
 
         /// <summary>The shader of that name (the same object for the same name).</summary>
         public static Shader Find(string name)
@@ -37,10 +33,6 @@ namespace UnityEngine
             {
                 shader = new Shader();
                 shader.name = name;
-                if (name.Contains("Transparent") || name.StartsWith("UI/") || name.StartsWith("Sprites/"))
-                {
-                    shader.renderQueue = 3000;
-                }
                 found[name] = shader;
             }
             return shader;
@@ -60,7 +52,6 @@ namespace UnityEngine
         }
 
         [SerializeField] private Shader m_Shader;
-        [SerializeField] private int m_RenderQueue = -1;
         [SerializeField] private List<Property> m_Properties = new List<Property>();
 
         internal Material()
@@ -81,27 +72,12 @@ namespace UnityEngine
             }
             name = source.name;
             m_Shader = source.m_Shader;
-            m_RenderQueue = source.m_RenderQueue;
             CopyPropertiesFromMaterial(source);
         }
 
         public Shader shader
         {
             get { return m_Shader; }
-            set { m_Shader = value; }
-        }
-
-        /// <summary>The shader's queue unless set on the material.</summary>
-        public int renderQueue
-        {
-            get { return m_RenderQueue >= 0 ? m_RenderQueue : (m_Shader != null ? m_Shader.renderQueue : 2000); }
-            set { m_RenderQueue = value; }
-        }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
         }
 
         public Texture mainTexture
@@ -119,7 +95,6 @@ namespace UnityEngine
         public Vector2 mainTextureScale
         {
             get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
         }
 
         private Property Find(string propertyName, bool create)
@@ -143,27 +118,6 @@ namespace UnityEngine
             }
             m_Properties.Add(property);
             return property;
-        }
-
-        /// <summary>True for a property set on this material and for the main colour and texture every shader here has.</summary>
-        public bool HasProperty(string propertyName)
-        {
-            return propertyName == "_Color" || propertyName == "_MainTex" || Find(propertyName, false) != null;
-        }
-
-        public Color GetColor(string propertyName)
-        {
-            Property p = Find(propertyName, false);
-            if (p == null)
-            {
-                return propertyName == "_Color" ? Color.white : new Color(0f, 0f, 0f, 0f);
-            }
-            return new Color(p.vector.x, p.vector.y, p.vector.z, p.vector.w);
-        }
-
-        public void SetColor(string propertyName, Color value)
-        {
-            Find(propertyName, true).vector = new Vector4(value.r, value.g, value.b, value.a);
         }
 
         public float GetFloat(string propertyName)
@@ -203,11 +157,6 @@ namespace UnityEngine
         {
             Property p = Find(propertyName, false);
             return p != null ? p.scale : Vector2.one;
-        }
-
-        public void SetTextureScale(string propertyName, Vector2 value)
-        {
-            Find(propertyName, true).scale = value;
         }
 
         public void CopyPropertiesFromMaterial(Material mat)

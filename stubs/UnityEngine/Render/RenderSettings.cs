@@ -11,16 +11,10 @@ namespace UnityEngine
         }
 
         public static Material skybox { get; set; }
-        public static bool fog { get; set; }
-        public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-        public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
 
         private static void Clear()
         {
             skybox = null;
-            fog = false;
-            fogColor = new Color(0.5f, 0.5f, 0.5f, 1f);
-            ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f);
         }
     }
 }

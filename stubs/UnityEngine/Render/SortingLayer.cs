@@ -6,25 +6,6 @@ namespace UnityEngine
         // The project's sorting layers in drawing order: the names the game's renderers use.
         private static readonly string[] Names = { "Default", "Bg", "UI" };
 
-        private int m_Id;
-
-        public int id { get { return m_Id; } }
-        public string name { get { return IDToName(m_Id); } }
-        public int value { get { return GetLayerValueFromID(m_Id); } }
-
-        public static SortingLayer[] layers
-        {
-            get
-            {
-                SortingLayer[] result = new SortingLayer[Names.Length];
-                for (int i = 0; i < Names.Length; i++)
-                {
-                    result[i].m_Id = i;
-                }
-                return result;
-            }
-        }
-
         /// <summary>Id of the named layer; 0 (Default) for an unknown name.</summary>
         public static int NameToID(string name)
         {
@@ -46,16 +27,6 @@ namespace UnityEngine
         public static bool IsValid(int id)
         {
             return id >= 0 && id < Names.Length;
-        }
-
-        public static int GetLayerValueFromID(int id)
-        {
-            return IsValid(id) ? id : 0;
-        }
-
-        public static int GetLayerValueFromName(string name)
-        {
-            return NameToID(name);
         }
     }
 }

@@ -13,21 +13,6 @@ namespace UnityEngine
             Mark(staticBatchRoot.GetComponentsInChildren<MeshFilter>());
         }
 
-        public static void Combine(GameObject[] gos, GameObject staticBatchRoot)
-        {
-            if (gos == null)
-            {
-                return;
-            }
-            for (int i = 0; i < gos.Length; i++)
-            {
-                if (gos[i] != null)
-                {
-                    Mark(gos[i].GetComponents<MeshFilter>());
-                }
-            }
-        }
-
         private static void Mark(MeshFilter[] filters)
         {
             for (int i = 0; i < filters.Length; i++)

@@ -3,24 +3,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum TextureFormat
-    {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        RGBAFloat = 20
-    }
-
-    public enum FilterMode
-    {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
     public enum TextureWrapMode
     {
         Repeat = 0,
@@ -34,25 +16,11 @@ namespace UnityEngine
         [SerializeField] internal int m_Width;
         [SerializeField] internal int m_Height;
         public TextureWrapMode wrapMode = TextureWrapMode.Repeat;
-        public FilterMode filterMode = FilterMode.Bilinear;
-        public int anisoLevel = 1;
 
         internal Texture()
         {
             m_Width = 1;
             m_Height = 1;
-        }
-
-        public virtual int width
-        {
-            get { return m_Width; }
-            set { throw new NotSupportedException("Texture size can't be changed."); }
-        }
-
-        public virtual int height
-        {
-            get { return m_Height; }
-            set { throw new NotSupportedException("Texture size can't be changed."); }
         }
     }
 
@@ -60,7 +28,6 @@ namespace UnityEngine
     {
         // Row by row from the bottom left; null means every pixel is still the blank colour.
         [SerializeField] private Color[] m_Pixels;
-        [SerializeField] private TextureFormat m_Format = TextureFormat.RGBA32;
 
         private static readonly Color Blank = Color.white;
 
@@ -69,11 +36,7 @@ namespace UnityEngine
         {
         }
 
-        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
-        {
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        public Texture2D(int width, int height)
         {
             if (width <= 0 || height <= 0)
             {
@@ -81,11 +44,7 @@ namespace UnityEngine
             }
             m_Width = width;
             m_Height = height;
-            m_Format = textureFormat;
         }
-
-        public TextureFormat format { get { return m_Format; } }
-        public bool isReadable { get { return true; } }
 
         private static Color[] Filled(int count, Color c)
         {
@@ -163,28 +122,6 @@ namespace UnityEngine
             return Color.Lerp(bottom, top, ty);
         }
 
-        public Color[] GetPixels()
-        {
-            return (Color[])Pixels.Clone();
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            if (x < 0 || y < 0 || blockWidth < 0 || blockHeight < 0 || x + blockWidth > m_Width || y + blockHeight > m_Height)
-            {
-                throw new ArgumentException("Texture rectangle is out of bounds.");
-            }
-            Color[] result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++)
-                {
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-                }
-            }
-            return result;
-        }
-
         public void SetPixels(Color[] colors)
         {
             SetPixels(0, 0, m_Width, m_Height, colors);
@@ -208,19 +145,6 @@ namespace UnityEngine
                     pixels[(y + j) * m_Width + x + i] = colors[j * blockWidth + i];
                 }
             }
-        }
-
-        /// <summary>Uploads to the GPU in Unity; the pixels here are already what GetPixel reads.</summary>
-        public void Apply()
-        {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
         }
     }
 }

@@ -34,30 +34,6 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-
-        public Vector3 GetPosition()
-        {
-            return transform.position;
-        }
-
-        /// <summary>Height of the surface below a world position, in world units above the terrain's own position.</summary>
-        public float SampleHeight(Vector3 worldPosition)
-        {
-            if (terrainData == null)
-            {
-                return 0f;
-            }
-            Vector3 local = worldPosition - transform.position;
-            Vector3 size = terrainData.size;
-            float u = size.x != 0f ? local.x / size.x : 0f;
-            float v = size.z != 0f ? local.z / size.z : 0f;
-            return terrainData.GetInterpolatedHeight(Mathf.Clamp01(u), Mathf.Clamp01(v));
-        }
-
-        /// <summary>Sends the changed data to the renderer in Unity; here the data is read directly.</summary>
-        public void Flush()
-        {
-        }
     }
 
     public sealed class TerrainData : Object
@@ -93,11 +69,6 @@ namespace UnityEngine
                 m_Heights = new float[m_HeightmapResolution * m_HeightmapResolution];
             }
         }
-
-        [Obsolete("Use heightmapResolution")]
-        public int heightmapWidth { get { return m_HeightmapResolution; } }
-        [Obsolete("Use heightmapResolution")]
-        public int heightmapHeight { get { return m_HeightmapResolution; } }
 
         /// <summary>World size of the terrain (x, height range y, z).</summary>
         public Vector3 size
@@ -171,36 +142,6 @@ namespace UnityEngine
             return Sample(x, y) * m_Size.y;
         }
 
-        /// <summary>World height bilinearly interpolated at normalized coordinates (0..1 across the terrain).</summary>
-        public float GetInterpolatedHeight(float x, float y)
-        {
-            float fx = Mathf.Clamp01(x) * (m_HeightmapResolution - 1);
-            float fy = Mathf.Clamp01(y) * (m_HeightmapResolution - 1);
-            int x0 = (int)Math.Floor(fx);
-            int y0 = (int)Math.Floor(fy);
-            float tx = fx - x0;
-            float ty = fy - y0;
-            float bottom = Mathf.Lerp(Sample(x0, y0), Sample(x0 + 1, y0), tx);
-            float top = Mathf.Lerp(Sample(x0, y0 + 1), Sample(x0 + 1, y0 + 1), tx);
-            return Mathf.Lerp(bottom, top, ty) * m_Size.y;
-        }
-
-        /// <summary>Surface normal at normalized coordinates, from the height differences of the neighbouring samples.</summary>
-        public Vector3 GetInterpolatedNormal(float x, float y)
-        {
-            float step = 1f / (m_HeightmapResolution - 1);
-            float dx = GetInterpolatedHeight(x + step, y) - GetInterpolatedHeight(x - step, y);
-            float dz = GetInterpolatedHeight(x, y + step) - GetInterpolatedHeight(x, y - step);
-            Vector3 scale = heightmapScale;
-            return new Vector3(-dx / (2f * scale.x), 1f, -dz / (2f * scale.z)).normalized;
-        }
-
-        /// <summary>Slope in degrees (0 flat, 90 vertical) at normalized coordinates.</summary>
-        public float GetSteepness(float x, float y)
-        {
-            return Vector3.Angle(GetInterpolatedNormal(x, y), Vector3.up);
-        }
-
         // ---- splat (texture) layers ----
 
         public SplatPrototype[] splatPrototypes
@@ -225,9 +166,6 @@ namespace UnityEngine
                 ResetAlphamaps();
             }
         }
-
-        public int alphamapWidth { get { return m_AlphamapResolution; } }
-        public int alphamapHeight { get { return m_AlphamapResolution; } }
 
         // Every sample fully covered by the first layer, as Unity starts.
         private void ResetAlphamaps()
@@ -324,16 +262,6 @@ namespace UnityEngine
 
         public int treeInstanceCount { get { return m_Trees.Length; } }
 
-        public TreeInstance GetTreeInstance(int index)
-        {
-            return m_Trees[index];
-        }
-
-        public void SetTreeInstance(int index, TreeInstance instance)
-        {
-            m_Trees[index] = instance;
-        }
-
         public DetailPrototype[] detailPrototypes
         {
             get { return (DetailPrototype[])m_DetailPrototypes.Clone(); }
@@ -347,8 +275,6 @@ namespace UnityEngine
         public float widthScale;
         public float heightScale;
         public float rotation;
-        public Color32 color;
-        public Color32 lightmapColor;
         public int prototypeIndex;
     }
 
@@ -356,23 +282,12 @@ namespace UnityEngine
     public sealed class TreePrototype
     {
         public GameObject prefab;
-        public float bendFactor;
     }
 
     [Serializable]
     public sealed class SplatPrototype
     {
         public Texture2D texture;
-        public Texture2D normalMap;
-        public Vector2 tileSize = new Vector2(15f, 15f);
-        public Vector2 tileOffset = Vector2.zero;
-    }
-
-    public enum DetailRenderMode
-    {
-        GrassBillboard = 0,
-        VertexLit = 1,
-        Grass = 2
     }
 
     [Serializable]
@@ -380,11 +295,5 @@ namespace UnityEngine
     {
         public GameObject prototype;
         public Texture2D prototypeTexture;
-        public bool usePrototypeMesh;
-        public float minWidth = 1f;
-        public float maxWidth = 2f;
-        public float minHeight = 1f;
-        public float maxHeight = 2f;
-        public DetailRenderMode renderMode = DetailRenderMode.Grass;
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Unity's Canvas, CanvasGroup and CanvasRenderer (UnityEngine): canvas settings, group alpha/interaction, and the per-graphic render colour.
 using System.Collections.Generic;
-using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
@@ -14,37 +13,15 @@ namespace UnityEngine
     [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        private static Material s_DefaultMaterial;
-
-        static Canvas()
-        {
-            Engine.OnReset += () => s_DefaultMaterial = null;
-        }
-
         [SerializeField] private RenderMode m_RenderMode = RenderMode.ScreenSpaceOverlay;
         [SerializeField] private Camera m_WorldCamera;
-        [SerializeField] private float m_PlaneDistance = 100f;
-        [SerializeField] private bool m_PixelPerfect;
-        [SerializeField] private bool m_OverrideSorting;
         [SerializeField] private int m_SortingOrder;
-        [SerializeField] private string m_SortingLayerName = "Default";
-        [SerializeField] private float m_ScaleFactor = 1f;
         [SerializeField] private float m_ReferencePixelsPerUnit = 100f;
 
-        public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
+        public RenderMode renderMode { get { return m_RenderMode; } }
         public Camera worldCamera { get { return m_WorldCamera; } set { m_WorldCamera = value; } }
-        public float planeDistance { get { return m_PlaneDistance; } set { m_PlaneDistance = value; } }
-        public bool pixelPerfect { get { return m_PixelPerfect; } set { m_PixelPerfect = value; } }
-        public bool overrideSorting { get { return m_OverrideSorting; } set { m_OverrideSorting = value; } }
         public int sortingOrder { get { return m_SortingOrder; } set { m_SortingOrder = value; } }
-        public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value ?? "Default"; } }
-        public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
-        public float referencePixelsPerUnit { get { return m_ReferencePixelsPerUnit; } set { m_ReferencePixelsPerUnit = value; } }
-
-        public bool isRootCanvas
-        {
-            get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; }
-        }
+        public float referencePixelsPerUnit { get { return m_ReferencePixelsPerUnit; } }
 
         public Canvas rootCanvas
         {
@@ -71,16 +48,6 @@ namespace UnityEngine
                 Canvas root = rootCanvas;
                 return root.renderMode == RenderMode.ScreenSpaceOverlay ? null : root.worldCamera;
             }
-        }
-
-        public static Material GetDefaultCanvasMaterial()
-        {
-            if (s_DefaultMaterial == null)
-            {
-                s_DefaultMaterial = new Material(Shader.Find("UI/Default"));
-                s_DefaultMaterial.name = "Default UI Material";
-            }
-            return s_DefaultMaterial;
         }
     }
 
@@ -131,9 +98,5 @@ namespace UnityEngine
         public Color GetColor() { return m_Color; }
 
         public void SetColor(Color color) { m_Color = color; }
-
-        public float GetAlpha() { return m_Color.a; }
-
-        public void SetAlpha(float alpha) { m_Color.a = alpha; }
     }
 }

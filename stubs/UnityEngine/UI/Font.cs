@@ -1,4 +1,4 @@
-// Stand-in for Unity's Font, FontStyle, TextAnchor and text wrap modes (UnityEngine): font assets are plain named objects.
+// Stand-in for Unity's Font and FontStyle (UnityEngine): font assets are plain named objects.
 namespace UnityEngine
 {
     public enum FontStyle
@@ -9,38 +9,8 @@ namespace UnityEngine
         BoldAndItalic = 3
     }
 
-    public enum TextAnchor
-    {
-        UpperLeft = 0,
-        UpperCenter = 1,
-        UpperRight = 2,
-        MiddleLeft = 3,
-        MiddleCenter = 4,
-        MiddleRight = 5,
-        LowerLeft = 6,
-        LowerCenter = 7,
-        LowerRight = 8
-    }
-
-    public enum HorizontalWrapMode
-    {
-        Wrap = 0,
-        Overflow = 1
-    }
-
-    public enum VerticalWrapMode
-    {
-        Truncate = 0,
-        Overflow = 1
-    }
-
     public sealed class Font : Object
     {
         public Font() { }
-
-        public Font(string name)
-        {
-            this.name = name;
-        }
     }
 }

@@ -8,24 +8,10 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(CanvasRenderer))]
     public abstract class Graphic : UIBehaviour
     {
-        [SerializeField] protected Material m_Material;
         [SerializeField] private Color m_Color = Color.white;
-        [SerializeField] private bool m_RaycastTarget = true;
         [System.NonSerialized] private Coroutine m_CrossFade;
 
         public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-
-        public virtual Material defaultMaterial { get { return Canvas.GetDefaultCanvasMaterial(); } }
-
-        public virtual Material material
-        {
-            get { return m_Material != null ? m_Material : defaultMaterial; }
-            set { m_Material = value; }
-        }
-
-        public virtual Material materialForRendering { get { return material; } }
-
-        public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 
         public RectTransform rectTransform { get { return GetComponent<RectTransform>(); } }
 
@@ -40,23 +26,7 @@ namespace UnityEngine.UI
             }
         }
 
-        public virtual Texture mainTexture { get { return null; } }
-
-        // Nothing is drawn, so there is no mesh or layout to rebuild.
-        public virtual void SetAllDirty() { }
-
-        public virtual void SetVerticesDirty() { }
-
-        public virtual void SetMaterialDirty() { }
-
-        public virtual void SetLayoutDirty() { }
-
         public virtual void SetNativeSize() { }
-
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
-        }
 
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
         {
@@ -96,8 +66,5 @@ namespace UnityEngine.UI
 
     public abstract class MaskableGraphic : Graphic
     {
-        [SerializeField] private bool m_Maskable = true;
-
-        public bool maskable { get { return m_Maskable; } set { m_Maskable = value; } }
     }
 }

@@ -55,11 +55,5 @@ namespace UnityEngine
             localPoint = rect.InverseTransformPoint(worldPoint);
             return true;
         }
-
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            Vector2 local;
-            return ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out local) && rect.rect.Contains(local);
-        }
     }
 }

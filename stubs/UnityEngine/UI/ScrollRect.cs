@@ -6,7 +6,7 @@ using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler
     {
         public enum MovementType
         {
@@ -25,7 +25,6 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Elasticity = 0.1f;
         [SerializeField] private bool m_Inertia = true;
         [SerializeField] private float m_DecelerationRate = 0.135f;
-        [SerializeField] private float m_ScrollSensitivity = 1f;
         [SerializeField] private RectTransform m_Viewport;
         [SerializeField] private ScrollRectEvent m_OnValueChanged = new ScrollRectEvent();
 
@@ -41,14 +40,9 @@ namespace UnityEngine.UI
         public RectTransform content { get { return m_Content; } set { m_Content = value; } }
         public bool horizontal { get { return m_Horizontal; } set { m_Horizontal = value; } }
         public bool vertical { get { return m_Vertical; } set { m_Vertical = value; } }
-        public MovementType movementType { get { return m_MovementType; } set { m_MovementType = value; } }
-        public float elasticity { get { return m_Elasticity; } set { m_Elasticity = value; } }
-        public bool inertia { get { return m_Inertia; } set { m_Inertia = value; } }
-        public float decelerationRate { get { return m_DecelerationRate; } set { m_DecelerationRate = value; } }
-        public float scrollSensitivity { get { return m_ScrollSensitivity; } set { m_ScrollSensitivity = value; } }
-        public RectTransform viewport { get { return m_Viewport; } set { m_Viewport = value; } }
-        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
+        public RectTransform viewport { get { return m_Viewport; } }
+        public ScrollRectEvent onValueChanged { get { return m_OnValueChanged; } }
+        public Vector2 velocity { get { return m_Velocity; } }
 
         protected RectTransform viewRect
         {
@@ -57,24 +51,7 @@ namespace UnityEngine.UI
 
         public Vector2 normalizedPosition
         {
-            get { return new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); }
-            set
-            {
-                SetNormalizedPosition(value.x, 0);
-                SetNormalizedPosition(value.y, 1);
-            }
-        }
-
-        public float horizontalNormalizedPosition
-        {
-            get { return GetNormalizedPosition(0); }
-            set { SetNormalizedPosition(value, 0); }
-        }
-
-        public float verticalNormalizedPosition
-        {
-            get { return GetNormalizedPosition(1); }
-            set { SetNormalizedPosition(value, 1); }
+            get { return new Vector2(GetNormalizedPosition(0), GetNormalizedPosition(1)); }
         }
 
         public virtual void StopMovement()
@@ -132,26 +109,6 @@ namespace UnityEngine.UI
                 return viewMin[axis] > contentMin[axis] ? 1f : 0f;
             }
             return (viewMin[axis] - contentMin[axis]) / hidden;
-        }
-
-        protected virtual void SetNormalizedPosition(float value, int axis)
-        {
-            if (m_Content == null)
-            {
-                return;
-            }
-            Vector2 viewMin, viewMax, contentMin, contentMax;
-            GetBounds(out viewMin, out viewMax, out contentMin, out contentMax);
-            float hidden = (contentMax[axis] - contentMin[axis]) - (viewMax[axis] - viewMin[axis]);
-            float contentMinPosition = viewMin[axis] - value * hidden;
-            Vector3 localPosition = m_Content.localPosition;
-            float newLocalPosition = localPosition[axis] + contentMinPosition - contentMin[axis];
-            if (Mathf.Abs(localPosition[axis] - newLocalPosition) > 0.01f)
-            {
-                localPosition[axis] = newLocalPosition;
-                m_Content.localPosition = localPosition;
-                m_Velocity[axis] = 0f;
-            }
         }
 
         // How far the content, moved by delta, must move back to stay inside the view (zero when unrestricted).
@@ -259,38 +216,6 @@ namespace UnityEngine.UI
                         position[axis] = position[axis] - RubberDelta(offset[axis], viewMax[axis] - viewMin[axis]);
                     }
                 }
-            }
-            SetContentAnchoredPosition(position);
-        }
-
-        public virtual void OnScroll(PointerEventData data)
-        {
-            if (!IsActive() || m_Content == null)
-            {
-                return;
-            }
-            Vector2 delta = data.scrollDelta;
-            delta.y *= -1f;
-            if (m_Vertical && !m_Horizontal)
-            {
-                if (Mathf.Abs(delta.x) > Mathf.Abs(delta.y))
-                {
-                    delta.y = delta.x;
-                }
-                delta.x = 0f;
-            }
-            if (m_Horizontal && !m_Vertical)
-            {
-                if (Mathf.Abs(delta.y) > Mathf.Abs(delta.x))
-                {
-                    delta.x = delta.y;
-                }
-                delta.y = 0f;
-            }
-            Vector2 position = m_Content.anchoredPosition + delta * m_ScrollSensitivity;
-            if (m_MovementType == MovementType.Clamped)
-            {
-                position += CalculateOffset(position - m_Content.anchoredPosition);
             }
             SetContentAnchoredPosition(position);
         }
