@@ -1,4 +1,4 @@
-// Stand-in for DOTween's Sequence (DG.Tweening): a timeline of nested tweens, intervals and callbacks, with its own loops and ease.
+// Stand-in for DOTween's Sequence (DG.Tweening): a timeline of nested tweens and intervals, with its own loops and ease.
 using System;
 using System.Collections.Generic;
 
@@ -6,15 +6,14 @@ namespace DG.Tweening
 {
     public sealed class Sequence : Tween
     {
-        // One thing on the timeline: a nested tween or a callback, at its time.
+        // One thing on the timeline: a nested tween, at its time.
         sealed class Item
         {
             public float at;
             public Tween tween;
-            public TweenCallback callback;
 
-            public float Start { get { return tween == null ? at : at + tween.delay; } }
-            public float End { get { return tween == null ? at : Start + tween.FullDuration; } }
+            public float Start { get { return at + tween.delay; } }
+            public float End { get { return Start + tween.FullDuration; } }
         }
 
         readonly List<Item> items = new List<Item>();
@@ -97,13 +96,6 @@ namespace DG.Tweening
             for (int n = 0; n < items.Count && active; n++)
             {
                 Item item = items[forward ? n : items.Count - 1 - n];
-                if (item.tween == null)
-                {
-                    bool passed = forward ? (item.at > a || includeA && item.at == a) && item.at <= b
-                        : (item.at < a || includeA && item.at == a) && item.at >= b;
-                    if (passed && !silent) DOTween.Call(item.callback);
-                    continue;
-                }
                 Tween tween = item.tween;
                 float start = item.Start, end = item.End;
                 if (forward)
@@ -124,7 +116,7 @@ namespace DG.Tweening
             base.KillSilently();
             foreach (Item item in items)
             {
-                if (item.tween != null) item.tween.KillSilently();
+                item.tween.KillSilently();
             }
         }
     }

@@ -14,11 +14,11 @@ namespace DG.Tweening
         internal LoopType loopType = LoopType.Restart;
         internal Ease easeType = Ease.OutQuad;
         internal AnimationCurve easeCurve;
-        internal bool isRelative, isIndependentUpdate, autoKill = true;
-        internal bool active = true, isPlaying = true, isBackwards, isComplete, startupDone, playedOnce, delayComplete;
+        internal bool isRelative, isIndependentUpdate;
+        internal bool active = true, isPlaying = true, isComplete, startupDone, delayComplete;
         internal Sequence sequenceParent;
         internal int createdFrame;
-        internal TweenCallback onStart, onPlay, onUpdate, onStepComplete, onComplete, onKill;
+        internal TweenCallback onStepComplete, onComplete;
 
         // Elapsed time over all loops, delay excluded (double, so that whole frames add up to whole durations).
         double fullPos, elapsedDelay;
@@ -28,12 +28,6 @@ namespace DG.Tweening
             createdFrame = Time.frameCount;
         }
 
-        public float fullPosition
-        {
-            get { return (float)fullPos; }
-            set { DoGoto(value, false); }
-        }
-
         internal float FullDuration
         {
             get
@@ -41,11 +35,6 @@ namespace DG.Tweening
                 if (duration <= 0f) return 0f;
                 return loops < 0 ? float.PositiveInfinity : duration * loops;
             }
-        }
-
-        internal float Position
-        {
-            get { return (float)(fullPos - LoopIndex(fullPos) * (double)duration); }
         }
 
         internal bool TargetDestroyed
@@ -98,7 +87,7 @@ namespace DG.Tweening
                 dt = elapsedDelay - delay;
                 delayComplete = true;
             }
-            DoGoto(fullPos + (isBackwards ? -dt : dt), false);
+            DoGoto(fullPos + dt, false);
         }
 
         // Moves to a position on the whole timeline, applying values and firing callbacks unless silent.
@@ -127,50 +116,28 @@ namespace DG.Tweening
                     return;
                 }
             }
-            if (!silent && !playedOnce)
-            {
-                playedOnce = true;
-                DOTween.Call(onStart);
-                DOTween.Call(onPlay);
-                if (!active) return;
-            }
             double from = fullPos;
             bool wasComplete = isComplete;
             fullPos = to;
             isComplete = to >= full;
             ApplyRange(from, to, first, silent);
             if (!active || silent) return;
-            DOTween.Call(onUpdate);
             // Loops finished by moving forward.
             int steps = to > from || first ? Steps(to) - (first ? 0 : Steps(from)) : 0;
             for (int i = 0; i < steps && active; i++) DOTween.Call(onStepComplete);
             if (!active) return;
-            if (isComplete && !wasComplete && !isBackwards)
+            if (isComplete && !wasComplete)
             {
                 if (sequenceParent == null) isPlaying = false;
                 DOTween.Call(onComplete);
-                if (autoKill && sequenceParent == null) DoKill(false);
+                if (sequenceParent == null) DoKill(false);
             }
-            else if (isBackwards && to <= 0f && sequenceParent == null)
-            {
-                isPlaying = false;
-            }
-        }
-
-        // Puts the tween back at its start (values too, once started), delay restarting.
-        internal void DoRewind()
-        {
-            if (startupDone) DoGoto(0f, true);
-            isComplete = false;
-            elapsedDelay = 0f;
-            delayComplete = delay <= 0f;
         }
 
         internal void DoComplete()
         {
             if (!active || loops < 0 || sequenceParent != null) return;
             delayComplete = true;
-            isBackwards = false;
             DoGoto(FullDuration, false);
         }
 
@@ -180,7 +147,6 @@ namespace DG.Tweening
             if (complete) DoComplete();
             if (!active) return;
             KillSilently();
-            DOTween.Call(onKill);
         }
 
         internal virtual void KillSilently()
@@ -193,12 +159,7 @@ namespace DG.Tweening
     public abstract class Tweener : Tween
     {
         // Tweeners that only need the plain value update.
-        protected abstract void Apply(float eased, int increments);
-
-        // Swaps start and end (From): captured immediately, target set to the start.
-        internal virtual void SetFrom()
-        {
-        }
+        protected abstract void Apply(float eased);
 
         protected override void ApplyRange(double from, double to, bool first, bool silent)
         {
@@ -206,7 +167,7 @@ namespace DG.Tweening
             float eased = EaseManager.Evaluate(easeType, easeCurve, LoopTime(loop, to - loop * (double)duration));
             try
             {
-                Apply(eased, loopType == LoopType.Incremental ? loop : 0);
+                Apply(eased);
             }
             catch (Exception)
             {

@@ -1,4 +1,4 @@
-// Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions (DG.Tweening): chained settings, sequence building, and control of a tween.
+// Stand-in for DOTween's TweenSettingsExtensions and TweenExtensions (DG.Tweening): chained settings, sequence building, and a tween's duration.
 using UnityEngine;
 
 namespace DG.Tweening
@@ -61,21 +61,6 @@ namespace DG.Tweening
             return t;
         }
 
-        // Plays from the given value to the current one; the target jumps to the given value now.
-        public static T From<T>(this T t, bool isRelative = false) where T : Tweener
-        {
-            if (t.startupDone || t.sequenceParent != null) return t;
-            if (isRelative) t.isRelative = true;
-            t.SetFrom();
-            return t;
-        }
-
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween
-        {
-            t.onPlay = action;
-            return t;
-        }
-
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
         {
             t.onComplete = action;
@@ -103,46 +88,6 @@ namespace DG.Tweening
 
     public static class TweenExtensions
     {
-        public static void Kill(this Tween t, bool complete = false)
-        {
-            t.DoKill(complete);
-        }
-
-        public static T Pause<T>(this T t) where T : Tween
-        {
-            if (t.sequenceParent == null) t.isPlaying = false;
-            return t;
-        }
-
-        public static T Play<T>(this T t) where T : Tween
-        {
-            if (!t.active || t.sequenceParent != null || t.isPlaying) return t;
-            t.isPlaying = true;
-            if (t.playedOnce) DOTween.Call(t.onPlay);
-            return t;
-        }
-
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (!t.active || t.sequenceParent != null) return;
-            t.DoRewind();
-            if (!includeDelay) t.delayComplete = true;
-            t.isBackwards = false;
-            t.isPlaying = false;
-        }
-
-        public static void Restart(this Tween t, bool includeDelay = true)
-        {
-            if (!t.active || t.sequenceParent != null) return;
-            t.Rewind(includeDelay);
-            t.isPlaying = true;
-        }
-
-        public static bool IsActive(this Tween t)
-        {
-            return t != null && t.active;
-        }
-
         public static float Duration(this Tween t, bool includeLoops = true)
         {
             return includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.duration * t.loops) : t.duration;

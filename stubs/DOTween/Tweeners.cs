@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace DG.Tweening
 {
-    // A value tween: start read at startup, value = start + change * eased (plus whole changes for incremental loops).
+    // A value tween: start read at startup, value = start + change * eased.
     internal sealed class ValueTweener<T> : Tweener
     {
         readonly DOGetter<T> getter;
@@ -13,7 +13,6 @@ namespace DG.Tweening
         readonly Func<T, T, float, T> addScaled;
         readonly Func<T, T, T> subtract;
         T startValue, endValue, changeValue;
-        bool isFrom;
 
         internal ValueTweener(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> addScaled, Func<T, T, T> subtract)
         {
@@ -28,37 +27,14 @@ namespace DG.Tweening
         protected override void Startup()
         {
             T current = getter();
-            if (isFrom)
-            {
-                startValue = isRelative ? addScaled(current, endValue, 1f) : endValue;
-                endValue = current;
-            }
-            else
-            {
-                startValue = current;
-                if (isRelative) endValue = addScaled(current, endValue, 1f);
-            }
+            startValue = current;
+            if (isRelative) endValue = addScaled(current, endValue, 1f);
             changeValue = subtract(endValue, startValue);
         }
 
-        internal override void SetFrom()
+        protected override void Apply(float eased)
         {
-            isFrom = true;
-            startupDone = true;
-            try
-            {
-                Startup();
-                Apply(0f, 0);
-            }
-            catch (Exception)
-            {
-                KillSilently();
-            }
-        }
-
-        protected override void Apply(float eased, int increments)
-        {
-            setter(addScaled(startValue, changeValue, eased + increments));
+            setter(addScaled(startValue, changeValue, eased));
         }
     }
 
@@ -85,7 +61,7 @@ namespace DG.Tweening
         {
             startRotation = getter();
             startEuler = startRotation.eulerAngles;
-            if (mode == RotateMode.WorldAxisAdd || mode == RotateMode.LocalAxisAdd)
+            if (mode == RotateMode.LocalAxisAdd)
             {
                 changeValue = endValue;
                 return;
@@ -106,11 +82,10 @@ namespace DG.Tweening
             return angle;
         }
 
-        protected override void Apply(float eased, int increments)
+        protected override void Apply(float eased)
         {
-            Vector3 turned = changeValue * (eased + increments);
+            Vector3 turned = changeValue * eased;
             if (mode == RotateMode.LocalAxisAdd) setter(startRotation * Quaternion.Euler(turned));
-            else if (mode == RotateMode.WorldAxisAdd) setter(Quaternion.Euler(turned) * startRotation);
             else setter(Quaternion.Euler(startEuler + turned));
         }
     }
@@ -149,7 +124,7 @@ namespace DG.Tweening
             offsets[count - 1] = Vector3.zero;
         }
 
-        protected override void Apply(float eased, int increments)
+        protected override void Apply(float eased)
         {
             float step = Math.Clamp(eased, 0f, 1f) * offsets.Length;
             int index = Math.Min((int)step, offsets.Length - 1);

@@ -39,25 +39,12 @@ namespace UnityEngine.StandIn
         // Whether Debug output is also written to the console.
         public static bool EchoLog = true;
 
-        // Set by Application.Quit.
-        public static bool QuitRequested { get; internal set; }
-
-        public static int Frame { get { return Time.s_FrameCount; } }
-
         public static string CurrentScene { get { return currentScene; } }
-
-        public static IReadOnlyList<string> SceneNames { get { return sceneOrder; } }
 
         // Live scene objects (also inactive and DontDestroyOnLoad ones; not assets), in creation order.
         public static IEnumerable<GameObject> Objects
         {
             get { return live.Where(g => !g.m_Destroyed).ToArray(); }
-        }
-
-        // Live scene objects without a parent.
-        public static IEnumerable<GameObject> RootObjects
-        {
-            get { return live.Where(g => !g.m_Destroyed && g.transform.m_Parent == null).ToArray(); }
         }
 
         // ---- registration ----
@@ -72,15 +59,6 @@ namespace UnityEngine.StandIn
             path = Resources.NormalizePath(path);
             Resources.factories[path] = make;
             Resources.ForgetCached(path);
-        }
-
-        // Forgets every registered scene and resource (Reset keeps them).
-        public static void ClearRegistrations()
-        {
-            scenes.Clear();
-            sceneOrder.Clear();
-            Resources.factories.Clear();
-            Resources.ClearCache();
         }
 
         // Calls every static method marked [RegisterAssets] in the assembly.
@@ -118,10 +96,6 @@ namespace UnityEngine.StandIn
             pendingScene = name;
             if (!inFrame && !loading) ProcessPendingLoad();
         }
-
-        internal static int SceneIndex(string name) { return sceneOrder.IndexOf(name); }
-
-        internal static string SceneName(int index) { return index >= 0 && index < sceneOrder.Count ? sceneOrder[index] : null; }
 
         internal static AsyncOperation LoadSceneAsync(string name)
         {
@@ -169,7 +143,6 @@ namespace UnityEngine.StandIn
                 live.RemoveAll(g => g.m_Destroyed);
                 currentScene = name;
                 currentSceneIndex = sceneOrder.IndexOf(name);
-                Time.s_LevelLoadTime = Time.s_Time;
                 deferDepth++;
                 try { build(); }
                 catch (Exception ex) { Debug.LogException(ex); }
@@ -331,7 +304,6 @@ namespace UnityEngine.StandIn
             currentSceneIndex = -1;
             Time.Reset();
             Input.Reset();
-            QuitRequested = false;
             logLines.Clear();
             if (dataFolder != null) Application.SetDataPath(dataFolder);
             PlayerPrefs.Reload();
@@ -340,9 +312,6 @@ namespace UnityEngine.StandIn
         }
 
         // ---- input for the host ----
-        // Presses a key for the next frame (GetKeyDown true in it, GetKeyUp in the one after).
-        public static void PressKey(KeyCode key) { Input.Press(key); }
-
         // Sets the pointer (mouse button 0 and one touch) position and state.
         public static void SetPointer(Vector2 position, bool pressed) { Input.SetPointer(position, pressed); }
     }

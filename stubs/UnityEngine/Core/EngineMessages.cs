@@ -178,7 +178,7 @@ namespace UnityEngine.StandIn
 
         internal static void Clear() { running.Clear(); }
 
-        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
         {
             if (owner.m_Destroyed || owner.gameObject == null || owner.gameObject.m_IsAsset || !owner.gameObject.activeInHierarchy)
             {
@@ -187,8 +187,6 @@ namespace UnityEngine.StandIn
             }
             Coroutine co = new Coroutine();
             co.m_Owner = owner;
-            co.m_Routine = routine;
-            co.m_MethodName = methodName;
             co.m_Stack.Push(routine);
             running.Add(co);
             owner.m_CoroutineCount++;
@@ -254,7 +252,6 @@ namespace UnityEngine.StandIn
         {
             object w = co.m_Wait;
             if (w is WaitForEndOfFrame) return phase == PhaseEndOfFrame;
-            if (w is WaitForFixedUpdate) return phase == PhaseFixed;
             if (phase != PhaseUpdate) return false;
             if (w is WaitForSeconds) return Time.s_FrameCount > co.m_WaitFrame && Time.s_Time >= co.m_WaitUntil - 1e-5;
             AsyncOperation op = w as AsyncOperation;
@@ -284,22 +281,6 @@ namespace UnityEngine.StandIn
         internal static void Stop(MonoBehaviour owner, Coroutine co)
         {
             if (co != null && co.m_Owner == owner) Finish(co);
-        }
-
-        internal static void Stop(MonoBehaviour owner, IEnumerator routine)
-        {
-            foreach (Coroutine co in running.ToArray())
-            {
-                if (co.m_Owner == owner && co.m_Routine == routine) Finish(co);
-            }
-        }
-
-        internal static void Stop(MonoBehaviour owner, string methodName)
-        {
-            foreach (Coroutine co in running.ToArray())
-            {
-                if (co.m_Owner == owner && co.m_MethodName == methodName) Finish(co);
-            }
         }
 
         internal static void StopAll(MonoBehaviour owner)
@@ -355,23 +336,6 @@ namespace UnityEngine.StandIn
                 else Messages.Invoke(e.owner, m, null, false);
             }
             entries.RemoveAll(x => x.cancelled);
-        }
-
-        internal static void Cancel(MonoBehaviour owner, string name)
-        {
-            foreach (Entry e in entries)
-            {
-                if ((object)e.owner == (object)owner && (name == null || e.name == name)) e.cancelled = true;
-            }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour owner, string name)
-        {
-            foreach (Entry e in entries)
-            {
-                if (!e.cancelled && (object)e.owner == (object)owner && (name == null || e.name == name)) return true;
-            }
-            return false;
         }
     }
 }

@@ -332,7 +332,6 @@ namespace UnityEngine.StandIn
             go.m_ActiveSelf = src.m_ActiveSelf;
             go.m_Layer = src.m_Layer;
             go.m_Tag = src.m_Tag;
-            go.m_IsStatic = src.m_IsStatic;
             map[src] = go;
             map[src.transform] = go.transform;
             for (int i = 1; i < src.m_Components.Count; i++)

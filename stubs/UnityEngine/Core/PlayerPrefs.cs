@@ -104,7 +104,6 @@ namespace UnityEngine
         public static int GetInt(string key) { return Get(key, 0); }
         public static int GetInt(string key, int defaultValue) { return Get(key, defaultValue); }
         public static void SetFloat(string key, float value) { Set(key, value); }
-        public static float GetFloat(string key) { return Get(key, 0f); }
         public static float GetFloat(string key, float defaultValue) { return Get(key, defaultValue); }
         public static void SetString(string key, string value) { Set(key, value ?? ""); }
         public static string GetString(string key) { return Get(key, ""); }
@@ -120,20 +119,6 @@ namespace UnityEngine
         {
             EnsureLoaded();
             if (key != null && values.Remove(key)) dirty = true;
-        }
-
-        public static void DeleteAll()
-        {
-            EnsureLoaded();
-            values.Clear();
-            dirty = true;
-        }
-
-        public static void Save()
-        {
-            EnsureLoaded();
-            dirty = true;
-            Flush();
         }
     }
 }

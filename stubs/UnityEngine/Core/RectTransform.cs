@@ -6,20 +6,6 @@ namespace UnityEngine
 {
     public sealed class RectTransform : Transform
     {
-        public enum Axis
-        {
-            Horizontal = 0,
-            Vertical = 1
-        }
-
-        public enum Edge
-        {
-            Left = 0,
-            Right = 1,
-            Top = 2,
-            Bottom = 3
-        }
-
         internal Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
         internal Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
         internal Vector2 m_Pivot = new Vector2(0.5f, 0.5f);
@@ -60,17 +46,6 @@ namespace UnityEngine
             }
         }
 
-        public Vector2 offsetMin
-        {
-            get { return anchoredPosition - Vector2.Scale(m_SizeDelta, m_Pivot); }
-            set
-            {
-                Vector2 offset = value - offsetMin;
-                sizeDelta = m_SizeDelta - offset;
-                anchoredPosition = anchoredPosition + Vector2.Scale(offset, Vector2.one - m_Pivot);
-            }
-        }
-
         public Vector2 offsetMax
         {
             get { return anchoredPosition + Vector2.Scale(m_SizeDelta, Vector2.one - m_Pivot); }
@@ -102,38 +77,5 @@ namespace UnityEngine
             if (fourCornersArray == null || fourCornersArray.Length < 4) return;
             for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
         }
-
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            Vector2 ps = ParentSize();
-            Vector2 sd = m_SizeDelta;
-            if (axis == Axis.Horizontal) sd.x = size - (m_AnchorMax.x - m_AnchorMin.x) * ps.x;
-            else sd.y = size - (m_AnchorMax.y - m_AnchorMin.y) * ps.y;
-            sizeDelta = sd;
-        }
-
-        public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-        {
-            bool vertical = edge == Edge.Top || edge == Edge.Bottom;
-            bool end = edge == Edge.Top || edge == Edge.Right;
-            float anchor = end ? 1f : 0f;
-            Vector2 amin = m_AnchorMin, amax = m_AnchorMax, sd = m_SizeDelta, pos = anchoredPosition;
-            if (vertical)
-            {
-                amin.y = anchor; amax.y = anchor; sd.y = size;
-                pos.y = end ? -inset - size * (1f - m_Pivot.y) : inset + size * m_Pivot.y;
-            }
-            else
-            {
-                amin.x = anchor; amax.x = anchor; sd.x = size;
-                pos.x = end ? -inset - size * (1f - m_Pivot.x) : inset + size * m_Pivot.x;
-            }
-            m_AnchorMin = amin;
-            m_AnchorMax = amax;
-            m_SizeDelta = sd;
-            anchoredPosition = pos;
-        }
-
-        public void ForceUpdateRectTransforms() { }
     }
 }

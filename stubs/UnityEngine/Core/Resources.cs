@@ -13,8 +13,6 @@ namespace UnityEngine
 
         public TextAsset() { }
 
-        public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
-
         public string text
         {
             get
@@ -23,8 +21,6 @@ namespace UnityEngine
                 return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
             }
         }
-
-        public byte[] bytes { get { return m_Bytes; } }
 
         public override string ToString() { return text; }
     }
@@ -136,40 +132,6 @@ namespace UnityEngine
             }
             cache[key] = o;
             return o;
-        }
-
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-        public static T[] LoadAll<T>(string path) where T : Object
-        {
-            Object[] all = LoadAll(path, typeof(T));
-            T[] result = new T[all.Length];
-            for (int i = 0; i < all.Length; i++) result[i] = (T)all[i];
-            return result;
-        }
-
-        public static Object[] LoadAll(string path, Type type)
-        {
-            path = NormalizePath(path);
-            List<string> keys = new List<string>(factories.Keys);
-            keys.Sort(StringComparer.Ordinal);
-            List<Object> list = new List<Object>();
-            foreach (string k in keys)
-            {
-                if (path.Length > 0 && k != path && !k.StartsWith(path + "/")) continue;
-                Object o = Fit(Built(k), type);
-                if (o != null) list.Add(o);
-            }
-            return list.ToArray();
-        }
-
-        public static void UnloadAsset(Object assetToUnload) { }
-
-        public static AsyncOperation UnloadUnusedAssets()
-        {
-            AsyncOperation op = new AsyncOperation();
-            op.Finish();
-            return op;
         }
     }
 }

@@ -25,12 +25,6 @@ namespace UnityEngine.StandIn
             };
         }
 
-        // True while the finger is down on a UI object.
-        public static bool IsPointerOverUI { get { return s_Pointer != null; } }
-
-        // The event data of the finger that is down (null when none).
-        public static PointerEventData Pointer { get { return s_Pointer; } }
-
         // Taps the object: enter, down, up, click, exit. True when the click reached an IPointerClickHandler (Button,
         // Toggle, ...; a non-interactable Button still counts, it just does nothing).
         public static bool Click(GameObject go)
