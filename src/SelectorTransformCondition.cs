@@ -147,7 +147,7 @@ public class SelectorTransformCondition : SelectorCondition
         bool result = false;
         if (flag == 0)
         {
-            if (a == b)
+            if (Mathf.Approximately(a, b))
             {
                 result = true;
             }

@@ -79,7 +79,7 @@ public class TagsAndLayersFixer : MonoBehaviour
 /// <summary>
 /// 單一物件的Tag與Layer資料
 /// </summary>
-[SerializeField]
+[System.Serializable]
 public class TagsAndLayersFixerData
 {
     /// <summary>

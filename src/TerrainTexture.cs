@@ -36,11 +36,11 @@ public class TerrainTexture : MonoBehaviour
             {
                 Color color = alphaMapTexture.GetPixelBilinear((x + 0.5f) / resolution, (y + 0.5f) / resolution);
                 float weight = Mathf.Clamp01(color[(int)targetMask] + addjustOffset);
-                // the other layers share what is left
+                // the other layers share what is left, evenly when they hold nothing
                 float others = 1f - maps[y, x, terrainTextureIndex];
                 for (int layer = 0; layer < maps.GetLength(2); layer++)
                 {
-                    maps[y, x, layer] = layer == terrainTextureIndex ? weight : (others > 0f ? maps[y, x, layer] / others * (1f - weight) : 0f);
+                    maps[y, x, layer] = layer == terrainTextureIndex ? weight : (others > 0f ? maps[y, x, layer] / others * (1f - weight) : (1f - weight) / (maps.GetLength(2) - 1));
                 }
             }
         }

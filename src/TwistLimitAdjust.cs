@@ -40,7 +40,7 @@ public class TwistLimitAdjust : MonoBehaviour
 
 		float lowValue;
 		float highValue;
-		CaculateLimit(targetJoint, Mathf.Abs(lowTwist.limit) + Mathf.Abs(highTwist.limit), 0.5f, out lowValue, out highValue);
+		CaculateLimit(targetJoint, highTwist.limit - lowTwist.limit, 0.5f, out lowValue, out highValue);
 		lowTwist.limit = lowValue;
 		highTwist.limit = highValue;
 		targetJoint.lowTwistLimit = lowTwist;

@@ -701,7 +701,7 @@ public class UnlockTypePanel : SDKComponent
     #region Usd String Check
     public static string GetUsdPriceString(float usd)
     {
-        return usdPriceHeader + usd;
+        return usdPriceHeader + usd.ToString("0.##");
     }
 
     public static string GetUsdPriceString(string usd)

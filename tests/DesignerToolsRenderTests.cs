@@ -59,7 +59,8 @@ public class DesignerToolsRenderTests : World
         car.tag = wheel.tag = "Untagged";
         car.layer = wheel.layer = 0;
 
-        fixer.UseCacheTagsAndLayers();
+        // a copy of the object (as the editor makes) keeps the cache
+        Object.Instantiate(fixer).UseCacheTagsAndLayers();
 
         Assert.Equal("Player:4 Finish:5", car.tag + ":" + car.layer + " " + wheel.tag + ":" + wheel.layer);
         car.name = "Truck";

@@ -108,6 +108,16 @@ public class DesignerToolsTerrainTests : World
         Assert.Equal(new[] { 0.1f, 0.6f, 1f }, new[] { 0, 16, 32 }.Select(x => Round(data.GetHeight(x, 5) / 10)));
         var map = data.GetAlphamaps(3, 3, 1, 1);
         Assert.Equal("0.25 0.75", map[0, 0, 0] + " " + map[0, 0, 1]);
+
+        // painting the base layer of a fresh terrain gives the rest to the others evenly
+        var fresh = NewTerrain();
+        fresh.terrainData.splatPrototypes = new[] { new SplatPrototype(), new SplatPrototype(), new SplatPrototype() };
+        var paint = fresh.gameObject.AddComponent<TerrainTexture>();
+        paint.Reset();
+        paint.alphaMapTexture = texture.alphaMapTexture;
+        Engine.RunFrames(1);
+        map = fresh.terrainData.GetAlphamaps(3, 3, 1, 1);
+        Assert.Equal("0.75 0.125 0.125", map[0, 0, 0] + " " + map[0, 0, 1] + " " + map[0, 0, 2]);
     }
 
     [Fact]
@@ -154,9 +164,10 @@ public class DesignerToolsTerrainTests : World
     {
         var joint = Add<CharacterJoint>("Joint");
         joint.gameObject.AddComponent<TwistLimitAdjust>().SendMessage("Reset");
-        Rigidbody left = Add<Rigidbody>("Left"), right = Add<Rigidbody>("Right");
+        Rigidbody left = Add<Rigidbody>("Left"), right = Add<Rigidbody>("Right"), far = Add<Rigidbody>("Far");
         left.transform.eulerAngles = V(0, 30, 0);
         right.transform.eulerAngles = V(0, -30, 0);
+        far.transform.eulerAngles = V(0, 60, 0);
 
         string Limits(Rigidbody body)
         {
@@ -165,6 +176,8 @@ public class DesignerToolsTerrainTests : World
             return Round(joint.lowTwistLimit.limit) + " " + Round(joint.highTwistLimit.limit);
         }
         Assert.Equal("-75 15", Limits(left));
+        Assert.Equal("-15 75", Limits(right));
+        Assert.Equal("-105 -15", Limits(far));
         Assert.Equal("-15 75", Limits(right));
     }
 }

@@ -290,6 +290,7 @@ public class DesignerToolsSelectorTests : World
         // the local rotation, not the world one (90 more under P)
         Assert.Equal("P,I2", Compare(45, 1, c => c.CullTranformLocalRotationY()));
         Assert.Equal("I1", Compare(2, 0, c => c.CullTranformLocalPositionX()));
+        Assert.Equal("I1", Compare(30, 0, c => c.CullTranformLocalRotationY()));
         Assert.Equal("Sel,P,I0,I1", Compare(2.5f, -1, c => c.CullTranformLocalScaleZ()));
         Assert.Equal("", Compare(1, 5, c => c.CullTranformLocalScaleY()));
     }

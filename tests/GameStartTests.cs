@@ -79,6 +79,7 @@ public class GameStartTests : World
         Assert.Equal(0, WidgetManager.Instance.nowStackSize);
         Assert.Equal(100f, Rule.currentLevel.transform.position.x);
         Assert.Equal(Main.Sington().level.name, Rule.ui.levelText.text);
+        Assert.Null(GameObject.Find("Canvas/HUD/LevelSelectButton"));
         Assert.True(Rule.inRuning);
         Assert.Equal(BeltPlayer.PlayerState.InBelt, Rule.currentLevel.player.currentState);
         Assert.All(Rule.currentLevel.moverList, mover => Assert.True(mover.enabled));

@@ -227,13 +227,7 @@ public class LevelSelectTests : World
     public void ClickingAnUnlockedLevelPlaysItAndALockedOneDoesNothing()
     {
         Main.GetLevelData(2).isunlock = true;
-        Engine.LoadFirstScene();
-        Engine.RunSeconds(1);
-        UIInput.Click(GameObject.Find("Canvas/Widgets/Cover/Play"));
-        Engine.RunSeconds(3);
-        Assert.True(UIInput.Click(GameObject.Find("Canvas/HUD/LevelSelectButton")));
-        Engine.RunFrames(2);
-        var select = Object.FindObjectOfType<LevelSelect>();
+        var select = Open();
 
         UIInput.Click(select.levels[4].gameObject);
         Engine.RunSeconds(3);

@@ -297,7 +297,7 @@ public class LotteryAndDailyTests : World
     public void AGiftFliesAfterItsIntervalWithTheGiftMusicAndHidesWhenItsFlightEnds()
     {
         StartGame();
-        SoundSetting.PlayMusic("Game", 0);
+        Assert.Equal("Cover", Playlist);
         var fly = Object.FindObjectOfType<FlyRewardControl>();
         var gift = fly.flyingGift;
         Engine.RunSeconds(28);
@@ -312,7 +312,7 @@ public class LotteryAndDailyTests : World
 
         Engine.RunSeconds(6);
         Assert.False(gift.activeSelf);
-        Assert.Equal("Game", Playlist);
+        Assert.Equal("Cover", Playlist);
         Engine.RunSeconds(20);
         Assert.False(gift.activeSelf);
         Engine.RunSeconds(10);

@@ -63,8 +63,8 @@ public class OfferTests : World
         Assert.Equal(Vector3.one, Find("OfferPanel").transform.localScale);
         Assert.Equal("02:58", Text("OfferPanel/Time"));
         Assert.Equal(new[] { false, true, false }, new[] { 1, 2, 3 }.Select(n => Active("OfferPanel/Layout" + n)));
-        Assert.Equal(new[] { "5000 Cash", "50 Diamonds", "50% OFF", "$ 2.99" },
-            new[] { "Layout2/Info0", "Layout2/Info1", "Layout2/Off", "UnlockPanel/Buy/Price" }.Select(p => Text("OfferPanel/" + p)));
+        Assert.Equal(new[] { "5000 Cash", "50 Diamonds", "$ 5.98", "50% OFF", "$ 2.99" },
+            new[] { "Layout2/Info0", "Layout2/Info1", "Layout2/OldPrice", "Layout2/Off", "UnlockPanel/Buy/Price" }.Select(p => Text("OfferPanel/" + p)));
         Assert.Equal("cash", Find("OfferPanel/Layout2/Icon0").GetComponent<Image>().sprite.name);
 
         Engine.RunSeconds(179);

@@ -348,7 +348,7 @@ public class ShopTests : World
         Assert.Equal("Cover", MasterAudio.OnlyPlaylistController.PlaylistName);
         new GameObject("Bgm2").AddComponent<BGMStayCtrl>();
         Engine.RunSeconds(0.2f);
-        Assert.Single(Engine.LogLines, l => l.Contains("playlist Cover playing"));
+        Assert.Equal(2, Engine.LogLines.Count(l => l.Contains("playlist Cover playing")));
     }
 
     static AudioSource Source(string name)

@@ -1,6 +1,6 @@
 /*
  * The game scene "Cover" (registered first: the game starts with it). The follow camera with its
- * level and player-select views, the belt settings, the audio objects, InGameRule and its UI canvas
+ * level and player-select views, the belt settings, the audio objects (playlist "Cover"), InGameRule and its UI canvas
  * (InGameUI: HUD, pause, fail and win menus), the widget root and the back-key check. Other builders
  * add their parts to the canvas (Build.ScenePart).
  */
@@ -31,6 +31,8 @@ public static class GameScene
         Build.Add<BeltConfig>("BeltConfig");
         var sound = Build.Add<SoundSetting>("SoundSetting");
         sound.masterAudio = Build.Add<MasterAudio>("MasterAudio");
+        Build.Add<PlaylistController>("PlaylistController").startPlaylistName = "Cover";
+        Build.Add<BGMStayCtrl>("BGMStayCtrl");
 
         var rule = Build.Add<InGameRule>("InGameRule");
         rule.levelPositionOffset = 100;
@@ -83,7 +85,6 @@ public static class GameScene
             ui.inGameStarAdditionSound.Add("Star" + i);
         }
         Build.Button("PauseButton", hud, ui, "OnPause");
-        Build.Button("LevelSelectButton", hud, ui, "OnLevelSelect");
 
         var player = Build.Button("PlayerButton", hud);
         player.gameObject.AddComponent<FinalPosition>().positionType = FinalPosition.PositionType.Skin;
