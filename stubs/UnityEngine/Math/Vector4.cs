@@ -1,4 +1,4 @@
-// Stand-in for Unity's Vector4 (UnityEngine): a 4D vector struct (mesh tangents, colors, matrix columns).
+// Stand-in for Unity's Vector4 (UnityEngine): a 4D vector struct (mesh tangents, colors).
 using System;
 using System.Globalization;
 
