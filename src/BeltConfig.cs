@@ -120,11 +120,6 @@ public class BeltConfig : MonoBehaviour
     [NonSerialized]
     private List<BeltRectMaker> deadMakers = new List<BeltRectMaker>();
 
-    public bool IsBeltOn
-    {
-        get { return beltOn; }
-    }
-
     /// <summary>
     /// Starts or stops the surface of every level belt.
     /// </summary>

@@ -115,30 +115,6 @@ namespace GameDataEditor
             
         }
 
-        public void Reset_isunlock()
-        {
-            GDEDataManager.ResetToDefault(_key, isunlockKey);
-            Dictionary<string, object> dict;
-            GDEDataManager.Get(_key, out dict);
-            dict.TryGetBool(isunlockKey,out _isunlock);
-        }
-        
-        public void Reset_icon()
-        {
-            GDEDataManager.ResetToDefault(_key, iconKey);
-            Dictionary<string, object> dict;
-            GDEDataManager.Get(_key, out dict);
-            dict.TryGetString(iconKey,out _icon);
-        }
-        
-        public void Reset_resource()
-        {
-            GDEDataManager.ResetToDefault(_key, resourceKey);
-            Dictionary<string, object> dict;
-            GDEDataManager.Get(_key, out dict);
-            dict.TryGetString(resourceKey,out _resource);
-        }
-        
         public void Reset_unLockItem()
         {
             GDEDataManager.ResetToDefault(_key, unLockItemKey);
