@@ -158,6 +158,27 @@ true;
             collider.sharedMesh = targetMeshFilter.sharedMesh;
         }
     }
+
+    /// <summary>
+    /// Repeats the uv as uvRepeatDirection says, then sets a new mesh made of these parts (normals
+    /// only with a normal direction).
+    /// </summary>
+    protected void SetMesh(string meshName, Vector3[] vertices, Vector2[] uv, Vector3[] normals, Vector4[] tangents, List<int> triangles)
+    {
+        CheckUvRepeation(ref uv, uvRepeatDirection);
+
+        Mesh mesh = new Mesh();
+        mesh.name = meshName;
+        mesh.vertices = vertices;
+        mesh.uv = uv;
+        if (normalDirection != NormalDirection.None)
+        {
+            mesh.normals = normals;
+        }
+        mesh.tangents = tangents;
+        mesh.triangles = triangles.ToArray();
+        SetMesh(mesh);
+    }
     public virtual void UpdateMesh()
     {
     }

@@ -94,19 +94,7 @@ public class CurvySplinePlaneMaker : CurvySplineMeshMaker
                 triangles.Add(c);
             }
         }
-        CheckUvRepeation(ref uv, uvRepeatDirection);
-
-        Mesh mesh = new Mesh();
-        mesh.name = gameObject.name + "_plane";
-        mesh.vertices = vertices;
-        mesh.uv = uv;
-        if (normalDirection != NormalDirection.None)
-        {
-            mesh.normals = normals;
-        }
-        mesh.tangents = tangents;
-        mesh.triangles = triangles.ToArray();
-        SetMesh(mesh);
+        SetMesh(gameObject.name + "_plane", vertices, uv, normals, tangents, triangles);
     }
 
     /// <summary>

@@ -89,19 +89,7 @@ public class CurvySplineRoadMaker : CurvySplineMeshMaker
             }
             AddStripTriangles(triangles, offset, count, true);
         }
-        CheckUvRepeation(ref uv, uvRepeatDirection);
-
-        Mesh mesh = new Mesh();
-        mesh.name = gameObject.name + "_road";
-        mesh.vertices = vertices;
-        mesh.uv = uv;
-        if (normalDirection != NormalDirection.None)
-        {
-            mesh.normals = normals;
-        }
-        mesh.tangents = tangents;
-        mesh.triangles = triangles.ToArray();
-        SetMesh(mesh);
+        SetMesh(gameObject.name + "_road", vertices, uv, normals, tangents, triangles);
     }
 
     /// <summary>

@@ -9,7 +9,7 @@ public class DemoAndPrefabNodeTests : World
     [Fact]
     public void BasicsMovesBothCubesByTheSameRelativeYoyo()
     {
-        var demo = Add<Basics>("Demo");
+        var demo = Build.Add<Basics>("Demo");
         demo.cubeA = new GameObject("A").transform;
         demo.cubeB = new GameObject("B").transform;
         demo.cubeB.position = new Vector3(1, 0, 0);
@@ -25,7 +25,7 @@ public class DemoAndPrefabNodeTests : World
     [Fact]
     public void SequenceLastsTwoSecondsAndFourYoyoLoopsEndAtTheStart()
     {
-        var demo = Add<Sequences>("Demo");
+        var demo = Build.Add<Sequences>("Demo");
         demo.target = new GameObject("Target").transform;
 
         Engine.RunSeconds(2.02f);
@@ -54,7 +54,7 @@ public class DemoAndPrefabNodeTests : World
     public void LoadAssetBuildsTheNodeTreeAndAppliesExData()
     {
         var prefab = new GameObject("ProbePrefab").AddComponent<Probe>().gameObject;
-        var node = Add<EasyPrefabNode>("Level");
+        var node = Build.Add<EasyPrefabNode>("Level");
         node.nodeList.Add(new EasyPrefabNodeData { name = "Root", position = new Vector3(1, 0, 0), angle = Vector3.zero, scale = Vector3.one, depth = 0, prefab = prefab,
             exData = new List<EasyPrefabsStringData> { Ex("flag", "System.Boolean", "True"), Ex("speed", "System.Single", "2.5"), Ex("count", "System.Int32", "7"),
                 Ex("label", "System.String", "belt"), Ex("steps", "List.System.Int32", "1, 2,3") } });

@@ -14,7 +14,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void SortingLayerSetterSetsOneLayer()
     {
-        var root = Add<SetSortingLayerAndOrder>("Root");
+        var root = Build.Add<SetSortingLayerAndOrder>("Root");
         var a = Child<MeshRenderer>("A", root);
         a.sortingOrder = 3;
         var b = Child<SpriteRenderer>("B", root);
@@ -28,7 +28,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void TriangleCounterRenamesWithCount()
     {
-        var counter = Add<TriangleCounter>("Car:99");
+        var counter = Build.Add<TriangleCounter>("Car:99");
         counter.gameObject.AddComponent<MeshFilter>().sharedMesh = Triangles(2);
         Child<MeshFilter>("Body", counter).sharedMesh = Triangles(4);
         var skin = Child<SkinnedMeshRenderer>("Skin", counter);
@@ -47,7 +47,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void TagsAndLayersFixerReappliesByName()
     {
-        var fixer = Add<TagsAndLayersFixer>("Fixer");
+        var fixer = Build.Add<TagsAndLayersFixer>("Fixer");
         var car = Build.Go("Car");
         var wheel = Build.Go("Wheel", car.transform);
         car.tag = "Player";
@@ -73,7 +73,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void OrthoCameraSetterMakesPixelCamera()
     {
-        var setter = Add<OrthoCameraSetter>("Camera");
+        var setter = Build.Add<OrthoCameraSetter>("Camera");
         var camera = setter.gameObject.AddComponent<Camera>();
         setter.targetWidth = 800;
         setter.targetHeight = 600;
@@ -93,7 +93,7 @@ public class DesignerToolsRenderTests : World
         first.SetFloat("_Rotation", 10);
         second.SetFloat("_Rotation", 200);
         RenderSettings.skybox = first;
-        var sky = Add<SkyBoxRotationControl>("Sky");
+        var sky = Build.Add<SkyBoxRotationControl>("Sky");
         sky.detectRenderSettingSkybox = true;
         sky.speed = 60;
 
@@ -137,7 +137,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void BatchSceneCombinesAfterItsDelay()
     {
-        var scene = Add<BatchScene>("Scene");
+        var scene = Build.Add<BatchScene>("Scene");
         scene.delayTime = 0.5f;
         var rock = Child<MeshRenderer>("Rock", scene);
         rock.gameObject.AddComponent<MeshFilter>().sharedMesh = Triangles(1);
@@ -150,7 +150,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void ItemFlashBlinksThenStaysOn()
     {
-        var flash = Add<ItemFlash>("Item");
+        var flash = Build.Add<ItemFlash>("Item");
         var body = Child<MeshRenderer>("Body", flash);
         Time.timeScale = 0;
         flash.StartFlash(1);
@@ -166,7 +166,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void SpriteAnimationPlaysLoopsThenStops()
     {
-        var data = Add<SpriteAnimationData>("Data");
+        var data = Build.Add<SpriteAnimationData>("Data");
         var frames = new[] { "S0", "S1", "S2" }.Select(Resources.Load<Sprite>).ToList();
         data.spriteList.AddRange(frames);
         data.stopSprite = Resources.Load<Sprite>("Stop");
@@ -212,7 +212,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void CreateDisplayCarStripsParts()
     {
-        var car = Add<CreateDisplayCar>("Car");
+        var car = Build.Add<CreateDisplayCar>("Car");
         car.gameObject.AddComponent<BoxCollider>();
         var body = Child<BoxCollider>("Body", car);
         car.objlist.Add(Child<MeshRenderer>("Light", body).transform);
@@ -231,7 +231,7 @@ public class DesignerToolsRenderTests : World
     [Fact]
     public void TriggerCheckerReportsFirstMatchInAndOut()
     {
-        var checker = Add<ColliderTriggerChecker>("Checker");
+        var checker = Build.Add<ColliderTriggerChecker>("Checker");
         checker.gameObject.AddComponent<BoxCollider>().isTrigger = true;
         checker.colliderType = ColliderTriggerChecker.ColliderType.OnlyCollider;
         checker.specialName = "Car";
@@ -242,7 +242,7 @@ public class DesignerToolsRenderTests : World
         checker.triggerExitColliderAction.AddListener(c => events.Add("out " + c.name));
         BoxCollider Body(string name, int layer = 4, bool trigger = false)
         {
-            var box = Add<BoxCollider>(name);
+            var box = Build.Add<BoxCollider>(name);
             box.isTrigger = trigger;
             box.gameObject.layer = layer;
             box.tag = "Player";

@@ -10,7 +10,7 @@ public class DesignerToolsTerrainTests : World
     // A 32 x 32 terrain of 33 x 33 heights (one unit apart), 10 high.
     static Terrain NewTerrain()
     {
-        var terrain = Add<Terrain>("Terrain");
+        var terrain = Build.Add<Terrain>("Terrain");
         terrain.terrainData = new TerrainData { size = V(32, 10, 32) };
         return terrain;
     }
@@ -50,11 +50,11 @@ public class DesignerToolsTerrainTests : World
     public void TerrainPlaneSetterFitsHeightsToColliders()
     {
         var data = NewTerrain().terrainData;
-        var plate = Add<BoxCollider>("Plate");
+        var plate = Build.Add<BoxCollider>("Plate");
         plate.transform.position = V(10, 3.5f, 10);
         plate.size = V(4, 1, 4);
         Child<BoxCollider>("Peak", plate).transform.position = V(10, 5.5f, 10);
-        Add<BoxCollider>("Roof").transform.position = V(10, 8, 10);
+        Build.Add<BoxCollider>("Roof").transform.position = V(10, 8, 10);
         var setter = plate.gameObject.AddComponent<TerrainPlaneSetter>();
         setter.Reset();
         // heights under the plate, under the peak and outside
@@ -123,9 +123,9 @@ public class DesignerToolsTerrainTests : World
     [Fact]
     public void AnimatorIKControlAppliesGoalsAndHints()
     {
-        var ik = Add<AnimatorIKControl>("Body");
+        var ik = Build.Add<AnimatorIKControl>("Body");
         ik.animator = ik.GetComponent<Animator>();
-        var hand = Add<MeshRenderer>("HandGoal");
+        var hand = Build.Add<MeshRenderer>("HandGoal");
         hand.transform.position = V(1, 2, 3);
         var elbow = Build.Go("ElbowHint").transform;
         elbow.position = V(0, 1, 0);
@@ -146,7 +146,7 @@ public class DesignerToolsTerrainTests : World
     [Fact]
     public void AnimatorStatePreviewPlaysAndCrossFades()
     {
-        var preview = Add<AnimatorStatePreview>("Preview");
+        var preview = Build.Add<AnimatorStatePreview>("Preview");
         var animator = preview.targetAnimator = preview.gameObject.AddComponent<Animator>();
 
         preview.PlayState("Run");
@@ -162,9 +162,9 @@ public class DesignerToolsTerrainTests : World
     [Fact]
     public void TwistLimitAdjustRecentresOnNewBody()
     {
-        var joint = Add<CharacterJoint>("Joint");
+        var joint = Build.Add<CharacterJoint>("Joint");
         joint.gameObject.AddComponent<TwistLimitAdjust>().SendMessage("Reset");
-        Rigidbody left = Add<Rigidbody>("Left"), right = Add<Rigidbody>("Right"), far = Add<Rigidbody>("Far");
+        Rigidbody left = Build.Add<Rigidbody>("Left"), right = Build.Add<Rigidbody>("Right"), far = Build.Add<Rigidbody>("Far");
         left.transform.eulerAngles = V(0, 30, 0);
         right.transform.eulerAngles = V(0, -30, 0);
         far.transform.eulerAngles = V(0, 60, 0);

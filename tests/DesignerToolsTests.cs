@@ -6,7 +6,7 @@ using UnityEngine.StandIn;
 using Xunit;
 using static Tool;
 
-// Shared helpers of the designer tool tests.
+// Shared helpers of the designer tool and level play tests.
 static class Tool
 {
     public static Vector3 V(float x, float y, float z) => new Vector3(x, y, z);
@@ -15,9 +15,9 @@ static class Tool
     public static bool Logged(string text) => Engine.LogLines.Any(l => l.Contains(text));
     public static T Child<T>(string name, Component parent) where T : Component => Build.Add<T>(name, parent.transform);
 
-    public static void Near(Vector3 expected, Vector3 actual)
+    public static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f)
     {
-        Assert.True(Vector3.Distance(expected, actual) < 0.01f, expected.ToString("F3") + " != " + actual.ToString("F3"));
+        Assert.True(Vector3.Distance(expected, actual) < tolerance, expected.ToString("F3") + " != " + actual.ToString("F3"));
     }
 
     public static void Near(Vector3[] expected, IEnumerable<Vector3> actual)
@@ -45,7 +45,7 @@ public class DesignerToolsTests : World
     // A belt as a designer sets one up: centre, move and detail splines, road makers and one gear of each size.
     static BeltRectMaker Belt(params Vector3[] corners)
     {
-        var maker = Add<BeltRectMaker>("Belt");
+        var maker = Build.Add<BeltRectMaker>("Belt");
         var t = maker.transform;
         maker.centerSpline = Spline("Center", t, corners);
         maker.moveSplines = new[] { Spline("Move0", t), Spline("Move1", t) };
@@ -56,7 +56,7 @@ public class DesignerToolsTests : World
             road.Reset();
             maker.meshMakerList.Add(road);
         }
-        var gears = Add<WheelRotation>("Gears", t);
+        var gears = Build.Add<WheelRotation>("Gears", t);
         foreach (var size in new[] { "Small", "Big" })
             gears.wheels.Add(new WheelRotation.Wheel { wheels = { Build.Go(size, gears.transform).transform } });
         return maker;
@@ -118,7 +118,7 @@ public class DesignerToolsTests : World
     [Fact]
     public void GetNowDataRecordsLayoutAndBeltExData()
     {
-        var level = Add<EasyPrefabNode>("Level");
+        var level = Build.Add<EasyPrefabNode>("Level");
         var belt = Belt(V(0, 0, 0), V(2, 0, 0), V(2, 0, 2));
         belt.transform.SetParent(level.transform, false);
         belt.transform.localPosition = V(3, 0, 1);
@@ -133,7 +133,7 @@ public class DesignerToolsTests : World
         Near(V(3, 0, 1), level.nodeList[0].position);
         Assert.Equal(new[] { "clockwise:System.Boolean:False", "targetSpeedType:BeltConfig+SpeedType:Fast" },
             level.nodeList[0].exData.Select(d => d.Name + ":" + d.type + ":" + d.value));
-        var copy = Add<BeltRectMaker>("Copy");
+        var copy = Build.Add<BeltRectMaker>("Copy");
         copy.SetExData(level.nodeList[0].exData);
         Assert.False(copy.clockwise);
         Assert.Equal(BeltConfig.SpeedType.Fast, copy.targetSpeedType);
@@ -142,15 +142,15 @@ public class DesignerToolsTests : World
     [Fact]
     public void BeltDemoPutsFollowersOnNearestBelts()
     {
-        var near = Add<BeltMover>("Near");
+        var near = Build.Add<BeltMover>("Near");
         near.movePathSpline = Spline("Path", near.transform, V(0, 0, 0), V(4, 0, 0), V(4, 0, 4), V(0, 0, 4));
-        var far = Add<BeltMover>("Far");
+        var far = Build.Add<BeltMover>("Far");
         far.movePathSpline = Spline("Path", far.transform, V(10, 0, 0), V(14, 0, 0), V(14, 0, 4), V(10, 0, 4));
-        var a = Add<BeltFollowItem>("A");
+        var a = Build.Add<BeltFollowItem>("A");
         a.transform.position = V(2, 0, -0.5f);
-        var b = Add<BeltFollowItem>("B");
+        var b = Build.Add<BeltFollowItem>("B");
         b.transform.position = V(9.5f, 0, 2);
-        Add<BeltDemo>("Demo");
+        Build.Add<BeltDemo>("Demo");
 
         Engine.RunFrames(1);
 
@@ -167,7 +167,7 @@ public class DesignerToolsTests : World
     [Fact]
     public void SetMeshWritesInfoAndSharesMeshWithCollider()
     {
-        var maker = Add<InfoRoad>("Road");
+        var maker = Build.Add<InfoRoad>("Road");
         maker.Reset();
         var mesh = new Mesh { vertices = new Vector3[4], triangles = new[] { 0, 1, 2, 2, 1, 3 } };
         maker.SetMesh(mesh);

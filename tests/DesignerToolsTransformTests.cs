@@ -18,11 +18,11 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void CenterTrackFollowsItemsAndDrivesPerAxisTrackers()
     {
-        var center = Add<TransformCenterPositionTrack>("Center");
+        var center = Build.Add<TransformCenterPositionTrack>("Center");
         center.Reset();
         center.itemList.AddRange(new[] { Go("A"), Go("B", null, V(4, 2, 0)), Go("C", null, V(2, -2, 6)) });
         center.transform.eulerAngles = V(0, 40, 0);
-        var track = Add<TransformTrack>("Follower");
+        var track = Build.Add<TransformTrack>("Follower");
         track.transform.position = V(9, 9, 9);
         track.transform.eulerAngles = V(10, 0, 0);
         track.Reset();
@@ -45,7 +45,7 @@ public class DesignerToolsTransformTests : World
     {
         var parent = Go("Parent");
         var target = Go("EyeTarget", parent, V(5, 0, 0));
-        var eye = Add<AxisForward>("Eye", parent);
+        var eye = Build.Add<AxisForward>("Eye", parent);
         eye.Reset();
         Engine.RunFrames(1);
         Assert.Equal(90f, eye.transform.eulerAngles.y, 2);
@@ -78,7 +78,7 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void AnchorMovesParentNotChildren()
     {
-        var anchor = Add<AnchorLocalPosition>("Anchor");
+        var anchor = Build.Add<AnchorLocalPosition>("Anchor");
         anchor.transform.position = V(4, 2, 6);
         var child = Go("Child", anchor.transform, V(5, 2, 6));
         anchor.anchorValue = V(0.5f, 1, 0);
@@ -92,7 +92,7 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void SnapTransformValueRoundsToUnits()
     {
-        var snap = Add<SnapTransformValue>("Snap");
+        var snap = Build.Add<SnapTransformValue>("Snap");
         var t = snap.transform;
         t.localPosition = V(1.234f, 0.26f, -0.74f);
         t.localEulerAngles = V(0, 47, 0);
@@ -109,7 +109,7 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void TransformAdjustCalculatesUndoesAndRandomizes()
     {
-        var adjust = Add<TransformAdjust>("Item");
+        var adjust = Build.Add<TransformAdjust>("Item");
         var t = adjust.transform;
         t.localPosition = V(1, 1, 1);
         Vector3 Apply(TransformProperties property, TransformAdjustCalculation calculation, Vector3 value)
@@ -131,7 +131,7 @@ public class DesignerToolsTransformTests : World
         Apply(Rotaition, SetValue, V(0, 30, 0));
         Near(V(0, 30, 0), t.eulerAngles);
 
-        var random = Add<TransformAdjustRandom>("Random");
+        var random = Build.Add<TransformAdjustRandom>("Random");
         random.randomStartValue = V(1, 1, 1);
         random.randomEndValue = V(2, 2, 2);
         Engine.RunFrames(1);
@@ -142,7 +142,7 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void SearchLocalRebindsByPathWithReplacements()
     {
-        var source = Add<SearchLocalTransform>("Source");
+        var source = Build.Add<SearchLocalTransform>("Source");
         var wheel = Go("Wheel", Go("Body", source.transform), V(1, 0, 0));
         var lamp = Go("Lamp", source.transform);
         lamp.gameObject.SetActive(false);
@@ -151,7 +151,7 @@ public class DesignerToolsTransformTests : World
         Assert.Equal(new[] { "Body/Wheel", "Lamp" }, source.childPathList);
 
         // its values pasted onto a copy whose wheel has another name
-        var copy = Add<SearchLocalTransform>("Copy");
+        var copy = Build.Add<SearchLocalTransform>("Copy");
         var tyre = Go("Tyre", Go("Body", copy.transform));
         var copyLamp = Go("Lamp", copy.transform);
         copy.targetList = (Transform[])source.targetList.Clone();
@@ -171,7 +171,7 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void GridLaysOutActiveChildrenAndFollowsChanges()
     {
-        var grid = Add<GridSetPosition>("Grid");
+        var grid = Build.Add<GridSetPosition>("Grid");
         grid.targetRoot = grid.transform;
         grid.columnCount = grid.rowCount = 2;
         grid.offset = V(10, 5, 10);
@@ -188,7 +188,7 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void SetPositionCirclesSpacesRingsEvenly()
     {
-        var circles = Add<SetPositionCircles>("Circles");
+        var circles = Build.Add<SetPositionCircles>("Circles");
         circles.targetRoot = circles.transform;
         circles.circleElementInitCount = 7;
         circles.radiuSetting = V(2, 0, 0);
@@ -208,7 +208,7 @@ public class DesignerToolsTransformTests : World
     {
         var parent = Go("Parent");
         var dot = Go("LineTarget", parent, V(0, 0, 4));
-        var line = Add<LineItemTrack>("Line", parent);
+        var line = Build.Add<LineItemTrack>("Line", parent);
         line.SendMessage("Reset");
         line.AutoFindTarget();
         line.unitLength = 2;
@@ -224,8 +224,8 @@ public class DesignerToolsTransformTests : World
     [Fact]
     public void FinalPositionFindsLatestEnabledOfType()
     {
-        var first = Add<FinalPosition>("First");
-        var second = Add<FinalPosition>("Second");
+        var first = Build.Add<FinalPosition>("First");
+        var second = Build.Add<FinalPosition>("Second");
         Assert.Same(second, FinalPosition.GetFinalPosition(FinalPosition.PositionType.Money));
         second.enabled = false;
         Assert.Same(first, FinalPosition.GetFinalPosition(FinalPosition.PositionType.Money));

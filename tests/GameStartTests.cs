@@ -259,7 +259,7 @@ public class GameStartTests : World
         Engine.RunSeconds(0.8f);
         Assert.True(FadeEffect.single == null);
         // a plain fade goes black and back, and frees its canvas; with a target it also sends the message
-        var target = Add<UITween>("Target");
+        var target = Build.Add<UITween>("Target");
         for (int i = 0; i < 2; i++)
         {
             FadeEffect.DoFade(0.5f, i == 0 ? null : target.gameObject, "SetHide", 0.5f);

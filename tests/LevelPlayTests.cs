@@ -8,6 +8,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Tool;
 using State = BeltPlayer.PlayerState;
 
 // Level 1 played from the cover: the player rides the lowest belt, a tap on the jump area jumps.
@@ -42,11 +43,6 @@ public class LevelPlayTests : World
         Assert.True(done());
     }
 
-    static void Near(Vector3 expected, Vector3 actual)
-    {
-        Assert.True(Vector3.Distance(expected, actual) < 0.2f, expected + " vs " + actual);
-    }
-
     static void Play()
     {
         Engine.LoadFirstScene();
@@ -74,7 +70,7 @@ public class LevelPlayTests : World
     {
         Play();
         RunUntil(() => Player.currentState == State.Death);
-        Near(new Vector3(0.7f, -6, 0), Local);
+        Near(new Vector3(0.7f, -6, 0), Local, 0.2f);
     }
 
     [Fact]
@@ -88,7 +84,7 @@ public class LevelPlayTests : World
         RunUntil(() => Player.inRotating, 1);
         RunUntil(() => Player.currentState == State.InBelt, 2);
         Assert.Equal("Belt2", Player.beltFollowItem.nowMover.transform.parent.name);
-        Near(new Vector3(x, -1, 0), new Vector3(Local.x, Local.y, 0));
+        Near(new Vector3(x, -1, 0), new Vector3(Local.x, Local.y, 0), 0.2f);
         Assert.True(Player.transform.up.y < -0.99f);
         Engine.RunSeconds(0.5f);
         Assert.True(Local.x < x - 1);
@@ -110,7 +106,7 @@ public class LevelPlayTests : World
         Assert.Equal("CheckPoint", level.lastCheckPoint.name);
         Assert.False(level.lastCheckPoint.view.activeSelf);
         Assert.Equal(State.InBelt, level.lastCheckPoint.cacheState);
-        Near(Player.transform.position, level.lastCheckPoint.cachePosition);
+        Near(Player.transform.position, level.lastCheckPoint.cachePosition, 0.2f);
         Assert.Equal(0, Ui.eatItemCount);
 
         RunUntil(() => Ui.eatItemCount == 1, 1);
@@ -203,7 +199,7 @@ public class LevelPlayTests : World
         Assert.False(panel.gameObject.activeSelf);
         Assert.Equal(1, TimeManager.scale);
         Assert.Equal(State.InBelt, Player.currentState);
-        Near(Rule.currentLevel.lastCheckPoint.cachePosition, Player.transform.position);
+        Near(Rule.currentLevel.lastCheckPoint.cachePosition, Player.transform.position, 0.2f);
         Engine.RunFrames(1);
         Assert.True(Player.inFlashing);
         Assert.True(Ui.hasUseSaveMe);
@@ -229,7 +225,7 @@ public class LevelPlayTests : World
         RunUntil(() => Rule.inRuning && Rule.currentLevel != first);
         Assert.False(Ui.failMenu.activeSelf);
         Assert.Equal(1, TimeManager.scale);
-        Near(new Vector3(-2.5f, -4, 0), Local);
+        Near(new Vector3(-2.5f, -4, 0), Local, 0.2f);
 
         RunUntil(() => Player.currentState == State.Death);
         Click(Ui.savemepanel.gameObject, "NoThanks");
@@ -277,8 +273,8 @@ public class LevelPlayTests : World
     public void NearestBeltIsTheMoverOfTheNearestPathWhenEmptyPathsAreSkipped()
     {
         var belt = Resources.Load<GameObject>("LevelParts/Belt");
-        var empty = Add<BeltMover>("Empty");
-        empty.movePathSpline = Add<CurvySpline>("EmptyPath");
+        var empty = Build.Add<BeltMover>("Empty");
+        empty.movePathSpline = Build.Add<CurvySpline>("EmptyPath");
         var low = UnityEngine.Object.Instantiate(belt).GetComponentInChildren<BeltMover>();
         var high = UnityEngine.Object.Instantiate(belt, new Vector3(0, 10, 0), Quaternion.identity).GetComponentInChildren<BeltMover>();
         Assert.Same(high, BeltMover.GetNearstBelt(new List<BeltMover> { empty, low, high }, new Vector3(1, 10, 2)));
@@ -288,9 +284,9 @@ public class LevelPlayTests : World
     [Fact]
     public void ClockStartedForwardCountsUp()
     {
-        var clock = Add<SecondClock>("Clock");
+        var clock = Build.Add<SecondClock>("Clock");
         clock.timeClickSound = clock.gameObject.AddComponent<AudioSource>();
-        clock.secondTextList.Add(Add<Text>("Count"));
+        clock.secondTextList.Add(Build.Add<Text>("Count"));
         clock.StartClocks(2, true);
         Assert.Equal("0", clock.secondTextList[0].text);
         Engine.RunSeconds(1.1f);

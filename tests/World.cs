@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using UnityEngine;
 using UnityEngine.StandIn;
 
 // Each test starts from a reset world, a fresh data folder and the game's registered assets.
@@ -20,14 +19,6 @@ public abstract class World : IDisposable
         Engine.Reset(dataFolder);
         Engine.RegisterFrom(typeof(Main).Assembly);
         SpecialOfferScroll.hasInit = false;
-    }
-
-    protected static T Add<T>(string name, Transform parent = null) where T : Component
-    {
-        var go = new GameObject(name);
-        if (parent != null)
-            go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
     }
 
     public void Dispose()
