@@ -178,7 +178,8 @@ public class BeltPlayer : EasyPrefabExData
             return;
         }
         SoundSetting.PlaySound(jumpSoundEffect);
-        rotationParticle.transform.parent = this.transform.parent;
+        if ( rotationParticle )
+            rotationParticle.transform.parent = this.transform.parent;
         currentState = PlayerState.InJumppingDelay;
 
         float delay = 0;
@@ -225,7 +226,7 @@ public class BeltPlayer : EasyPrefabExData
     public void BeginNewRotationTween()
     {
         inRotating = true;
-        ShortcutExtensions.DORotate(this.transform, Vector3.forward * rotationAngle, this.rotationDuration, RotateMode.LocalAxisAdd).SetEase(rotationEaseType).OnComplete(EndNewRotationTween).SetUpdate(false).SetId(this.gameObject);
+        ShortcutExtensions.DORotate(this.transform, Vector3.forward * rotationAngle, this.rotationDuration, RotateMode.LocalAxisAdd).SetEase(rotationEaseType).OnComplete(EndNewRotationTween).SetUpdate(ignoreTimeScale).SetId(this.gameObject);
         beginRotationEvent.Invoke();
     }
     public void EndNewRotationTween()

@@ -90,7 +90,9 @@ public class LevelPlayTests : World
         Assert.True(Local.x < x - 1);
 
         RunUntil(() => Player.transform.up.x < -0.99f);
+        Player.rotationParticle = null;
         Click(Find("JumpArea"));
+        Assert.Equal(State.InJumpping, Player.currentState);
         RunUntil(() => Player.currentState == State.Death, 3);
         Assert.False(Player.inScreenNow);
         Assert.True(Local.x < -3.9f);
