@@ -95,6 +95,10 @@ public class BeltFollowItem : MonoBehaviour
             Debug.LogError("Null Target Belt", gameObject);
             return Vector3.zero;
         }
+        if (nowMover != belt)
+        {
+            RemoveFormBelt();
+        }
         this.nowMover = belt;
         return belt.AddItem(this);
     }

@@ -157,6 +157,11 @@ public class DesignerToolsTests : World
         Assert.Equal(new[] { a }, near.followItems);
         Near(V(2, 0, 0), a.transform.position);
         Near(V(10, 0, 2), b.transform.position);
+        // set again nearer the other belt, it leaves the first
+        a.transform.position = V(14.5f, 0, 2);
+        a.SetToNearstBelt(new List<BeltMover> { near, far });
+        Assert.Empty(near.followItems);
+        Assert.Equal(new[] { b, a }, far.followItems);
     }
 
     class InfoRoad : CurvySplineRoadMaker
