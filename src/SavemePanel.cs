@@ -136,6 +136,10 @@ public class SavemePanel : MonoBehaviour
             if (gameObject.activeSelf)
                 gameObject.SetActive(false);
 
+            if (setTimeScale)
+            {
+                TimeManager.scale = 1f;
+            }
             UnlockTypePanel.InvokeAction(cancelAction);
         }
 

@@ -269,6 +269,10 @@ public class LevelPlayTests : World
         Assert.False(Ui.savemepanel.gameObject.activeSelf);
         Assert.True(Ui.failMenu.activeSelf);
         Assert.Equal(0, TimeManager.scale);
+        // the offer declined at once gives the time back before its cancel runs
+        float scale = 0;
+        Ui.savemepanel.Show(null, () => scale = TimeManager.scale);
+        Assert.Equal(1, scale);
     }
 
     [Fact]
