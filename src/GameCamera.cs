@@ -77,6 +77,11 @@ public class GameCamera : MonoBehaviour
     public void Init(Transform _target, string name)
     {
         target = _target;
+        var data = GetCameraData(name);
+        if (data != null)
+        {
+            nowCameraData = data;
+        }
         MoveDelta(true);
     }
 

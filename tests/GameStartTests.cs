@@ -88,6 +88,10 @@ public class GameStartTests : World
         Engine.RunSeconds(0.5f);
         Assert.NotEqual(start, PlayerPosition);
         Assert.InRange(Rule.ui.gameTime - time, 0.45f, 0.55f);
+        // set up on the player camera, it stands at that camera's offset
+        var camera = Object.FindObjectOfType<GameCamera>();
+        camera.Init(Rule.currentLevel.transform, "PlayerCamera");
+        Assert.Equal(Rule.currentLevel.transform.position + new Vector3(0, 0, -10), camera.transform.position);
     }
 
     [Fact]
