@@ -134,10 +134,10 @@ public class LotteryFrameMoveControl : LotteryBaseControl
         // preValue by one in moveDirection until it reaches this.
         targetValue = targetElementIndex + additionRoundCount * items.Count * moveDirection;
         int itemIndex = ClampElementIndex(preValue);
+        // The hops start once the frame has faded in on the start tile.
         ShowFrame(itemIndex, () => {
-            DOVirtual.DelayedCall(Mathf.Lerp(0, duration, preValue / targetValue), CheckChangeElement, ignoreTimeScale);
+            DOVirtual.DelayedCall(Mathf.Lerp(0, duration, (float)preValue / (float)targetValue), CheckChangeElement, ignoreTimeScale);
         });
-        CheckChangeElement();
     }
 
     public void CheckChangeElement()

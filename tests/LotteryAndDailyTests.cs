@@ -197,6 +197,10 @@ public class LotteryAndDailyTests : World
         Assert.Equal(new Vector3(0, 100, 0), control.items[0].transform.localPosition);
 
         control.StartAction(3);
+        // the frame first fades in on the start tile, then hops
+        Engine.RunFrames(3);
+        Assert.True(control.frameCanvasGroup.alpha > 0.3f);
+        Assert.Equal(0, control.GetCurrentPointElementIndex());
         Engine.RunSeconds(10);
         Assert.False(control.inAction);
         Assert.Same(control.items[3], won);
