@@ -293,14 +293,14 @@ public class LotteryBaseControl : MonoBehaviour
     public int GetRandomActionListIndex()
     {
         // Returns the first range that contains the draw, e.g. 0.6 falls in (0.25,1) and gives
-        // index 1; zero-weight prizes have empty ranges and are never picked, and -1 comes back
-        // when nothing matches.
+        // index 1; a draw of exactly 1 falls in the first range that ends at 1. Zero-weight prizes
+        // have empty ranges and are never picked, and -1 comes back when nothing matches.
         float randRate = Random.Range(0f, 1f);
         for (int i = 0; i < actionRateList.Count; i++)
         {
             if (actionRateList[i].x <= randRate)
             {
-                if (randRate < actionRateList[i].y)
+                if (randRate < actionRateList[i].y || actionRateList[i].y >= 1)
                 {
                     return i;
                 }
