@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using System.Reflection;
+using System.Globalization;
 [Serializable]
 public class EasyPrefabsStringData 
 {
@@ -38,7 +39,7 @@ public class EasyPrefabExData : MonoBehaviour {
 					}
 					else if(list[i].type=="System.Single")
 					{
-						finfo.SetValue(this, float.Parse(list[i].value));
+						finfo.SetValue(this, float.Parse(list[i].value, CultureInfo.InvariantCulture));
 					}
 					else if(list[i].type=="System.Int32")
 					{
@@ -54,7 +55,7 @@ public class EasyPrefabExData : MonoBehaviour {
 					}
 					else if(list[i].type=="List.System.Single")
 					{
-						finfo.SetValue(this, StringToList(list[i].value,float.Parse));
+						finfo.SetValue(this, StringToList(list[i].value,s => float.Parse(s, CultureInfo.InvariantCulture)));
 					}
 					else if(list[i].type=="List.System.Int32")
 					{
@@ -91,7 +92,7 @@ public class EasyPrefabExData : MonoBehaviour {
 		EasyPrefabsStringData esd = new EasyPrefabsStringData ();
 		esd.Name = variable;
 		esd.type = addValue.GetType ().FullName;
-		esd.value = addValue.ToString ();
+		esd.value = Convert.ToString (addValue, CultureInfo.InvariantCulture);
 		dataList.Add (esd);
 	}
 	public void RegisterListValue<T>(List<T> addValue , string variable) 
@@ -109,7 +110,7 @@ public class EasyPrefabExData : MonoBehaviour {
 	{
 		string value = string.Empty;
 		for (int i = 0; i < list.Count; i++) {
-			value+=list[i].ToString();
+			value+=Convert.ToString(list[i], CultureInfo.InvariantCulture);
 			if(i!=list.Count-1)
 			{
 				value+=",";

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -43,6 +44,7 @@ public class DemoAndPrefabNodeTests : World
         public int count;
         public string label;
         public List<int> steps;
+        public List<float> weights;
     }
 
     static EasyPrefabsStringData Ex(string name, string type, string value)
@@ -75,5 +77,20 @@ public class DemoAndPrefabNodeTests : World
         Assert.Equal(2f, child.localScale.x, 3);
         Assert.Equal(0, child.GetComponent<Probe>().count);
         Assert.Contains(Engine.LogLines, l => l.Contains("Set Value Error"));
+
+        // on a device that writes decimals with a comma: the same data reads the same, and a float list round-trips
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            root.RegisterListValue(new List<float> { 0.5f, 2 }, "weights");
+            root.SetExData(root.dataList.Concat(node.nodeList[0].exData).ToList());
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(2.5f, root.speed);
+        Assert.Equal(new[] { 0.5f, 2f }, root.weights);
     }
 }
