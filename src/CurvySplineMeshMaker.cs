@@ -50,7 +50,7 @@ public class CurvySplineMeshMaker : MonoBehaviour
 
     public bool CheckClose()
     {
-        return targetCurvySpline.IsClosed && this.FromTF + this.ToTF == 1;
+        return targetCurvySpline.IsClosed && this.FromTF == 0 && this.ToTF == 1;
     }
     public MeshSegmentExtrusion Extrusion = MeshSegmentExtrusion.SegmentPoint;
 
@@ -136,6 +136,7 @@ true;
         }
         if (!Application.isPlaying && saveedMesh != null && targetMesh != null)
         {
+            saveedMesh.Clear();
             saveedMesh.vertices = targetMesh.vertices;
             saveedMesh.uv = targetMesh.uv;
             saveedMesh.tangents = targetMesh.tangents;
@@ -512,10 +513,7 @@ true;
                 tangents.AddRange(meshList[i].tangents);
                 normals.AddRange(meshList[i].normals);
 
-                if (i != 0 && meshList[i - 1] != null)
-                {
-                    grandVertexCount += meshList[i - 1].vertexCount;
-                }
+                grandVertexCount = vertices.Count - meshList[i].vertexCount;
                 for (int t = 0; t < meshList[i].triangles.Length; t++)
                 {
                     triangles.Add(meshList[i].triangles[t] + grandVertexCount);

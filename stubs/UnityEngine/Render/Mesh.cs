@@ -175,6 +175,17 @@ namespace UnityEngine
             return true;
         }
 
+        /// <summary>Empties the vertices, their channels and the triangles, as before a rebuild.</summary>
+        public void Clear()
+        {
+            m_Vertices = new Vector3[0];
+            m_Normals = new Vector3[0];
+            m_Tangents = new Vector4[0];
+            m_UV = new Vector2[0];
+            m_SubMeshes = new List<SubMesh> { new SubMesh() };
+            RecalculateBounds();
+        }
+
         /// <summary>Box around the vertices that the sub-meshes use (all vertices when there are no indices).</summary>
         public void RecalculateBounds()
         {
