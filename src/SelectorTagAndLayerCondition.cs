@@ -60,7 +60,7 @@ public class SelectorTagAndLayerCondition : SelectorCondition
         {
             for (int i = 0; i < targetSelector.results.Count; i++)
             {
-                if (targetSelector.results[i].tag.Contains(exceptTag))
+                if (targetSelector.results[i].tag == exceptTag)
                 {
                     targetSelector.results.RemoveAt(i);
                     i--;
@@ -76,7 +76,7 @@ public class SelectorTagAndLayerCondition : SelectorCondition
             bool needCull = true;
             for (int j = 0; j < expectTags.Count; j++)
             {
-                if (targetSelector.results[i].tag.Contains(expectTags[j]))
+                if (targetSelector.results[i].tag == expectTags[j])
                 {
                     needCull = false;
                     break;

@@ -213,8 +213,8 @@ public class DesignerToolsSelectorTests : World
         Assert.Equal("Root,ArmA,HandA,HandSkip,LegB,FootA", Cull<SelectorNameCondition>(root, c => { }));
         Assert.Equal("Root,HandA,HandSkip", Cull<SelectorNameCondition>(root, c => c.parentKeyWords.Add("arm")));
         Assert.Equal("ArmA,HandA,FootA", Cull<SelectorNameCondition>(root, c => { c.selfExceptWords.Add("SKIP"); c.selfExpectWords.Add("a"); }));
-        Assert.Equal("Root,ArmA,HandA,LegB,FootA", Cull<SelectorTagAndLayerCondition>(root, c => c.exceptTags.Add("Fin")));
-        Assert.Equal("ArmA,HandA,LegB", Cull<SelectorTagAndLayerCondition>(root, c => c.expectTags.Add("Play")));
+        Assert.Equal("Root,ArmA,HandA,LegB,FootA", Cull<SelectorTagAndLayerCondition>(root, c => c.exceptTags.Add("Finish")));
+        Assert.Equal("ArmA,HandA,LegB", Cull<SelectorTagAndLayerCondition>(root, c => c.expectTags.Add("Player")));
         Assert.Equal("Root,HandA,HandSkip,LegB,FootA", Cull<SelectorTagAndLayerCondition>(root, c => c.exceptLayers = 1 << 4));
         Assert.Equal("HandA,HandSkip,FootA", Cull<SelectorTagAndLayerCondition>(root, c => c.expectLayers = 1 << 5));
     }
