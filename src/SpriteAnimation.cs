@@ -47,6 +47,10 @@ public class SpriteAnimation : MonoBehaviour
     }
     private void Start()
     {
+        if (targetGraphic == null)
+        {
+            targetGraphic = gameObject.GetComponent<Image>();
+        }
         if (autoPlay)
         {
             Play();
@@ -59,11 +63,11 @@ public class SpriteAnimation : MonoBehaviour
     float timespan;
     private void Update()
     {
-        if (playing)
+        if (playing && spriteDatas != null)
         {
             timespan+= (ignoreTimeScale? Time.unscaledDeltaTime:Time.deltaTime)*speed;
             FreshSprite();
-            if (loop != -1 && (int)(timespan / spriteDatas.frameInterval) / spriteDatas.spriteCount >= loop)
+            if (loop != -1 && Mathf.Abs((int)(timespan / spriteDatas.frameInterval) / spriteDatas.spriteCount) >= loop)
             {
                 Stop();
             }
@@ -106,6 +110,10 @@ public class SpriteAnimation : MonoBehaviour
         playing = true;
         if (spriteDatas != null)
         {
+            if (spriteDatas.spriteCount == 0)
+            {
+                spriteDatas.CaculateAnimationInfo();
+            }
             if ((timespan == 0 && spriteDatas.stopSprite != null && targetGraphic.sprite == spriteDatas.stopSprite)
                 || (spriteDatas.pauseSprite != null && targetGraphic.sprite == spriteDatas.pauseSprite))
             {

@@ -186,6 +186,17 @@ public class DesignerToolsRenderTests : World
         Assert.Same(data.stopSprite, image.sprite);
         anim.Play(1);
         Assert.Same(frames[0], image.sprite);
+        // played backwards, the loops count down as well
+        anim.speed = -1;
+        Engine.RunSeconds(0.5f);
+        Assert.False(anim.playing);
+        // data whose info was never calculated plays at its own rate
+        anim.speed = 1;
+        anim.spriteDatas = Build.Add<SpriteAnimationData>("Raw");
+        anim.spriteDatas.spriteList.AddRange(frames);
+        anim.Play(-1);
+        Engine.RunSeconds(0.15f);
+        Assert.Same(frames[1], image.sprite);
     }
 
     [Fact]
