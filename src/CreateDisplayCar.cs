@@ -40,7 +40,10 @@ public class CreateDisplayCar : MonoBehaviour {
 				if (item != null) 
 				{
 					DestroyImmediate (item);
-					i -= 1;
+					if (item == null) 
+					{
+						i -= 1;
+					}
 				}
 			}
 		}
@@ -56,7 +59,7 @@ public class CreateDisplayCar : MonoBehaviour {
 				}
 				else
 				{
-					items = gameObject.GetComponentsInChildren (Type.GetType ( childComponents [i] ),true);
+					items = gameObject.GetComponentsInChildren (Type.GetType ( childComponents [i] ) ?? typeof(Component).Assembly.GetType ("UnityEngine." + childComponents [i]),true);
 				}
 				for (int j = 0; j < items.Length; j++) 
 				{

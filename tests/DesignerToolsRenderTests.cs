@@ -229,7 +229,7 @@ public class DesignerToolsRenderTests : World
         car.objlist.Add(Child<MeshRenderer>("Light", body).transform);
         car.GetObjectPath();
         Assert.Equal(new[] { "Body/Light" }, car.deletedObjectPaths);
-        car.components.Add("BoxCollider");
+        car.components.AddRange(new[] { "Transform", "BoxCollider" });
         car.childComponents.AddRange(new[] { "BoxCollider", "NoSuchType" });
 
         car.CreateDisplayObj();
