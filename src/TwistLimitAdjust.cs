@@ -14,6 +14,10 @@ public class TwistLimitAdjust : MonoBehaviour
 	// Use this for initialization
 	void Start()
 	{
+		if (targetJoint == null)
+		{
+			targetJoint = GetComponent<CharacterJoint>();
+		}
 	}
 
 	// Update is called once per frame
@@ -28,7 +32,10 @@ public class TwistLimitAdjust : MonoBehaviour
 		if (preConnectedBody != targetJoint.connectedBody)
 		{
 			preConnectedBody = targetJoint.connectedBody;
-			CaculateTwistLimit(targetJoint);
+			if (preConnectedBody != null)
+			{
+				CaculateTwistLimit(targetJoint);
+			}
 		}
 	}
 

@@ -163,7 +163,8 @@ public class DesignerToolsTerrainTests : World
     public void TwistLimitAdjustRecentresOnNewBody()
     {
         var joint = Build.Add<CharacterJoint>("Joint");
-        joint.gameObject.AddComponent<TwistLimitAdjust>().SendMessage("Reset");
+        // added at run time, where the engine sends no Reset
+        joint.gameObject.AddComponent<TwistLimitAdjust>();
         Rigidbody left = Build.Add<Rigidbody>("Left"), right = Build.Add<Rigidbody>("Right"), far = Build.Add<Rigidbody>("Far");
         left.transform.eulerAngles = V(0, 30, 0);
         right.transform.eulerAngles = V(0, -30, 0);
