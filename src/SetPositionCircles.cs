@@ -281,7 +281,7 @@ public class SetPositionCircles: MonoBehaviour
         {
             index -= circleElementCount;
             result++;
-            circleElementCount = circleInitElementCount + circleElementCountOffset*result;
+            circleElementCount = Mathf.Max(1, circleInitElementCount + circleElementCountOffset*result);
         }
         return result;
     }

@@ -201,6 +201,12 @@ public class DesignerToolsTransformTests : World
         Near(Quaternion.Euler(0, angle, 0) * V(0, 0, 2), items[6].localPosition);
         // the second ring: one unit wider and one higher
         Near(V(0, 1, 3), items[7].localPosition);
+        // rings that shrink below one item keep one each
+        circles.circleElementCountOffset = -6;
+        var last = Go("I8", circles.transform);
+        Engine.RunFrames(1);
+        Near(V(0, 1, 3), items[7].localPosition);
+        Near(V(0, 2, 4), last.localPosition);
     }
 
     [Fact]
