@@ -31,12 +31,12 @@ public class ColliderTriggerChecker : MonoBehaviour {
 	}
 	void OnTriggerExit(Collider other) 
 	{
-		if(CheckCondition(other))
+		if(!this.enabled || CheckCondition(other))
 		{
 			if(triggerInList.Contains(other))
 			{
 				triggerInList.Remove(other);
-				if(triggerInList.Count == 0)
+				if(triggerInList.Count == 0 && this.enabled)
 				{
 					InvokeAction(triggerExitAction);
 					InvokeAction(triggerExitColliderAction,other);
