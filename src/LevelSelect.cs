@@ -30,7 +30,7 @@ public class LevelSelect : MonoBehaviour
 	{
 		if(InGameRule.Instance!=null)
 		{
-			levelDatas.Clear();
+			levelDatas = new List<GameDataEditor.GDELevelDataData>();
 		}
 		if(levelDatas.Count==0)
 		{

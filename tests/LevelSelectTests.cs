@@ -159,8 +159,11 @@ public class LevelSelectTests : World
         Assert.False(Main.GetLevelData(2).isunlock);
 
         SDKManager.TestPaysForPurchases = true;
+        var shared = Main.Sington().levelDatas;
         UIInput.Click(buy);
         Engine.RunFrames(2);
+        Assert.Equal(40, shared.Count);
+        Assert.Same(Main.Sington().level, select.levels[0].data);
         Assert.All(Main.Sington().levelDatas, l => Assert.True(l.isunlock));
         Assert.All(select.levels, i => Assert.False(i.lockimage.activeSelf));
         Assert.False(buy.activeInHierarchy);
