@@ -43,7 +43,7 @@ public class PageSelect : MonoBehaviour {
 			if( _nowPage != value){
 				int old = _nowPage;
 				_nowPage = value;
-				lastChangeDirection = ( old > value || old == 0 && value == maxPage-1 ) ? -1 : 1;// 0 >> (0 + x) || (0 + x) >> 0
+				lastChangeDirection = ( old > value && !(loop && old == maxPage-1 && value == 0) || old == 0 && value == maxPage-1 ) ? -1 : 1;// 0 >> (0 + x) || (0 + x) >> 0
 				TriggerPageChangeEvent();
 			}
 		}

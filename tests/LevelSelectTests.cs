@@ -83,6 +83,16 @@ public class LevelSelectTests : World
 
         UIInput.Click(prev.gameObject);
         Assert.Equal(2, map.nowPage);
+
+        // Looping, a flick on from the last page wraps to the first and reports a forward step.
+        map.loop = true;
+        int direction = 0;
+        map.pageEndDragEvnet.AddListener(d => direction = d);
+        UIInput.Click(next.gameObject);
+        Engine.RunSeconds(2);
+        UIInput.Drag(map.gameObject, new Vector2(-100, 0), 0.1f);
+        Assert.Equal(0, map.nowPage);
+        Assert.Equal(1, direction);
     }
 
     [Fact]
