@@ -28,11 +28,12 @@ public class ButtonScaleTween_FlyReward : MonoBehaviour, IPointerUpHandler, IPoi
 	void CheckScaleValue()
 	{
 		// When relative, scaleTarget is a ratio to oldScale and is resolved once against the
-		// actual scale: local scale 2, target 1.1 and old 1 give target 2.2 and old 2.
+		// actual scale of the tweened transform: local scale 2, target 1.1 and old 1 give target
+		// 2.2 and old 2.
 		if (isRelative && !hasCaculateScaleValue)
 		{
 			hasCaculateScaleValue = true;
-			Vector3 localScale = transform.localScale;
+			Vector3 localScale = (animRoot != null ? animRoot : transform).localScale;
 			var target = new Vector3(localScale.x*scaleTarget.x/oldScale.x, localScale.y*scaleTarget.y/oldScale.y, localScale.z*scaleTarget.z/oldScale.z);
 			oldScale = localScale;
 			scaleTarget = target;

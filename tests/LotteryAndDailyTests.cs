@@ -349,6 +349,23 @@ public class LotteryAndDailyTests : World
     }
 
     [Fact]
+    public void TheGiftDialogsScaleTweenGrowsItsRootRelativeToTheRootsOwnScale()
+    {
+        StartGame();
+        var dialog = TapGift(Object.FindObjectOfType<FlyRewardControl>());
+        var tween = dialog.yes.AddComponent<ButtonScaleTween_FlyReward>();
+        tween.isRelative = true;
+        tween.animRoot = dialog.title.transform;
+        tween.animRoot.localScale = new Vector3(2, 2, 2);
+        UIInput.PointerDown(dialog.yes);
+        Engine.RunSeconds(0.5f);
+        Assert.Equal(2.2f, tween.animRoot.localScale.x, 3);
+        UIInput.PointerUp();
+        Engine.RunSeconds(0.5f);
+        Assert.Equal(2f, tween.animRoot.localScale.x, 3);
+    }
+
+    [Fact]
     public void WithoutAnAdTheGiftDialogTellsSoAndGivesNothing()
     {
         StartGame();
