@@ -163,11 +163,11 @@ public class FlyFollowSpline : MonoBehaviour
         {
             return;
         }
-        if (Spline.Interpolate(InitialF) != mTransform.position)
+        getInterpolatedSourcePosition(Spline, InitialF, out targetPos, out targetTan, out targetUp);
+        if (targetPos != mTransform.position)
         {
-            getInterpolatedSourcePosition(Spline, InitialF, out targetPos, out targetTan, out targetUp);
+            mTransform.position = targetPos;
         }
-        mTransform.position = targetPos;
     }
 
     Transform mTransform;
