@@ -98,6 +98,7 @@ public class TopBarW : milaTor.Widget.Widget
         RemoveListener(firstPuechaseButton, OnFirstPuechaseClick);
         RemoveListener(settingButton, OnSettingClick);
         RemoveListener(cashButton, OnCashClick);
+        DailyBonusControl.OnGetReward -= FreshRedPointSymbol;
 
 
         DestroyWidget();
