@@ -128,13 +128,12 @@ public class LevelSelectRewardTypes : AnalyticsEvent
         {
             LotteryItemClaimDialog.ShowClaimDialog(claimDialog, iconSprite, info,delegate
             {
+                // For other items the callback runs once the tips close and the item is granted.
                 LotteryReward.ShowItemsTipW(iconSprite, delegate
                 {
                     FirstPurchaseControl.RewardItem(this, item, analyticsKeyWord, true);
+                    callback();
                 });
-                // For other items the callback runs right after the tips are shown, without
-                // waiting for the tips' own callback that grants the item.
-                callback();
             });
         }
     }
