@@ -762,7 +762,7 @@ public class UnlockTypePanel : SDKComponent
 
     public static bool GetUsdPriceValue(string usd, out float priceValue)
     {
-        return float.TryParse(usd.Replace(usdPriceSigner, string.Empty).Replace(" ", string.Empty), out priceValue);
+        return float.TryParse(usd.Replace(usdPriceSigner, string.Empty).Replace(" ", string.Empty), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out priceValue);
     }
 
     #endregion
