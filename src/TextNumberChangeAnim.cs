@@ -58,7 +58,7 @@ public class TextNumberChangeAnim : MonoBehaviour {
                 timer += Time.deltaTime;
             }
             
-            numberText.text = headStr + method(from + (timer / time * (to - from)));
+            numberText.text = headStr + method(from + (Mathf.Min(timer / time, 1) * (to - from)));
             yield return null;
         }
         numberText.text = headStr + method(to);
