@@ -83,6 +83,16 @@ public class LevelSelectTests : World
 
         UIInput.Click(prev.gameObject);
         Assert.Equal(2, map.nowPage);
+
+        // Looping, a flick on from the last page wraps to the first and reports a forward step.
+        map.loop = true;
+        int direction = 0;
+        map.pageEndDragEvnet.AddListener(d => direction = d);
+        UIInput.Click(next.gameObject);
+        Engine.RunSeconds(2);
+        UIInput.Drag(map.gameObject, new Vector2(-100, 0), 0.1f);
+        Assert.Equal(0, map.nowPage);
+        Assert.Equal(1, direction);
     }
 
     [Fact]
@@ -159,8 +169,11 @@ public class LevelSelectTests : World
         Assert.False(Main.GetLevelData(2).isunlock);
 
         SDKManager.TestPaysForPurchases = true;
+        var shared = Main.Sington().levelDatas;
         UIInput.Click(buy);
         Engine.RunFrames(2);
+        Assert.Equal(40, shared.Count);
+        Assert.Same(Main.Sington().level, select.levels[0].data);
         Assert.All(Main.Sington().levelDatas, l => Assert.True(l.isunlock));
         Assert.All(select.levels, i => Assert.False(i.lockimage.activeSelf));
         Assert.False(buy.activeInHierarchy);
