@@ -76,13 +76,7 @@ public class GameCamera : MonoBehaviour
 
     public void Init(Transform _target, string name)
     {
-        target = _target;
-        var data = GetCameraData(name);
-        if (data != null)
-        {
-            nowCameraData = data;
-        }
-        MoveDelta(true);
+        ChangeCamera(_target, name, true);
     }
 
     [ContextMenu("BigShake")]
