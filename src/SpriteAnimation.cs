@@ -49,7 +49,7 @@ public class SpriteAnimation : MonoBehaviour
     {
         if (targetGraphic == null)
         {
-            targetGraphic = gameObject.GetComponent<Image>();
+            Reset();
         }
         if (autoPlay)
         {

@@ -16,7 +16,7 @@ public class TwistLimitAdjust : MonoBehaviour
 	{
 		if (targetJoint == null)
 		{
-			targetJoint = GetComponent<CharacterJoint>();
+			Reset();
 		}
 	}
 
