@@ -196,14 +196,14 @@ public class RewardResponses : MonoBehaviour {
 
                 for (int i = 0; i < additionTargetText.Count; i++)
                 {
-                    int i_temp = additionReward[i] * (1 + additionMulti);
+                    int finalReward = additionReward[i] * (1 + additionMulti);
                     if (applyReward)
                     {
-                        StartCoroutine(DoAnim(additionTargetText[i], additionReward[i], i_temp, 1, null));
+                        StartCoroutine(DoAnim(additionTargetText[i], additionReward[i], finalReward, 1, null));
                     }
                     else
                     {
-                        additionTargetText[i].text = i_temp.ToString();
+                        additionTargetText[i].text = finalReward.ToString();
                     }
                 }
 

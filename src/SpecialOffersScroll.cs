@@ -103,10 +103,10 @@ public class ItemsLayout
         }
         for (int i = 0; i < layouts.Count; i++)
         {
-            bool flag = layout == layouts[i];
-            if (!flag)
+            bool isChosen = layout == layouts[i];
+            if (!isChosen)
             {
-                layouts[i].ToggleLayout(flag);
+                layouts[i].ToggleLayout(isChosen);
             }
         }
         layout.ToggleLayout(true);
