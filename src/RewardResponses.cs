@@ -272,7 +272,7 @@ public class RewardResponses : MonoBehaviour {
                 timer += Time.deltaTime;
             }
             // Linear and truncated: from 100 to 300 over 1 second, at timer 0.25 it shows 150.
-            numberText.text = ((int)(from + (timer / (float)time) * (to - from))).ToString();
+            numberText.text = ((int)(from + (timer / time) * (to - from))).ToString();
             yield return null;
         }
         // Sets the exact end value, since the last frame can overshoot or fall short of it.

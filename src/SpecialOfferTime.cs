@@ -127,8 +127,7 @@ public class SpecialOfferTime : MonoBehaviour
 			epochStart = new System.DateTime(1970, 1, 1, 0, 0, 0, System.DateTimeKind.Utc);
 			hasInitEpochStart = true;
 		}
-		int intResult = (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
-		return intResult;
+		return (int)(System.DateTime.UtcNow - epochStart).TotalSeconds;
 	}
 	private static System.DateTime epochStart;
 	private static bool hasInitEpochStart = false;

@@ -303,7 +303,7 @@ public class SpecialOfferScroll : AnalyticsEvent
 
     void Awake()
     {
-        Instance = (MyManagerType)this;
+        Instance = this;
     }
 
     public static bool hasInit = false;
