@@ -174,24 +174,24 @@ public class SetPositionCircles: MonoBehaviour
             }
 
            
-            int circleIndex = index;
+            int indexInCircle = index;
             int circleElementCount = 0;
-            int startIndex= GetCircleIndexInfo(ref circleIndex, circleElementInitCount,circleElementCountOffset , out circleElementCount);
+            int circleIndex= GetCircleIndexInfo(ref indexInCircle, circleElementInitCount,circleElementCountOffset , out circleElementCount);
             float rotation = 0;
             if (averangeRotationInSameCircle)
             {
-                rotation += 360f / circleElementCount * circleIndex;
-                rotation += GetInitValue(circleIndex, startIndex, rotationSetting.x, rotationSettingBetweenCircle.x);
+                rotation += 360f / circleElementCount * indexInCircle;
+                rotation += GetInitValue(indexInCircle, circleIndex, rotationSetting.x, rotationSettingBetweenCircle.x);
             }
             else
             {
-                rotation = GetValue(circleIndex, startIndex, rotationSetting, rotationSettingBetweenCircle);
+                rotation = GetValue(indexInCircle, circleIndex, rotationSetting, rotationSettingBetweenCircle);
             }
             var rotation2=  rotationSetting;
             SetItem(targetRoot.GetChild(i), circleAxis
-                , GetValue(circleIndex, startIndex, radiuSetting, radiuSettingBetweenCircle)
+                , GetValue(indexInCircle, circleIndex, radiuSetting, radiuSettingBetweenCircle)
                 , rotation
-                , GetValue(circleIndex, startIndex, positionSetting, positionSettingBetweenCircle)
+                , GetValue(indexInCircle, circleIndex, positionSetting, positionSettingBetweenCircle)
                 , forwardAxis);
             index++;
         }
