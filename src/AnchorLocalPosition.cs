@@ -23,9 +23,9 @@ public class AnchorLocalPosition : MonoBehaviour
     [ContextMenu("SetToTargetPositionWithoutChangeChildren")]
     public void SetToTargetPositionWithoutChangeChildren()
     {
-        Vector3 oldVector3 = this.transform.position;
+        Vector3 oldPosition = this.transform.position;
         this.transform.localPosition = targetPosition;
-        Vector3 offset = this.transform.position - oldVector3;
+        Vector3 offset = this.transform.position - oldPosition;
         for (int i = 0; i < this.transform.childCount; i++)
         {
             Transform aChild = this.transform.GetChild(i);

@@ -22,7 +22,7 @@ public class AnimatorIKControl : MonoBehaviour
 	{
 		ToggleTargetTransformRender (true);
 	}
-	void ToggleTargetTransformRender(bool flag)
+	void ToggleTargetTransformRender(bool visible)
 	{
 		foreach (IKConfigure item in iKConfigures) 
 		{
@@ -31,7 +31,7 @@ public class AnimatorIKControl : MonoBehaviour
 				MeshRenderer renderer = item.targetTransform.GetComponent<MeshRenderer> ();
 				if (renderer != null) 
 				{
-					renderer.enabled = flag;
+					renderer.enabled = visible;
 				}
 			}
 		}
@@ -73,18 +73,18 @@ public class AnimatorIKControl : MonoBehaviour
 			animator.SetIKHintPositionWeight(hintConfigure.targetIkHint,hintConfigure.weight);
 		}
 	}
-	public  void SetIkControlWeight(float targetHeigh)
+	public  void SetIkControlWeight(float targetWeight)
 	{
 		for (int i = 0; i < iKConfigures.Count ; i++) 
 		{
-			iKConfigures [i].weight = targetHeigh;
+			iKConfigures [i].weight = targetWeight;
 		}
 	}
-	public void SetTargetIkControlWeight(AvatarIKGoal targetIk,float targetHeigh)
+	public void SetTargetIkControlWeight(AvatarIKGoal targetIk,float targetWeight)
 	{
 		for (int i = 0; i < iKConfigures.Count; i++) {
 			if (iKConfigures [i].targetIk == targetIk) {
-				iKConfigures [i].weight = targetHeigh;
+				iKConfigures [i].weight = targetWeight;
 			}
 		}
 	}
@@ -96,20 +96,20 @@ public class AnimatorIKControl : MonoBehaviour
 			}
 		}
 	}
-	public  void SetIkHintControlWeight(float targetHeigh)
+	public  void SetIkHintControlWeight(float targetWeight)
 	{
 		for (int i = 0; i < iKHintConfigures.Count ; i++) 
 		{
-			iKHintConfigures [i].weight = targetHeigh;
+			iKHintConfigures [i].weight = targetWeight;
 		}
 	}
-	public void SetTargetIkHintControlWeight(AvatarIKHint targetIkHint,float targetHeigh)
+	public void SetTargetIkHintControlWeight(AvatarIKHint targetIkHint,float targetWeight)
 	{
 		for (int i = 0; i < iKHintConfigures.Count; i++) 
 		{
 			if (iKHintConfigures [i].targetIkHint == targetIkHint) 
 			{
-				iKHintConfigures [i].weight = targetHeigh;
+				iKHintConfigures [i].weight = targetWeight;
 			}
 		}
 	}

@@ -219,15 +219,15 @@ public class TerrainPlaneSetter : MonoBehaviour
         return found;
     }
 
-    public float CheckFacePoint(float heightValue, float tempValue, TerrainColliderDetectFace faceValue)
+    public float CheckFacePoint(float heightValue, float hitHeight, TerrainColliderDetectFace faceValue)
     {
         if (faceValue == TerrainColliderDetectFace.UpFace)
         {
-            heightValue = Mathf.Max(heightValue, tempValue);
+            heightValue = Mathf.Max(heightValue, hitHeight);
         }
         else
         {
-            heightValue = Mathf.Min(heightValue, tempValue);
+            heightValue = Mathf.Min(heightValue, hitHeight);
         }
         return heightValue;
     }

@@ -44,14 +44,14 @@ public class TransformCenterPositionTrack : MonoBehaviour
     {
         if (itemList.Count > 0)
         {
-            Vector3 p1 = Vector3.one * float.MaxValue;
-            Vector3 p2 = -Vector3.one * float.MaxValue;
+            Vector3 minPosition = Vector3.one * float.MaxValue;
+            Vector3 maxPosition = -Vector3.one * float.MaxValue;
             for (int i = 0; i < itemList.Count; i++)
             {
-                p1 = ClampPosition(p1, itemList[i].transform.position, Mathf.Min);
-                p2 = ClampPosition(p2, itemList[i].transform.position, Mathf.Max);
+                minPosition = ClampPosition(minPosition, itemList[i].transform.position, Mathf.Min);
+                maxPosition = ClampPosition(maxPosition, itemList[i].transform.position, Mathf.Max);
             }
-            position = (p1 + p2) / 2f;
+            position = (minPosition + maxPosition) / 2f;
 
             centerTransform.position = position;
         }

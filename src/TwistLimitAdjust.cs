@@ -72,8 +72,8 @@ public class TwistLimitAdjust : MonoBehaviour
 		Vector3 tempForward = Vector3.forward;
 		//得出当前Bone的0角度，必须先得出父Bone的X正向是否和当前Bone的X正向相同，才可以得出确切的0角度方向
 		Vector3 tempRight = Vector3.right;
-		float flag = Vector3.Angle(targetLooktAt, tempRight) < 90 ? -1 : 1;
-		float centerAngle = flag * Vector3.Angle(tempForward, targetLooktAt);
+		float sign = Vector3.Angle(targetLooktAt, tempRight) < 90 ? -1 : 1;
+		float centerAngle = sign * Vector3.Angle(tempForward, targetLooktAt);
 
 		lowLimitValue = maxAngle * -lowLimitPercent + centerAngle;
 		hightLimitValue = maxAngle * (1 - lowLimitPercent) + centerAngle;
