@@ -50,9 +50,8 @@ public class FinalPosition : MonoBehaviour
     }
     public static Transform GetFWindow()
     {
-        FinalPosition temp = GetFinalPosition(PositionType.FWindow);
-        Transform followPosition = temp != null ? temp.transform : GameObject.Find("FWindow").transform;
-        return followPosition;
+        FinalPosition fWindow = GetFinalPosition(PositionType.FWindow);
+        return fWindow != null ? fWindow.transform : GameObject.Find("FWindow").transform;
     }
     void OnEnable()
     {

@@ -187,7 +187,6 @@ public class SetPositionCircles: MonoBehaviour
             {
                 rotation = GetValue(indexInCircle, circleIndex, rotationSetting, rotationSettingBetweenCircle);
             }
-            var rotation2=  rotationSetting;
             SetItem(targetRoot.GetChild(i), circleAxis
                 , GetValue(indexInCircle, circleIndex, radiuSetting, radiuSettingBetweenCircle)
                 , rotation

@@ -91,7 +91,7 @@ public class TerrainPlaneSetter : MonoBehaviour
 
     public static bool IsAvailableIndex(float value, int heightmapReSolution)
     {
-        if (value >= 0f && value < (float)heightmapReSolution)
+        if (value >= 0f && value < heightmapReSolution)
         {
             return true;
         }
