@@ -408,7 +408,7 @@ public class BeltRectMaker : EasyPrefabExData {
             //增加不够的
             while(wheels.Count < posiiton.Count) {
                 GameObject item = wheels[0].gameObject;
-                GameObject obj = (GameObject)Instantiate(item, posiiton[wheels.Count], Quaternion.identity);
+                GameObject obj = Instantiate(item, posiiton[wheels.Count], Quaternion.identity);
                 obj.transform.parent = item.transform.parent;
                 obj.transform.localEulerAngles = item.transform.localEulerAngles;
                 obj.transform.localScale = item.transform.localScale;

@@ -44,11 +44,11 @@ public class ColorShow : MonoBehaviour {
 [System.Serializable]
 public class ColorValue 
 {
-	public Color32 color=(Color32)Color.white;
+	public Color32 color=Color.white;
 	public string value=string.Empty;
 	public ColorValue()
 	{
-		SetColor((Color32)Color.white);
+		SetColor(Color.white);
 	} 
 	public ColorValue(Color32 targetColor)
 	{

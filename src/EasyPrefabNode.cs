@@ -46,7 +46,7 @@ public class EasyPrefabNode : MonoBehaviour {
 				assetTargetPivot.transform.localEulerAngles = nodeList[i].angle;
 				assetTargetPivot.transform.localScale = nodeList[i].scale;
 				
-				eachObject = (GameObject)Instantiate(nodeList[i].prefab,assetTargetPivot.position,assetTargetPivot.rotation);
+				eachObject = Instantiate(nodeList[i].prefab,assetTargetPivot.position,assetTargetPivot.rotation);
 				eachObject.transform.parent = trams[deepCount];
 				eachObject.transform.localScale = assetTargetPivot.localScale;
 			}
