@@ -375,8 +375,7 @@ public class BeltRectMaker : EasyPrefabExData {
     }
 
     private WheelRotation.Wheel GetGearWheels(bool bigGearFlag) {
-        var index = bigGearFlag ? 1 : 0;
-        return gearRotation.wheels[index];
+        return gearRotation.wheels[bigGearFlag ? 1 : 0];
     }
 
     public void SetGears(List<Vector3> posiiton, float rotationRadius, float sizeRadiu, bool bigGearFlag) {
@@ -457,9 +456,7 @@ public class BeltRectMaker : EasyPrefabExData {
     }
 
     public void SnapPaths(CurvySpline spline) {
-        List<CurvySplineSegment> ControlPoints = spline.ControlPoints;
-        bool IsClosed = spline.IsClosed;
-        SnapPaths(ControlPoints, IsClosed);
+        SnapPaths(spline.ControlPoints, spline.IsClosed);
     }
 
     void SnapPaths(List<CurvySplineSegment> ControlPoints, bool IsClosed) {
