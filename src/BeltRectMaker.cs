@@ -260,12 +260,12 @@ public class BeltRectMaker : EasyPrefabExData {
             endPosition -= dir * endOffset;
         }
         float distance = Vector3.Distance(startPosition, endPosition);
-        int num = Mathf.RoundToInt(distance / gearDistance);
-        if(num == 0) {
-            num = 1;
+        int intervalCount = Mathf.RoundToInt(distance / gearDistance);
+        if(intervalCount == 0) {
+            intervalCount = 1;
         }
-        gearDistance = distance / num;
-        for(int i = 0; i <= num; i++) {
+        gearDistance = distance / intervalCount;
+        for(int i = 0; i <= intervalCount; i++) {
             gearPositions.Add(startPosition + dir * gearDistance * i);
         }
     }
@@ -316,8 +316,8 @@ public class BeltRectMaker : EasyPrefabExData {
                 spline.Delete(spline[i]);
             }
         } else if(spline.ControlPointCount < positionList.Count) {
-            int num = positionList.Count - spline.ControlPointCount;
-            for(int i = 0; i < num; i++) {
+            int missingCount = positionList.Count - spline.ControlPointCount;
+            for(int i = 0; i < missingCount; i++) {
                 spline.Add();
             }
         }
@@ -407,11 +407,11 @@ public class BeltRectMaker : EasyPrefabExData {
             //增加不够的
             while(wheels.Count < posiiton.Count) {
                 GameObject item = wheels[0].gameObject;
-                GameObject obj = Instantiate(item, posiiton[wheels.Count], Quaternion.identity);
-                obj.transform.parent = item.transform.parent;
-                obj.transform.localEulerAngles = item.transform.localEulerAngles;
-                obj.transform.localScale = item.transform.localScale;
-                wheels.Add(obj.transform);
+                GameObject copy = Instantiate(item, posiiton[wheels.Count], Quaternion.identity);
+                copy.transform.parent = item.transform.parent;
+                copy.transform.localEulerAngles = item.transform.localEulerAngles;
+                copy.transform.localScale = item.transform.localScale;
+                wheels.Add(copy.transform);
             }
         }
         //设置位置
