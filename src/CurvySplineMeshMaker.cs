@@ -338,28 +338,28 @@ true;
             nearCount /= 2;
             //最后一个决定的
             ExtrusionParameter /= Spline.Length;
-            List<float> mpytfs = new List<float>();
-            mpytfs.Add(tf);
+            List<float> pointTfs = new List<float>();
+            pointTfs.Add(tf);
             for (int i = 0; i < Spline.Segments.Count; i++)
             {
 
-                float tf1 = Spline.Segments[i].TF;
-                if (IsInRangeWithoutFrom(tf1, tf, ToTF))
+                float segmentTf = Spline.Segments[i].TF;
+                if (IsInRangeWithoutFrom(segmentTf, tf, ToTF))
                 {
-                    mpytfs.Add(tf1);
+                    pointTfs.Add(segmentTf);
                 }
             }
-            for (int i = 0; i < mpytfs.Count; i++)
+            for (int i = 0; i < pointTfs.Count; i++)
             {
                 if (nearCount >= 0)
                 {
                     {
                         for (int m = -nearCount; m <= nearCount; m++)
                         {
-                            float tf2 = mpytfs[i] + m * ExtrusionParameter;
-                            if (IsInRangeWithoutFrom(tf2, tf, ToTF))
+                            float nearTf = pointTfs[i] + m * ExtrusionParameter;
+                            if (IsInRangeWithoutFrom(nearTf, tf, ToTF))
                             {
-                                tf = tf2;
+                                tf = nearTf;
                                 tfs.Add(tf);
                             }
                         }
@@ -367,10 +367,10 @@ true;
                 }
                 else
                 {
-                    float tf3 = mpytfs[i];
-                    if (IsInRangeWithoutFrom(tf3, tf, ToTF))
+                    float pointTf = pointTfs[i];
+                    if (IsInRangeWithoutFrom(pointTf, tf, ToTF))
                     {
-                        tf = tf3;
+                        tf = pointTf;
                         tfs.Add(tf);
                     }
                 }
@@ -380,10 +380,10 @@ true;
                
                 for (int m = -nearCount; m <= nearCount; m++)
                 {
-                    float tf2 = ToTF + m * ExtrusionParameter;
-                    if (IsInRangeWithoutFrom(tf2, tf, ToTF))
+                    float nearTf = ToTF + m * ExtrusionParameter;
+                    if (IsInRangeWithoutFrom(nearTf, tf, ToTF))
                     {
-                        tf = tf2;
+                        tf = nearTf;
                         tfs.Add(tf);
                     }
                 }
@@ -435,8 +435,8 @@ true;
         }
         stepSize = Mathf.Max(0.0001f, stepSize);
         float oldtf = tf;
-        Vector3 v = GetTangent(spline, tf);
-        Vector3 v2 = Vector3.zero;
+        Vector3 startTangent = GetTangent(spline, tf);
+        Vector3 currentTangent = Vector3.zero;
         float prevAngle = 0;
         int MaxLoop = 10000;
         while (MaxLoop-- > 0)
@@ -463,15 +463,15 @@ true;
                 }
             }
 
-            v2 = GetTangent(spline, tf);
-            float a = Vector3.Angle(v, v2);
-            if (a >= angle)
+            currentTangent = GetTangent(spline, tf);
+            float currentAngle = Vector3.Angle(startTangent, currentTangent);
+            if (currentAngle >= angle)
             {
                 if (spline.Interpolation != CurvyInterpolation.Linear)
-                    tf = Mathf.Lerp(tf - stepSize * direction, tf, (angle - prevAngle) / (a - prevAngle));
+                    tf = Mathf.Lerp(tf - stepSize * direction, tf, (angle - prevAngle) / (currentAngle - prevAngle));
                 return Interpolate(spline, tf, false);
             }
-            prevAngle = a;
+            prevAngle = currentAngle;
         }
         return Vector3.zero;
     }
