@@ -18,10 +18,10 @@ public class TriangleCounter : MonoBehaviour
 		}
 		else
 		{
-			var f=gameObject.GetComponent<MeshFilter>();
-			if(f!=null)
+			var filter=gameObject.GetComponent<MeshFilter>();
+			if(filter!=null)
 			{
-				filterList.Add(f);
+				filterList.Add(filter);
 			}
 		}
 		int total=0;
@@ -39,10 +39,10 @@ public class TriangleCounter : MonoBehaviour
 		}
 		else
 		{
-			var s=gameObject.GetComponent<SkinnedMeshRenderer>();
-			if(s!=null)
+			var skinned=gameObject.GetComponent<SkinnedMeshRenderer>();
+			if(skinned!=null)
 			{
-				skinMesh.Add(s);
+				skinMesh.Add(skinned);
 			}
 		}
 		for(int i=0;i<skinMesh.Count;i++)
@@ -58,14 +58,14 @@ public class TriangleCounter : MonoBehaviour
 	/// <summary>
 	/// 根据三角面的个数重命名物体名称
 	/// </summary>
-	/// <param name="num"></param>
-	public void RenameWithCountNumber(int num)
+	/// <param name="triangleCount"></param>
+	public void RenameWithCountNumber(int triangleCount)
 	{
 		var index=gameObject.name.IndexOf(":");
 		if(index!=-1)
 		{
 		 gameObject.name=gameObject.name.Substring(0,index);
 		}
-		gameObject.name=gameObject.name+":"+num;
+		gameObject.name=gameObject.name+":"+triangleCount;
 	}
 }
