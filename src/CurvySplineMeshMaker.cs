@@ -288,7 +288,7 @@ true;
                     while (tF < ToTF)
                     {
                         newtfs.Add(tF);
-                        dist = dist += ExtrusionParameter;
+                        dist += ExtrusionParameter;
                         tF = Spline.DistanceToTF(dist);
                     }
                     #endregion
