@@ -207,21 +207,21 @@ public class Main : MonoBehaviour
 
     public static GDEPlayerData GetNextMedalUnlock(ref int canAutoUnlockIndex)
     {
-        GDEPlayerData t = GetNextMedalUnlock();
-        canAutoUnlockIndex = CheckCanAutoUnlockByMedal(t) ? Sington().playerDatas.GetElementIndex<GDEPlayerData>(t) : -1;
-        return t;
+        GDEPlayerData nextPlayer = GetNextMedalUnlock();
+        canAutoUnlockIndex = CheckCanAutoUnlockByMedal(nextPlayer) ? Sington().playerDatas.GetElementIndex<GDEPlayerData>(nextPlayer) : -1;
+        return nextPlayer;
 
     }
 
     public static GDEPlayerData GetNextMedalUnlock()
     {
-        List<GDEPlayerData> t = Sington().playerDatas;
-        for (int i = 0; i < t.Count; i++)
+        List<GDEPlayerData> players = Sington().playerDatas;
+        for (int i = 0; i < players.Count; i++)
         {
             // 如果还没有解锁
-            if (!t[i].isunlock && t[i].unLockItem.needMedal > 0)
+            if (!players[i].isunlock && players[i].unLockItem.needMedal > 0)
             {
-                return t[i];
+                return players[i];
             }
         }
         return null;
@@ -231,20 +231,20 @@ public class Main : MonoBehaviour
     public static void CheckAndShowMedalAutoUnlock(Action callback = null, float delayTip = 0.5f)
     {
         List<Sprite> results = new List<Sprite>();
-        List<GDEPlayerData> t = Sington().playerDatas;
-        for (int i = 0; i < t.Count; i++)
+        List<GDEPlayerData> players = Sington().playerDatas;
+        for (int i = 0; i < players.Count; i++)
         {
             // 如果还没有解锁
 
             bool flag = false;
-            flag = CheckCanAutoUnlockByMedal(t[i]);
+            flag = CheckCanAutoUnlockByMedal(players[i]);
 
             if (flag)
             {
                 // 解锁怪物, 并购买
-                t[i].isunlock = true;
-                SellUnlockItems(t[i]);
-                results.Add(UnlockTypePanel.GetIcon(t[i]));
+                players[i].isunlock = true;
+                SellUnlockItems(players[i]);
+                results.Add(UnlockTypePanel.GetIcon(players[i]));
             }
         }
 
@@ -264,20 +264,20 @@ public class Main : MonoBehaviour
 
     public static bool CheckCanAutoUnlockByMedal(GDEPlayerData targetData)
     {
-        bool flag = false;
+        bool canUnlock = false;
         if (targetData.IsNullOrEmpty())
         {
-            return flag;
+            return canUnlock;
         }
         if (!targetData.isunlock && targetData.unLockItem.needMedal > 0)
         {
-            int t = Sington().GetMedalCount(targetData.unLockItem.needMedalType);
-            if (t >= targetData.unLockItem.needMedal)
+            int medalCount = Sington().GetMedalCount(targetData.unLockItem.needMedalType);
+            if (medalCount >= targetData.unLockItem.needMedal)
             {
-                flag = true;
+                canUnlock = true;
             }
         }
-        return flag;
+        return canUnlock;
     }
 
     ///检查并在特定关卡解锁怪兽
@@ -285,11 +285,11 @@ public class Main : MonoBehaviour
     {
         int autoUnlockIndex = -1;
         List<Sprite> results = new List<Sprite>();
-        List<GDEPlayerData> t = Sington().playerDatas;
-        for (int i = 0; i < t.Count; i++)
+        List<GDEPlayerData> players = Sington().playerDatas;
+        for (int i = 0; i < players.Count; i++)
         {
             //如果还没有解锁且符合条件
-            if (!t[i].isunlock && UnlockTypePanel.UnlockTypeAvailable(t[i].unLockItem.unlockType, GDEUnlockTypeDataKeys.LevelEnter) && currentLevel == t[i].unLockItem.level)
+            if (!players[i].isunlock && UnlockTypePanel.UnlockTypeAvailable(players[i].unLockItem.unlockType, GDEUnlockTypeDataKeys.LevelEnter) && currentLevel == players[i].unLockItem.level)
             {
                 if (autoUnlockIndex == -1)
                 {
@@ -297,9 +297,9 @@ public class Main : MonoBehaviour
                 }
 
                 // 解锁怪物, 并购买
-                t[i].isunlock = true;
-                SellUnlockItems(t[i]);
-                results.Add(UnlockTypePanel.GetIcon(t[i]));
+                players[i].isunlock = true;
+                SellUnlockItems(players[i]);
+                results.Add(UnlockTypePanel.GetIcon(players[i]));
             }
         }
 
@@ -357,8 +357,8 @@ public class Main : MonoBehaviour
     }
     public static bool CanSkipToNextLevel(int level)
     {
-        GDELevelDataData t = GetLevelData(level + 1);
-        return !t.IsNullOrEmpty() && !t.isunlock;
+        GDELevelDataData nextLevelData = GetLevelData(level + 1);
+        return !nextLevelData.IsNullOrEmpty() && !nextLevelData.isunlock;
     }
 
     public static string GetLevelKey(int level)
