@@ -190,11 +190,11 @@ public static class GDEDataExtensions
     {
         // Logs an error when the key is absent, and still returns the presence result to the
         // caller.
-        bool noambig = GetDataDictionary().ContainsKey(key);
-        if(!noambig)
+        bool exists = GetDataDictionary().ContainsKey(key);
+        if(!exists)
         {
             Debug.LogError("Null Item Of Target Key:" + key);
         }
-        return noambig;
+        return exists;
     }
 }
