@@ -236,10 +236,7 @@ public class Main : MonoBehaviour
         {
             // 如果还没有解锁
 
-            bool flag = false;
-            flag = CheckCanAutoUnlockByMedal(players[i]);
-
-            if (flag)
+            if (CheckCanAutoUnlockByMedal(players[i]))
             {
                 // 解锁怪物, 并购买
                 players[i].isunlock = true;
@@ -402,8 +399,7 @@ public class Main : MonoBehaviour
 
     public static bool PayMoeny(GDEUnLockItemData item, bool playSoundEffect = true, bool isGoldMoney = false)
     {
-        var isEnoughtMoney = PayMoeny(isGoldMoney ? item.gold : item.coin, playSoundEffect, isGoldMoney);
-        return isEnoughtMoney;
+        return PayMoeny(isGoldMoney ? item.gold : item.coin, playSoundEffect, isGoldMoney);
     }
 
     public static bool PayMoeny(int count, bool playSoundEffect = true, bool isGoldMoney = false)
