@@ -105,16 +105,16 @@ public class BeltLevel : MonoBehaviour
         }
     }
 
-    public void ToggleBelt(bool flag)
+    public void ToggleBelt(bool enable)
     {
-        BeltConfig.Instance.ToggleBelt(flag);
+        BeltConfig.Instance.ToggleBelt(enable);
         for ( int i = 0 ; i < moverList.Count ; i++ )
         {
-            moverList[i].enabled = flag;
+            moverList[i].enabled = enable;
         }
         for ( int i = 0 ; i < wheelRotations.Count ; i++ )
         {
-            wheelRotations[i].enabled = flag;
+            wheelRotations[i].enabled = enable;
         }
     }
     public void SetInstanceFlag()

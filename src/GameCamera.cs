@@ -117,9 +117,9 @@ public class GameCamera : MonoBehaviour
 
     public bool CheckFinishMoving()
     {
-        var flag = false;
+        var finished = false;
         if (target == null)
-            return flag;
+            return finished;
         var targetPosition = target.position + nowCameraData.positionOffset;
         var offset = targetPosition - this.transform.position;
         if (nowCameraData.motionType != CameraMotionType.AxleSingleLerpMode)
@@ -137,8 +137,8 @@ public class GameCamera : MonoBehaviour
                 offset.z = 0;
             }
         }
-        flag = (offset.magnitude < .1f);
-        return flag;
+        finished = (offset.magnitude < .1f);
+        return finished;
     }
 
     public Vector3 MoveDamping(Vector3 current, Vector3 target, Vector3 damping, float deltaTime)

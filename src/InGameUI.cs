@@ -460,33 +460,33 @@ public class InGameUI : SDKComponent {
 		
     public float DetectAndHideMenu()
     {
-        var flag = false;
+        var anyMenuHidden = false;
         if (pauseMenu != null && pauseMenu.activeSelf)
         {
             OnResume();
-            flag = true;
+            anyMenuHidden = true;
         }
 		
         if (failMenu.activeSelf)
         {
             HideFailMenu();
-            flag = true;
+            anyMenuHidden = true;
         }
 
         if (winMenu.activeSelf)
         {
             HideWinMenu();
-            flag = true;
+            anyMenuHidden = true;
         }
 
-        return flag ? menuHideDuration : 0;
+        return anyMenuHidden ? menuHideDuration : 0;
     }
 
-    public static void ToggleMenu(GameObject menu, string tweenName, bool flag, float inActivedelay, bool setTimeScale = true)
+    public static void ToggleMenu(GameObject menu, string tweenName, bool show, float inActivedelay, bool setTimeScale = true)
     {
         
         // delay show
-        if (flag)
+        if (show)
         {
             DOTween.Kill(menu, false);
             if (setTimeScale) TimeManager.scale = 0;

@@ -64,12 +64,12 @@ public class ItemFlash : MonoBehaviour {
         SetItemState(!inFlashingItemStateOn);
     }
 
-    public void SetItemState(bool flag)
+    public void SetItemState(bool isOn)
     {
-        inFlashingItemStateOn = flag;
+        inFlashingItemStateOn = isOn;
         for (int i = 0; i < rendererList.Count; ++i)
         {
-            if (rendererList[i] != null) rendererList[i].enabled = flag;
+            if (rendererList[i] != null) rendererList[i].enabled = isOn;
         }
     }
 }
