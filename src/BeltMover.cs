@@ -43,10 +43,10 @@ public class BeltMover : MonoBehaviour
         if (movePathSpline.Length < float.Epsilon) return;
         targetTfSpeed = moveLineSpeed / movePathSpline.Length;
 
-        float nowTf = targetTfSpeed * (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
+        float tfStep = targetTfSpeed * (ignoreTimeScale ? Time.unscaledDeltaTime : Time.deltaTime);
         for (int i = 0; i < followItems.Count; i++)
         {
-            MoveItemPosition(followItems[i], nowTf);
+            MoveItemPosition(followItems[i], tfStep);
         }
     }
 
@@ -59,10 +59,10 @@ public class BeltMover : MonoBehaviour
         step *= moveDrectionSign;
         if (item.nowAdditionOffset > 0)
         {
-            float signNowPercentWidth = Mathf.Abs(step * movePathSpline.Length);
-            if (item.nowAdditionOffset >= signNowPercentWidth)
+            float stepLength = Mathf.Abs(step * movePathSpline.Length);
+            if (item.nowAdditionOffset >= stepLength)
             {
-                item.nowAdditionOffset -= signNowPercentWidth;
+                item.nowAdditionOffset -= stepLength;
                 step = 0;
             }
             else
