@@ -16,7 +16,7 @@ public class FadeEffect : MonoBehaviour {
 	void Update () {
 	}
 	
-	void Change1()
+	void LoadSceneAndFadeOut()
 	{
 		Application.LoadLevel (SceneName);
 	  fader.DOFade(0,ftime).SetEase(Ease.Linear).SetUpdate(true).OnComplete (FadeOver2).SetDelay(keeptime);
@@ -48,7 +48,7 @@ public class FadeEffect : MonoBehaviour {
 	public void StartFadeChangeScene()
 	{
 		fader.color = new Color(0,0,0,0);
-		fader.DOFade(1,ftime).SetEase(Ease.Linear).SetUpdate(true).OnComplete(Change1);
+		fader.DOFade(1,ftime).SetEase(Ease.Linear).SetUpdate(true).OnComplete(LoadSceneAndFadeOut);
 	}
 
 

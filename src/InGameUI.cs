@@ -507,9 +507,9 @@ public class InGameUI : SDKComponent {
 
     public static string GetTimeText(float value)
     {
-        var m = (int)(value / 60f);
-        var s = (int)(value - m * 60);
-        return m.ToString("00") + ":" + s.ToString("00");
+        var minutes = (int)(value / 60f);
+        var seconds = (int)(value - minutes * 60);
+        return minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 
 }
