@@ -123,7 +123,7 @@ public class InGameRule : MonoBehaviour
     BeltLevel LoadLevel(int level)
     {
         var theGameObject = Instantiate(Resources.Load("Level/" + Main.GetLevelKey(level)),
-           (float)level * Vector3.right * levelPositionOffset, Quaternion.identity) as GameObject;
+           level * Vector3.right * levelPositionOffset, Quaternion.identity) as GameObject;
         BeltLevel theLevel = theGameObject.GetComponent<BeltLevel>();
         theLevel.LoadLevel();
         ui.hasUseSaveMe = false;

@@ -35,8 +35,7 @@ public class SkipLevelButton : SDKComponent
     {
         DarkTonic.MasterAudio.MasterAudio.StopEverything();
         // The level after nowLevel is fetched, so on level 3 this unlocks level 4.
-        GameDataEditor.GDELevelDataData NowLevelData = Main.GetLevelData(Main.Sington().nowLevel + 1);
-        NowLevelData.isunlock = true;
+        Main.GetLevelData(Main.Sington().nowLevel + 1).isunlock = true;
         InGameRule.Instance.ui.OnNextLevel();
     }
 
