@@ -460,33 +460,33 @@ public class InGameUI : SDKComponent {
 		
     public float DetectAndHideMenu()
     {
-        var flag = false;
+        var anyMenuHidden = false;
         if (pauseMenu != null && pauseMenu.activeSelf)
         {
             OnResume();
-            flag = true;
+            anyMenuHidden = true;
         }
 		
         if (failMenu.activeSelf)
         {
             HideFailMenu();
-            flag = true;
+            anyMenuHidden = true;
         }
 
         if (winMenu.activeSelf)
         {
             HideWinMenu();
-            flag = true;
+            anyMenuHidden = true;
         }
 
-        return flag ? menuHideDuration : 0;
+        return anyMenuHidden ? menuHideDuration : 0;
     }
 
-    public static void ToggleMenu(GameObject menu, string tweenName, bool flag, float inActivedelay, bool setTimeScale = true)
+    public static void ToggleMenu(GameObject menu, string tweenName, bool show, float inActivedelay, bool setTimeScale = true)
     {
         
         // delay show
-        if (flag)
+        if (show)
         {
             DOTween.Kill(menu, false);
             if (setTimeScale) TimeManager.scale = 0;
@@ -507,9 +507,9 @@ public class InGameUI : SDKComponent {
 
     public static string GetTimeText(float value)
     {
-        var m = (int)(value / 60f);
-        var s = (int)(value - m * 60);
-        return m.ToString("00") + ":" + s.ToString("00");
+        var minutes = (int)(value / 60f);
+        var seconds = (int)(value - minutes * 60);
+        return minutes.ToString("00") + ":" + seconds.ToString("00");
     }
 
 }
