@@ -226,7 +226,7 @@ public class BeltPlayer : EasyPrefabExData
     public void BeginNewRotationTween()
     {
         inRotating = true;
-        ShortcutExtensions.DORotate(this.transform, Vector3.forward * rotationAngle, this.rotationDuration, RotateMode.LocalAxisAdd).SetEase(rotationEaseType).OnComplete(EndNewRotationTween).SetUpdate(ignoreTimeScale).SetId(this.gameObject);
+        this.transform.DORotate(Vector3.forward * rotationAngle, this.rotationDuration, RotateMode.LocalAxisAdd).SetEase(rotationEaseType).OnComplete(EndNewRotationTween).SetUpdate(ignoreTimeScale).SetId(this.gameObject);
         beginRotationEvent.Invoke();
     }
     public void EndNewRotationTween()
