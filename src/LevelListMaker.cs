@@ -56,7 +56,7 @@ public class LevelListMaker : MonoBehaviour {
 		int copyCount = 0;
 		int pageCount = 0;
 		for( int j = 0; j < 1000000; j++){
-			GameObject go = Instantiate(copyLevel) as GameObject;
+			GameObject go = Instantiate(copyLevel);
 			go.transform.SetParent( copyLevel.transform.parent);
 			go.transform.localScale = copyLevel.transform.localScale ;
 			go.transform.localPosition = copyLevel.transform.localPosition;
@@ -76,7 +76,7 @@ public class LevelListMaker : MonoBehaviour {
 			// pages get backgrounds.
 			if( pagebg != null && (j+1) / (tileX*tileY) == pageCount){
 
-				GameObject go2 = Instantiate(pagebg) as GameObject;
+				GameObject go2 = Instantiate(pagebg);
 				go2.transform.parent   = pagebg.transform.parent;
 				go2.transform.localScale = pagebg.transform.localScale ;
 				go2.transform.localPosition = pagebg.transform.localPosition;

@@ -275,7 +275,7 @@ public class LotteryBaseElement : MonoBehaviour {
                 UnlockTypePanel.ToggleOjectActive(prefab, true);
 
                 // 實體化新的物件
-                item = (T)(GameObject.Instantiate(prefab));
+                item = GameObject.Instantiate(prefab);
 
                 // 設定物件階層
                 item.transform.SetParent(itemParent);

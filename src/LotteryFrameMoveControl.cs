@@ -136,7 +136,7 @@ public class LotteryFrameMoveControl : LotteryBaseControl
         int itemIndex = ClampElementIndex(preValue);
         // The hops start once the frame has faded in on the start tile.
         ShowFrame(itemIndex, () => {
-            DOVirtual.DelayedCall(Mathf.Lerp(0, duration, (float)preValue / (float)targetValue), CheckChangeElement, ignoreTimeScale);
+            DOVirtual.DelayedCall(Mathf.Lerp(0, duration, (float)preValue / targetValue), CheckChangeElement, ignoreTimeScale);
         });
     }
 
@@ -155,7 +155,7 @@ public class LotteryFrameMoveControl : LotteryBaseControl
             }
             // The wait follows the curve at progress preValue/targetValue, e.g. duration 2 and a
             // curve value of 0.25 give 0.5 seconds.
-            tempDuration = duration * tweenAnimationCurve.Evaluate((float)preValue / (float)targetValue);
+            tempDuration = duration * tweenAnimationCurve.Evaluate((float)preValue / targetValue);
 
             // Each hop hides the frame, moves it, shows it, waits and then calls this method
             // again, so the chain runs until targetValue is reached.
