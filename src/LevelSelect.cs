@@ -130,8 +130,7 @@ public class LevelSelect : MonoBehaviour
 	[ContextMenu("FreshMapPosition")]
 	public void FreshMapPosition()
 	{
-		int playerPlayLevel = GetTargetPlayNext();
-		SetTargetPage(levels[playerPlayLevel - 1]);
+		SetTargetPage(levels[GetTargetPlayNext() - 1]);
 	}
 	public static int GetTargetPlayNext()
 	{

@@ -277,8 +277,7 @@ public class LotteryBaseControl : MonoBehaviour
         {
             var normalValueMin = total;
             total += viewDatas[i].probability;
-            Vector3 chance = new Vector3(normalValueMin, total, viewDatas[i].probability);
-            actionRateList.Add(chance);
+            actionRateList.Add(new Vector3(normalValueMin, total, viewDatas[i].probability));
         }
 
 

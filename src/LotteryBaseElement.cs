@@ -118,8 +118,7 @@ public class LotteryBaseElement : MonoBehaviour {
         {
             for (int i = 0; i < gdeDatas.Count; i++)
             {
-                var gdeData = gdeDatas[i];
-                CheckAndGetTargetData(ref datas, gdeData);
+                CheckAndGetTargetData(ref datas, gdeDatas[i]);
             }
         }
 

@@ -61,8 +61,7 @@ public class LotteryWheelControl : LotteryBaseControl
             if (wheelColorDatas.Count > 0)
             {
                 // Colour sets cycle over the items, e.g. with 2 sets the items alternate.
-                var data = wheelColorDatas[i % wheelColorDatas.Count];
-                item.SetColorView(data.bgColor);
+                item.SetColorView(wheelColorDatas[i % wheelColorDatas.Count].bgColor);
             }
         }
 	}

@@ -250,8 +250,7 @@ public class PageSelectDragerTypes : PageSelect, IDragHandler, IEndDragHandler
         // coordinates.
         if (rootCanvas.worldCamera != null)
         {
-            float distance = rootCanvas.worldCamera.WorldToScreenPoint(transform.position).z;
-            pointerScreenPosition.z = distance;
+            pointerScreenPosition.z = rootCanvas.worldCamera.WorldToScreenPoint(transform.position).z;
             pointerWorldPosition = rootCanvas.worldCamera.ScreenToWorldPoint(pointerScreenPosition);
         }
         else

@@ -23,8 +23,7 @@ public class PlayerClaimDialog : ItemsTipW {
 	void Update() {
 		// particl[i] is paired with icons[i] by index, so the two arrays have to line up.
 		for (int i = 0; i < particl.Length; i++) {
-			var particle = particl[i];
-			particle.transform.position = icons[i].transform.position;
+			particl[i].transform.position = icons[i].transform.position;
 		}
 	}
 

@@ -163,9 +163,7 @@ public class PlayerSelect : MonoBehaviour
 	public void JumpByIndexStep(int step) {
 		// Adding Count keeps the value non-negative for backward steps. With 5 players, nowIndex 0
 		// and step -1: (0 - 1 + 5) % 5 = 4.
-		int tindex = (nowIndex + step + datas.Count) % datas.Count;
-
-		JumpToTargetIndex(tindex);
+		JumpToTargetIndex((nowIndex + step + datas.Count) % datas.Count);
 	}
 
 	public void JumpToTargetIndex(int index) {

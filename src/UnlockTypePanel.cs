@@ -312,8 +312,7 @@ public class UnlockTypePanel : SDKComponent
 
     void ShowNoEnoughCoinsDialog()
     {
-        var MessageString = "Not enough cash!\nDo you want to buy some?";
-        InfoWindowsCtrl.AddInfo(gameObject, MessageString, "GoShop", false, string.Empty);
+        InfoWindowsCtrl.AddInfo(gameObject, "Not enough cash!\nDo you want to buy some?", "GoShop", false, string.Empty);
     }
 
     public void ShowNoEnoughGold()
