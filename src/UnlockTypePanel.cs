@@ -91,9 +91,9 @@ public class UnlockTypePanel : SDKComponent
         SetUnlockSuccessCallback(unlockSuccessCallback, callbackAfterFirstpurchase);
         SetUnlockType(availableFlag);
     }
-    public void SetAvailable(bool flag)
+    public void SetAvailable(bool available)
     {
-        SetUnlockType(flag);
+        SetUnlockType(available);
     }
 
     public void SetUnlockType(bool availableFlag = true)
@@ -106,62 +106,62 @@ public class UnlockTypePanel : SDKComponent
         ToggleOjectActive(unlockTypesRoot, availableFlag);
         ToggleOjectActive(unlockTypeMaskRoot, !availableFlag);
 
-        bool flag;
+        bool typeAvailable;
 
         #region Coin Item
-        flag = CoinUnlockAvailable(unlockType);
-        if (flag)
+        typeAvailable = CoinUnlockAvailable(unlockType);
+        if (typeAvailable)
             UpdateCoinPriceText();
 
-        ToggleOjectActive(coinUnlockRoot, flag && availableFlag);
-        ToggleOjectActive(coinUnlockMaskRoot, flag && !availableFlag);
+        ToggleOjectActive(coinUnlockRoot, typeAvailable && availableFlag);
+        ToggleOjectActive(coinUnlockMaskRoot, typeAvailable && !availableFlag);
         #endregion
 
         #region Watch Item
-        flag = WatchUnlockAvailable(unlockType);
-        ToggleOjectActive(watchUnlockRoot, flag && availableFlag);
-        ToggleOjectActive(watchUnlockMaskRoot, flag && !availableFlag);
+        typeAvailable = WatchUnlockAvailable(unlockType);
+        ToggleOjectActive(watchUnlockRoot, typeAvailable && availableFlag);
+        ToggleOjectActive(watchUnlockMaskRoot, typeAvailable && !availableFlag);
         #endregion
 
         #region Dollar Item
-        flag = DollarUnlockAvailable(unlockType);
-        if (flag)
+        typeAvailable = DollarUnlockAvailable(unlockType);
+        if (typeAvailable)
             UpdateDollarPriceText();
 
-        ToggleOjectActive(dollarUnlockRoot, flag && availableFlag);
-        ToggleOjectActive(dollarUnlockMaskRoot, flag && !availableFlag);
+        ToggleOjectActive(dollarUnlockRoot, typeAvailable && availableFlag);
+        ToggleOjectActive(dollarUnlockMaskRoot, typeAvailable && !availableFlag);
         #endregion
 
         #region Gift Item
-        flag = GiftUnlockAvailable(unlockType);
+        typeAvailable = GiftUnlockAvailable(unlockType);
 
-        ToggleOjectActive(giftUnlockRoot, flag && availableFlag);
-        ToggleOjectActive(giftUnlockMaskRoot, flag && !availableFlag);
+        ToggleOjectActive(giftUnlockRoot, typeAvailable && availableFlag);
+        ToggleOjectActive(giftUnlockMaskRoot, typeAvailable && !availableFlag);
         #endregion
 
         #region Gold Item
-        flag = GoldUnlockAvailable(unlockType);
-        if (flag)
+        typeAvailable = GoldUnlockAvailable(unlockType);
+        if (typeAvailable)
             UpdateGoldPriceText();
 
-        ToggleOjectActive(goldUnlockRoot, flag && availableFlag);
-        ToggleOjectActive(goldUnlockMaskRoot, flag && !availableFlag);
+        ToggleOjectActive(goldUnlockRoot, typeAvailable && availableFlag);
+        ToggleOjectActive(goldUnlockMaskRoot, typeAvailable && !availableFlag);
         #endregion
 
         #region Level Item
-        flag = UnlockTypeAvailable(unlockType, GDEUnlockTypeDataKeys.LevelEnter);
-        if (flag)
+        typeAvailable = UnlockTypeAvailable(unlockType, GDEUnlockTypeDataKeys.LevelEnter);
+        if (typeAvailable)
             UpdateLevelUnlockPrice();
 
-        ToggleOjectActive(levelUnlockRoots, flag);
+        ToggleOjectActive(levelUnlockRoots, typeAvailable);
         #endregion
 
         #region Medal Item
-        flag = UnlockTypeAvailable(unlockType, GDEUnlockTypeDataKeys.Medal);
-        if (flag)
+        typeAvailable = UnlockTypeAvailable(unlockType, GDEUnlockTypeDataKeys.Medal);
+        if (typeAvailable)
             UpdateMedalUnlockPrice();
 
-        ToggleOjectActive(medalUnlockRoots, flag);
+        ToggleOjectActive(medalUnlockRoots, typeAvailable);
         #endregion
     }
 
@@ -412,72 +412,72 @@ public class UnlockTypePanel : SDKComponent
     #endregion
 
     #region ToggleOject
-    public static void ToggleOjectActive<T>(List<T> list, bool flag) where T : Component
+    public static void ToggleOjectActive<T>(List<T> list, bool active) where T : Component
     {
         if (list == null)
             return;
 
         for (int i = 0; i < list.Count; i++)
         {
-            ToggleOjectActive<T>(list[i], flag);
+            ToggleOjectActive<T>(list[i], active);
         }
     }
-    public static void ToggleOjectActive<T>(bool flag, params T[] objs) where T : Component
+    public static void ToggleOjectActive<T>(bool active, params T[] objs) where T : Component
     {
         if (objs == null || objs.Length == 0)
             return;
 
         for (int i = 0; i < objs.Length; i++)
         {
-            ToggleOjectActive<T>(objs[i], flag);
+            ToggleOjectActive<T>(objs[i], active);
         }
     }
-    public static void ToggleOjectActive<T>(T obj, bool flag) where T : Component
+    public static void ToggleOjectActive<T>(T obj, bool active) where T : Component
     {
-        if (obj != null && obj.gameObject.activeSelf != flag)
-            obj.gameObject.SetActive(flag);
+        if (obj != null && obj.gameObject.activeSelf != active)
+            obj.gameObject.SetActive(active);
     }
 
-    public static void ToggleOjectActive(List<GameObject> list, bool flag)
+    public static void ToggleOjectActive(List<GameObject> list, bool active)
     {
         if (list == null)
             return;
 
         for (int i = 0; i < list.Count; i++)
         {
-            ToggleOjectActive(list[i], flag);
+            ToggleOjectActive(list[i], active);
         }
     }
-    public static void ToggleOjectActive(bool flag, params GameObject[] objs)
+    public static void ToggleOjectActive(bool active, params GameObject[] objs)
     {
         if (objs == null || objs.Length == 0)
             return;
 
         for (int i = 0; i < objs.Length; i++)
         {
-            ToggleOjectActive(objs[i], flag);
+            ToggleOjectActive(objs[i], active);
         }
     }
-    public static void ToggleOjectActive(GameObject obj, bool flag)
+    public static void ToggleOjectActive(GameObject obj, bool active)
     {
-        if (obj != null && obj.activeSelf != flag)
-            obj.SetActive(flag);
+        if (obj != null && obj.activeSelf != active)
+            obj.SetActive(active);
     }
 
-    public static void ToggleButtonInteractable(List<Button> list, bool flag)
+    public static void ToggleButtonInteractable(List<Button> list, bool interactable)
     {
         if (list == null)
             return;
 
         for (int i = 0; i < list.Count; i++)
         {
-            ToggleButtonInteractable(list[i], flag);
+            ToggleButtonInteractable(list[i], interactable);
         }
     }
-    public static void ToggleButtonInteractable(Button btn, bool flag)
+    public static void ToggleButtonInteractable(Button btn, bool interactable)
     {
-        if (btn != null && btn.interactable != flag)
-            btn.interactable = flag;
+        if (btn != null && btn.interactable != interactable)
+            btn.interactable = interactable;
     }
     #endregion
 
@@ -737,14 +737,14 @@ public class UnlockTypePanel : SDKComponent
     {
         var usd = item.usd;
 
-        var flag = GetUsdPriceValue(usd, out priceValue);
+        var parsed = GetUsdPriceValue(usd, out priceValue);
 
-        if (flag == false)
+        if (parsed == false)
         {
             Debug.LogError("Error Usd Value:" + item.Key + " -> " + usd);
         }
 
-        return flag;
+        return parsed;
     }
 
     public static float GetUsdPriceValue(string usd)
@@ -766,9 +766,9 @@ public class UnlockTypePanel : SDKComponent
 
     #endregion
 
-    public static void AddList<T>(ref List<T> showList, ref List<T> hideList, List<T> items, bool flag)
+    public static void AddList<T>(ref List<T> showList, ref List<T> hideList, List<T> items, bool show)
     {
-        if (flag)
+        if (show)
         {
             showList.AddRange(items);
         }
