@@ -85,8 +85,8 @@ public class LotteryBaseControl : MonoBehaviour
         /// <summary>
         /// 呼叫聲音事件
         /// </summary>
-        /// <param name="evt"></param>
-        public void InvokeKnotEvent( LotteryBaseElement evt )
+        /// <param name="element"></param>
+        public void InvokeKnotEvent( LotteryBaseElement element )
         {
             // The sound is skipped when no source or clips are set, but the knot event below still
             // fires.
@@ -95,7 +95,7 @@ public class LotteryBaseControl : MonoBehaviour
                 // 聲音 
                 knotAuduioSource.PlayOneShot(knotClips[Random.Range(0, knotClips.Count)]);
             }
-            Invoke(knotItemEvent, evt);
+            Invoke(knotItemEvent, element);
         }
 	}
 

@@ -171,19 +171,19 @@ public class LotteryBaseElement : MonoBehaviour {
     /// <summary>
     /// 切換選中狀態
     /// </summary>
-    /// <param name="flag"></param>
-    public void ToggleSelectFlag(bool flag)
+    /// <param name="selected"></param>
+    public void ToggleSelectFlag(bool selected)
     {
-        UnlockTypePanel.ToggleOjectActive(selectFlagItems, flag);
+        UnlockTypePanel.ToggleOjectActive(selectFlagItems, selected);
     }
 
     /// <summary>
     /// 設定道具是否可用
     /// </summary>
-    /// <param name="flag"></param>
-    public void SetAvailable(bool flag)
+    /// <param name="available"></param>
+    public void SetAvailable(bool available)
     {
-        isAvailable = flag;
+        isAvailable = available;
         UnlockTypePanel.ToggleOjectActive(availableFlags, isAvailable);
         UnlockTypePanel.ToggleOjectActive(noAvailableFlags, !isAvailable);
         // Setting the weight on the shared ViewData to zero removes the prize from the next
@@ -359,20 +359,20 @@ public class LotteryBaseElement : MonoBehaviour {
     /// <typeparam name="T"></typeparam>
     /// <param name="list"></param>
     /// <param name="datas"></param>
-    /// <param name="flag"></param>
+    /// <param name="selected"></param>
     /// <param name="specialSelectIndex"></param>
-    public static void ToggleSelect<T>(List<T> list, List<ViewData> datas, bool flag, int specialSelectIndex) where T: LotteryBaseElement
+    public static void ToggleSelect<T>(List<T> list, List<ViewData> datas, bool selected, int specialSelectIndex) where T: LotteryBaseElement
     {
         for(int i=0; i<datas.Count; i++)
         {
             var item = list[i];
             
-            bool toggleFlag = flag;
+            bool toggleFlag = selected;
 
             if(toggleFlag)
             {
               // A non-negative index limits selection to one element, wrapped by datas.Count, e.g.
-              // 7 with 5 datas selects element 2; flag false clears all elements.
+              // 7 with 5 datas selects element 2; selected false clears all elements.
               if (specialSelectIndex >= 0) {
                 if (i != specialSelectIndex % datas.Count)
                 {

@@ -16,8 +16,8 @@ public class ONOFF : MonoBehaviour {
 	void Update () {
 	
 	}
-	public void SetState(bool flag){
-		UnlockTypePanel.ToggleOjectActive(on,flag);
-		UnlockTypePanel.ToggleOjectActive(off,!flag);
+	public void SetState(bool isOn){
+		UnlockTypePanel.ToggleOjectActive(on,isOn);
+		UnlockTypePanel.ToggleOjectActive(off,!isOn);
 	}
 }
