@@ -108,7 +108,7 @@ public class DayLayoutMove : MonoBehaviour
         }
     }
 
-    public IEnumerator DoLerp(RectTransform c, float to, float time, Action callback)
+    public IEnumerator DoLerp(RectTransform rectTransform, float to, float time, Action callback)
     {
         float timer = 0;
         while (timer <= time)
@@ -116,12 +116,12 @@ public class DayLayoutMove : MonoBehaviour
             timer += Time.deltaTime;
             // Each frame lerps from the current, already moved position, so it covers a growing
             // share of the remaining distance and slows near the end.
-            c.anchoredPosition = new Vector2(Mathf.Lerp(c.anchoredPosition.x, to, timer / time), c.anchoredPosition.y);
+            rectTransform.anchoredPosition = new Vector2(Mathf.Lerp(rectTransform.anchoredPosition.x, to, timer / time), rectTransform.anchoredPosition.y);
             yield return null;
         }
 
         // Snaps exactly to the target, because the loop can stop just short of it.
-        c.anchoredPosition = new Vector2(to, c.anchoredPosition.y);
+        rectTransform.anchoredPosition = new Vector2(to, rectTransform.anchoredPosition.y);
 
         if (callback!=null)
         {

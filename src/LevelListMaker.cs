@@ -76,19 +76,19 @@ public class LevelListMaker : MonoBehaviour {
 			// pages get backgrounds.
 			if( pagebg != null && (j+1) / (tileX*tileY) == pageCount){
 
-				GameObject go2 = Instantiate(pagebg);
-				go2.transform.parent   = pagebg.transform.parent;
-				go2.transform.localScale = pagebg.transform.localScale ;
-				go2.transform.localPosition = pagebg.transform.localPosition;
-				go2.name = pagebg.name + "_" + pageCount;
+				GameObject bg = Instantiate(pagebg);
+				bg.transform.parent   = pagebg.transform.parent;
+				bg.transform.localScale = pagebg.transform.localScale ;
+				bg.transform.localPosition = pagebg.transform.localPosition;
+				bg.name = pagebg.name + "_" + pageCount;
 
 				if(useYDir){
-					go2.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, pageCount * pageDistance);
+					bg.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, pageCount * pageDistance);
 				}else{
-					go2.GetComponent<RectTransform>().anchoredPosition = new Vector2(pageCount * pageDistance, 0);
+					bg.GetComponent<RectTransform>().anchoredPosition = new Vector2(pageCount * pageDistance, 0);
 				}
 				// Moving the background to the first sibling draws it behind the buttons.
-				go2.GetComponent<RectTransform>().SetSiblingIndex(0);
+				bg.GetComponent<RectTransform>().SetSiblingIndex(0);
 				pageCount ++;
 			}
 		}

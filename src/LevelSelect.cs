@@ -114,10 +114,10 @@ public class LevelSelect : MonoBehaviour
 			UnlockTypePanel.ToggleOjectActive(levels[i].unlockTypePanel, i != 0 && !levels[i].data.isunlock && levels[i - 1].data.isunlock);
 		}
 	}
-	public void SetTargetPage(LevelIcon evt)
+	public void SetTargetPage(LevelIcon level)
 	{
-		Debug.Log("SetTargetPage:" + evt.gameObject.name + " -> level key " + evt.data.Key + " -> " + Time.time, evt.gameObject);
-		pageSelect.SetAndClampNowPageIndex(levels.IndexOf(evt) / maker.GetPageCountPer(), !pageSelect.snapToPagePosition);
+		Debug.Log("SetTargetPage:" + level.gameObject.name + " -> level key " + level.data.Key + " -> " + Time.time, level.gameObject);
+		pageSelect.SetAndClampNowPageIndex(levels.IndexOf(level) / maker.GetPageCountPer(), !pageSelect.snapToPagePosition);
 	}
 	public void OnPlay()
 	{

@@ -114,10 +114,10 @@ public class LevelSelectRewardTypes : AnalyticsEvent
             item.itemType.Key == GameDataEditor.GDEItemTypeDataKeys.GoldPack.ToString())
         {
             var isGoldMoney = item.itemType.Key == GameDataEditor.GDEItemTypeDataKeys.GoldPack.ToString();
-            FinalPosition.PositionType v_Type = isGoldMoney ? FinalPosition.PositionType.Gold : FinalPosition.PositionType.Money;
+            FinalPosition.PositionType positionType = isGoldMoney ? FinalPosition.PositionType.Gold : FinalPosition.PositionType.Money;
             LotteryItemClaimDialog.ShowClaimDialog(claimDialog, iconSprite, info,delegate
             {
-                RewardAnimType.PlayRewardAnim(rewardTypes, v_Type, iconSprite, info, delegate 
+                RewardAnimType.PlayRewardAnim(rewardTypes, positionType, iconSprite, info, delegate 
                 {
                     Main.EarnMoney(item.coin, true, isGoldMoney);
                     callback();

@@ -171,8 +171,8 @@ public class PlayerSelect : MonoBehaviour
 		playerScrollList.JumpTo(index, jumpTweenType, jumpTweenTime);
 	}
 
-	public void PlayerListDragEnd(int i) {
-		nowIndex = i;
+	public void PlayerListDragEnd(int index) {
+		nowIndex = index;
 		// Locked characters can be browsed and previewed but are never saved as the current
 		// player.
 		if (datas[nowIndex].isunlock) {
