@@ -133,9 +133,8 @@ public class LotteryFrameMoveControl : LotteryBaseControl
         // Example: 8 items, target 3, 2 rounds, clockwise gives 3 + 2 * 8 = 19; each step moves
         // preValue by one in moveDirection until it reaches this.
         targetValue = targetElementIndex + additionRoundCount * items.Count * moveDirection;
-        int itemIndex = ClampElementIndex(preValue);
         // The hops start once the frame has faded in on the start tile.
-        ShowFrame(itemIndex, () => {
+        ShowFrame(ClampElementIndex(preValue), () => {
             DOVirtual.DelayedCall(Mathf.Lerp(0, duration, (float)preValue / targetValue), CheckChangeElement, ignoreTimeScale);
         });
     }
