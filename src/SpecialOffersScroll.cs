@@ -17,9 +17,9 @@ public class ItemsLayout
     public List<Text> itemInfoTexts = new List<Text>();
     public List<GameObject> itemConnectors = new List<GameObject>();
 
-    public void ToggleLayout(bool flag)
+    public void ToggleLayout(bool show)
     {
-        UnlockTypePanel.ToggleOjectActive(layoutRoot, flag);
+        UnlockTypePanel.ToggleOjectActive(layoutRoot, show);
     }
 
     public void SetIcons(List<Sprite> icons)
@@ -405,13 +405,13 @@ public class SpecialOfferScroll : AnalyticsEvent
         inShowingItems = false;
     }
 
-    public void ToggleSpecialOfferTimer(bool flag)
+    public void ToggleSpecialOfferTimer(bool show)
     {
         if (specialTimerRoot != null)
         {
-            if (specialTimerRoot.activeSelf != flag)
+            if (specialTimerRoot.activeSelf != show)
             {
-                specialTimerRoot.SetActive(flag);
+                specialTimerRoot.SetActive(show);
             }
         }
     }

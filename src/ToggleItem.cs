@@ -189,17 +189,17 @@ public class ToggleItem : MonoBehaviour
         Toggle(!inShowing, withoutTween);
     }
 
-    public void Toggle(bool flag)
+    public void Toggle(bool show)
     {
-        Toggle(flag, false);
+        Toggle(show, false);
     }
     /// <summary>
     /// 通过判断当前Item正在显示还是隐藏，设置值为函数自带的默认值
     /// </summary>
-    /// <param name="flag"></param>
-    public void Toggle(bool flag, bool withoutTween)
+    /// <param name="show"></param>
+    public void Toggle(bool show, bool withoutTween)
     {
-        inShowing = flag;
+        inShowing = show;
         FreshItem(withoutTween);
     }
 
@@ -237,25 +237,25 @@ public class ToggleItem : MonoBehaviour
         Toggle(false, true);
     }
 
-    public static void Toggle(List<ToggleItem> list, bool flag, bool withoutTween = false)
+    public static void Toggle(List<ToggleItem> list, bool show, bool withoutTween = false)
     {
         if (list != null && list.Count > 0)
         {
-            Toggle(list.ToArray(), flag, withoutTween);
+            Toggle(list.ToArray(), show, withoutTween);
         }
     }
-    public static void Toggle(ToggleItem[] list, bool flag, bool withoutTween = false)
+    public static void Toggle(ToggleItem[] list, bool show, bool withoutTween = false)
     {
         for (var i = 0; i < list.Length; i++)
         {
-            ToggleItemState(list[i], flag, withoutTween);
+            ToggleItemState(list[i], show, withoutTween);
         }
     }
-    public static void ToggleItemState(ToggleItem item, bool flag, bool withoutTween = false)
+    public static void ToggleItemState(ToggleItem item, bool show, bool withoutTween = false)
     {
         if (item != null)
         {
-            item.Toggle(flag, withoutTween);
+            item.Toggle(show, withoutTween);
         }
     }
     public static bool InActioning(ToggleItem item, float epsilonValue = 0.001f)
